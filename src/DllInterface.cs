@@ -25,6 +25,31 @@ namespace Prod_FT1601Debugger
             eGPL32_DOWNLOADER_CALLBACK_SEND_TRACK_INFO
         };
 
+        // DLL_GPLB32SetOptType 的总线和访问方式, 与各处寄存器读写所用的 (1, 2) 相同
+        public enum E_OptBus
+        {
+            eOPTEXTI2C = 1
+        };
+
+        public enum E_OptMem
+        {
+            eOPTI2C08B = 2
+        };
+
+        public enum ENUM_ACCESS_MODE
+        {
+            BYTE_ACCESS = 2
+        };
+
+        // 状态寄存器地址: 速度指令 0x02-0x03, PwmFin 0x09-0x0A, 速度 0x0B-0x0C, 电机状态 0x0D
+        public enum E_ID
+        {
+            E_ID_SPEEDCODE_HI = 0x02,
+            E_ID_PWMFIN_HI = 0x09,
+            E_ID_BOOT = 0x0E,
+            E_ID_FAULTSTATUS = 0x0F
+        };
+
         public const int CBCODE_DEVICEPLUGED = 1;
         public const int CBCODE_DEVICEPULLOUTED = 2;
         public const int CBCODE_BEGINTASK = 3;

@@ -20,6 +20,7 @@ namespace Prod_FT1601Debugger
         /// </summary>
         public enum E_BtnOptType
         {
+            Type_None = 0,
             eBtn_OPT_DEBUG = 1,
             eBtn_OPT_STOP = 2,
             eBtn_OPT_ON_OFF_TEST = 19

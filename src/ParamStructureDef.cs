@@ -136,6 +136,10 @@ namespace Prod_FT1601Debugger
             public double dMaxDetectTime;
             public byte byDirSwitch;
         };
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        public struct S_SpecialRegCfg
+        {
+        };
 
         public S_FGRDParamHwCfg m_sFGRDParamHwCfg;
         public S_DriveControlCfg m_sDriveControlCfg;
@@ -156,5 +160,14 @@ namespace Prod_FT1601Debugger
             set { _mainWindow = value; }
         }
 
+    }
+
+    public class ParamDefine
+    {
+        // ON_OFF压力测试使能, byOnOffTestEn
+        public enum OnOffTestEnum
+        {
+            eOnOffTestEn_Ext = 1
+        }
     }
 }

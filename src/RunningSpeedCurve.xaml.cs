@@ -107,6 +107,11 @@ namespace Prod_FT1601Debugger
         }
         public RollingPointPairList mOutputPointList = new RollingPointPairList(200);
 
+        public void SetSpeed(int speed)
+        {
+            mOutputPointList.Add((DateTime.Now - mainWindow.speedStartTime).TotalSeconds, speed);
+        }
+
         private void InitPaneContent()
         {
             GraphPane myPane = this.runningSpeedChart.GraphPane;

@@ -58,7 +58,7 @@ namespace Prod_FT1601Debugger
         private Thread CollectPointThread = null;
         private DateTime startTime;
         private Thread speedCurve = null;
-        private DateTime speedStartTime;
+        internal DateTime speedStartTime;
         
         [DllImport("kernel32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)]
         public static extern void OutputDebugString(string message);

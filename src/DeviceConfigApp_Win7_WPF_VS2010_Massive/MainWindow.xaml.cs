@@ -39,6 +39,10 @@ namespace Prod_FT1601Debugger
     {
         //FOR demo us
         public int currentShowModel = 0;
+        public enum enumShowModel
+        {
+            DEMO_MODEL = 1
+        }
 
         private void BeginDrawCurve()
         {

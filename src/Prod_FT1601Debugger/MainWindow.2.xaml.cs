@@ -1,8 +1,3 @@
-using FT1601Debugger.Sources.Command;
-using FT1601Debugger.Sources.Configure;
-using FT1601Debugger.Sources.ConnDevice;
-using FT1601Debugger.Sources.Interface;
-using FT1601Debugger.Sources.Parameter;
 using Microsoft.Win32;
 using System;
 using System.Timers;

@@ -17,8 +17,7 @@ namespace Prod_FT1601Debugger
     using System.Diagnostics;
     using System.Windows.Threading;
     using System.Threading;
-    using DllType;
-    using DllInterface;
+    using static DllInterface;
     //必须嵌入ZedGraph.dll，这是一个图表控件
     using ZedGraph;
 
@@ -470,7 +469,6 @@ namespace Prod_FT1601Debugger
         private bool breakTheThread = false;
         private bool isFirstLaunch = true;
         private bool isShowRunningPoint =false;
-        private byte currentShowModel = 0;
         private bool isSpeedCurveRunning = false;
         /// <summary>
         /// Short key for opening LoginWnd

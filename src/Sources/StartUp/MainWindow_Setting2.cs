@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Base;
 
 
 namespace Prod_FT1601Debugger

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Reflection.Emit;
 using Microsoft.Win32;
-using Base;
 namespace Prod_FT1601Debugger
 {
     public partial class MainWindow : Window

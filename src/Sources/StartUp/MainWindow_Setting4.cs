@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 
-using Base;
 
 namespace Prod_FT1601Debugger
 {

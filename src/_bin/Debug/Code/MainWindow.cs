@@ -21,35 +21,7 @@ namespace Prod_FT1601Debugger
 {
     public partial class MainWindow : Window
     {
-        public ParamStructureDef m_sMotorParamCfg{get; set;}
-
-        [DllImport("kernel32.dll", CharSet = CharSet.Auto)]
-        public static extern void OutputDebugString(string message);
-        private const int DBT_DEVICEARRIVAL = 0x8000;
-        private DateTime dtBeginTime;
-        private DateTime dtEndTime;
-        private string m_strWriteBinFile;
-        private byte m_byWriteBufSrcMode;
-
-
-        private DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
-        private DllInterface.S_PreReg sPreCcfgReg = new DllInterface.S_PreReg();
-        public byte[] m_byEfuseArr = new byte[48];
-        public byte[] m_byWEfuseBitArr = new byte[1024];
-        public byte[] m_byREfuseBitArr = new byte[1024];
-        private bool isTestBuildEFuse;
-        public int byQ8;
-
-        private uint m_dwPassCnt = 0;
-        private uint m_dwFailCnt = 0;
-        private uint m_dwTotalCnt = 0;
-        private Int32 bcfgValue = 0;
-
-
         private FileScriptParser d;
-        private UInt16 m_wDownloadFlag;
-
-        private DispatcherTimer Downloadtimer = new DispatcherTimer();
 
         //**********************************************************************************************
         //                                  Button Operation
