@@ -31,6 +31,14 @@ namespace Prod_FT1601Debugger
         [DllImport("kernel32.dll")]
         static extern bool SetEvent(IntPtr lpHandle);
 
+        // MainWindow 的控件由代码创建, 没有 MainWindow.xaml: 启动时直接创建并显示主窗口
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            System.IO.Directory.CreateDirectory(Environment.CurrentDirectory + @"\UserConfigFile");
+            System.IO.Directory.CreateDirectory(Environment.CurrentDirectory + @"\log");
+            new MainWindow().Show();
+        }
+
         private void Application_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             string strPath = Environment.CurrentDirectory + @"\log\ErrInfo.log";

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Shapes;
 
 
@@ -295,6 +296,22 @@ namespace Prod_FT1601Debugger
             menuAbout = new MenuItem();
             menuAbout.Click += menuAbout_Click;
 
+            Menu menuMain = new Menu();
+            menuMain.Items.Add(menu_File);
+            menu_File.Header = "_File";
+            menuOpen.Header = "_Open";
+            menuSave.Header = "_Save";
+            menuLoadDefault.Header = "Load _Default";
+            menuDebug.Header = "De_bug";
+            menuStop.Header = "S_top";
+            menuAbout.Header = "_About";
+            menu_File.Items.Add(menuOpen);
+            menu_File.Items.Add(menuSave);
+            menu_File.Items.Add(menuLoadDefault);
+            menu_File.Items.Add(menuDebug);
+            menu_File.Items.Add(menuStop);
+            menu_File.Items.Add(menuAbout);
+
             // Options and device selection
             grid1 = new Grid();
             label1 = new Label();
@@ -320,6 +337,28 @@ namespace Prod_FT1601Debugger
             btn_ReadID.Click += btn_ReadID_Click;
             btn_WriteID = new Button();
             btn_WriteID.Click += btn_WriteID_Click;
+
+            HierarchicalDataTemplate treeTemplate = new HierarchicalDataTemplate();
+            treeTemplate.ItemsSource = new Binding("Children");
+            treeTemplate.VisualTree = new FrameworkElementFactory(typeof(TextBlock));
+            treeTemplate.VisualTree.SetBinding(TextBlock.TextProperty, new Binding("DisplayName"));
+            treeView1.ItemTemplate = treeTemplate;
+            treeView1.Height = 180;
+            grid1.Width = 280;
+            Fill(grid1, Fill(new StackPanel(),
+                Caption(label1, "Options"),
+                Caption(checkBox_RefreshUI, "Refresh UI"),
+                Caption(checkBox_StatusLink, "Status Link"),
+                Caption(checkBox_SimulateComm1, "Log Read Register"),
+                Caption(checkBox_SimulateComm, "Log Write Register"),
+                Caption(checkBox_AutoExitMsgBox, "Auto Exit Message Box"),
+                treeView1,
+                Group(groupBox0, "I2C / Chip ID",
+                    Row(Caption(label44, "Slave ID:"), textBox_SlvID),
+                    Row(Caption(label45, "UID:"), textBox_UID1),
+                    Row(Caption(new Label(), "I2C Addr:"), textBox_SetI2CAddr),
+                    Row(Caption(new Label(), "Chip ID:"), textBox_SetChipID),
+                    Row(Caption(btn_ReadID, "Read ID"), Caption(btn_WriteID, "Write ID")))));
 
             tabControl1 = new TabControl();
             tabControl1.SelectionChanged += tabControl1_SelectionChanged;
@@ -385,6 +424,25 @@ namespace Prod_FT1601Debugger
             radioBtn_HallextEn = new RadioButton();
             radioBtn_HallextEn.Checked += radioBtn_HallextEn_Checked;
 
+            slider_ModelSel.Minimum = 0;
+            slider_ModelSel.Maximum = 3;
+            slider_ModelSel.Width = 160;
+            Fill(model_sel, slider_ModelSel);
+            Group(groupBox22, "FG/RD",
+                Row(Caption(label_FGRD, "FG/RD:"), comboBox_FGRD),
+                Row(Caption(label_BemfHysAdj, "BEMF Hys Adj:"), comboBox_BemfHysAdj),
+                Row(Caption(label_HallInv, "Hall Inv:"), Pair(radioBtn_HallInvDis, radioBtn_HallInvEn)),
+                Row(Caption(label_SpeedMod, "Speed Mode:"), Row(Caption(radioBtn_SpeedModDis, "PWM"), Caption(radioBtn_SpeedModEn, "I2C"))),
+                Row(Caption(Speed_Sel, "Speed Pin:"), comboBox_Speed_Pin),
+                Row(Caption(label_PwmFPGAEn, "PWM FPGA:"), Pair(radioBtn_PwmFPGADis, radioBtn_PwmFPGAEn)),
+                Row(Caption(label_STADutySel, "STA Duty Sel:"), Pair(radioBtn_STADutySelDis, radioBtn_STADutySelEn)),
+                Row(Caption(label_DutyStep, "Duty Step:"), comboBox_DutyStep),
+                Row(Caption(label_QuickSTAEN, "Quick STA:"), Pair(radioBtn_QuickSTADis, radioBtn_QuickSTAEn)),
+                Row(Caption(label_PWMISD, "PWM ISD:"), Pair(radioBtn_PwmISDDis, radioBtn_PwmISDEn)),
+                Row(Caption(label_ModeSel, "Mode Sel:"), model_sel),
+                Row(Caption(label_DrvMode, "Drive Mode:"), Pair(radioBtn_DrvModeDis, radioBtn_DrvModeEn)),
+                Row(Caption(label_Hallext, "Hall Ext:"), Pair(radioBtn_HallextDis, radioBtn_HallextEn)));
+
             // Protection
             groupBox_Protection = new GroupBox();
             label_FaultRB = new Label();
@@ -413,6 +471,14 @@ namespace Prod_FT1601Debugger
             label_LCPSel = new Label();
             comboBox_LCPSel = new ComboBox();
             comboBox_LCPSel.SelectionChanged += comboBox_LCPSel_SelectionChanged;
+
+            Group(groupBox_Protection, "Protection",
+                Row(Caption(label_FaultRB, "Fault Release:"), comboBox_FaultRB),
+                Row(Caption(label_StallDIS, "Stall:"), Pair(radioBtn_StallDis, radioBtn_StallEn)),
+                Row(Caption(label_hall_plate, "Hall Plate:"), Pair(radioBtn_HallPlateDis, radioBtn_HallPlateEn)),
+                Row(Caption(label_SlpDis, "Sleep:"), Pair(radioBtn_SlpDis, radioBtn_SlpEn)),
+                Row(Caption(label_LCPDis, "LCP:"), Pair(radioBtn_LCPDis, radioBtn_LCPEn)),
+                Row(Caption(label_LCPSel, "LCP Sel:"), comboBox_LCPSel));
 
             // Lead / lag
             groupBox1 = new GroupBox();
@@ -497,8 +563,26 @@ namespace Prod_FT1601Debugger
             textBox_Ki.LostFocus += textBox_Ki_LostFocus;
             textBlock_Ki = new TextBlock();
 
+            Group(groupBox1, "Drive Control",
+                Row(Caption(label_risecfg, "Rise Cfg:"), comboBox_risecfg),
+                Row(Caption(label_fallcfg, "Fall Cfg:"), comboBox_fallcfg),
+                Row(Caption(label_AutoLeadEn, "Auto Lead:"), Pair(radioBtn_AutoLeadDis, radioBtn_AutoLeadEn)),
+                Row(Caption(label_StaLeadLag, "Start Lead/Lag:"), slider_StaLeadLag, textBox_StaLeadLag, textBlock_StaLeadLag),
+                Row(Caption(label_AutoLeadRange, "Auto Lead Range:"), Row(Caption(radioBtn_AutoLeadRangeDis, "0"), Caption(radioBtn_AutoLeadRangeEn, "1"), Caption(radioBtn_AutoLeadRangeThrid, "2"))),
+                Row(Caption(label_AutoLeadSeep, "Auto Lead Step:"), slider_AutoLead, textBox_AutoLeadSeep, textBlock_auto_lead_step),
+                Row(Caption(label_AutoLeadSrc, "Auto Lead Source:"), Row(Caption(radioBtn_AutoLeadSrcZero, "0"), Caption(radioBtn_AutoLeadSrcOne, "1"))),
+                Row(Caption(label_leadlag0, "Lead/Lag 0:"), slider_LeadLag0, textBox_LeadLag0, textBlock_LeadLag0),
+                Row(Caption(label_leadlag1, "Lead/Lag 1:"), slider_LeadLag1, textBox_LeadLag1, textBlock_LeadLag1),
+                Row(Caption(label_leadlag2, "Lead/Lag 2:"), slider_LeadLag2, textBox_LeadLag2, textBlock_LeadLag2),
+                Row(Caption(label_leadlag3, "Lead/Lag 3:"), slider_LeadLag3, textBox_LeadLag3, textBlock_LeadLag3),
+                Row(Caption(label_Kp, "Kp:"), slider_Kp, textBox_Kp, textBlock_Kp),
+                Row(Caption(label_Ki, "Ki:"), slider_Ki, textBox_Ki, textBlock_Ki));
+            Tab(tabItem1, "Setting1", groupBox22, groupBox_Protection, groupBox1);
+
             tabItem2 = new TabItem();
             groupBox2 = new GroupBox();
+
+            Tab(tabItem2, "Reserved", Group(groupBox2, "Reserved"));
 
             // Register tab
             tabItem3 = new TabItem();
@@ -597,6 +681,29 @@ namespace Prod_FT1601Debugger
             radioBtn_StallThrDis.Checked += radioBtn_StallCfgDis_Checked;
             radioBtn_StallThrEn = new RadioButton();
             radioBtn_StallThrEn.Checked += radioBtn_StallCfgEn_Checked;
+
+            Tab(tabItem3, "Setting3", Group(groupBox3, "Registers",
+                Row(Caption(label_0xE1, "0xE1:"), text_0xE1),
+                Row(Caption(label_0xE2, "0xE2:"), text_0xE2),
+                Row(Caption(label_0xE3, "0xE3:"), text_0xE3),
+                Row(Caption(label_0xE4, "0xE4:"), text_0xE4),
+                Row(Caption(label_0xE5, "0xE5:"), text_0xE5),
+                Row(Caption(label_0xE6, "0xE6:"), text_0xE6),
+                Row(Caption(label_0xF9, "0xF9:"), text_0xF9, Caption(btn_write_F9, "Write F9")),
+                Row(Caption(label_0x85, "0x85:"), text_0x85, Caption(checkBox_0x85, "Manual")),
+                Row(Caption(btn_ReadBack, "Read Back"), Caption(curve_test_btn, "Curve Test")),
+                Row(Caption(label_PwmOFFDIS, "PWM OFF:"), Pair(radioBtn_PwmOFFDis, radioBtn_PwmOFFEn)),
+                Row(Caption(label_AutoLeadWin, "Auto Lead Window:"), Pair(radioBtn_AutoLeadWinDis, radioBtn_AutoLeadWinEn)),
+                Row(Caption(label_AutoLeadAccurate, "Auto Lead Accurate:"), Pair(radioBtn_AutoLeadAccurateDis, radioBtn_AutoLeadAccurateEn)),
+                Row(Caption(label_Hall_inm_dis, "Hall Inm:"), Pair(radioBtn_HallInmDis, radioBtn_HallInmEn)),
+                Row(Caption(label_HallInm, "Hall Inm Mode:"), comboBox_HallInm),
+                Row(Caption(label_HallHori, "Hall Hori:"), slider_HallHori, textBox_HallHori),
+                Row(Caption(label_HallHos, "Hall Hos:"), slider_HallHos, textBox_HallHos),
+                Row(Caption(label_OcpDis, "OCP:"), Pair(radioBtn_OcpDis, radioBtn_OcpEn)),
+                Row(Caption(label_OtpDis, "OTP:"), Pair(radioBtn_OtpDis, radioBtn_OtpEn)),
+                Row(Caption(label_OvpDis, "OVP:"), Pair(radioBtn_OvpDis, radioBtn_OvpEn)),
+                Row(Caption(label_UVLOThr, "UVLO Threshold:"), Pair(radioBtn_UVLOThrDis, radioBtn_UVLOThrEn)),
+                Row(Caption(label_StallThr, "Stall Threshold:"), Pair(radioBtn_StallThrDis, radioBtn_StallThrEn))));
 
             // Speed curve tab
             tabItem4 = new TabItem();
@@ -715,6 +822,45 @@ namespace Prod_FT1601Debugger
             slider_Spdctrl_curve.ValueChanged += slider_Spdctrl_ValueChanged;
             slider_Spdctrl_curve.MouseWheel += slider_Spdctrl_MouseWheel;
 
+            // the speed curve and the characteristic curve share one place; the characteristic curve shows first
+            Grid gridCurve = new Grid();
+            gridCurve.Width = 900;
+            gridCurve.Height = 360;
+            outputControl.Visibility = Visibility.Hidden;
+            Fill(gridCurve, outputControl, runningContentControl);
+            textBlock_PwmXON.Text = "0";
+            textBlock_PwmXP.Text = "0";
+            textBlock_PwmYON.Text = "0";
+            textBlock_PwmY50.Text = "0";
+            textBlock_PwmY75.Text = "0";
+            textBlock_PwmYMax.Text = "0";
+            Tab(tabItem4, "Curve", gridCurve, Fill(new StackPanel(),
+                Row(Caption(label_SpdLoopEN, "Speed Loop:"), Pair(radioBtn_SpdLoopDis, radioBtn_SpdLoopEn)),
+                Fill(curve_sel_stackpanel, Row(Caption(label_CurveSEL, "Curve Sel:"), Pair(radioBtn_CurveSELDis, radioBtn_CurveSELEn))),
+                Fill(spd_100EN, Row(Caption(label_Spd100En, "Speed 100%:"), Pair(radioBtn_Spd100Dis, radioBtn_Spd100En))),
+                Row(Caption(label_PwmX_On, "PWM X On:"), slider_PwmXON, textBox_PwmXON, textBlock_PwmXON),
+                Row(Caption(label_PwmX_P, "PWM X P:"), slider_PwmXP, textBox_PwmXP, textBlock_PwmXP),
+                Fill(pwmDisPlayPanel,
+                    Row(Caption(label_PwmY_On, "PWM Y On:"), slider_PwmYON, textBox_PwmYON, textBlock_PwmYON),
+                    Row(Caption(label_PwmY_50, "PWM Y 50:"), slider_PwmY50, textBox_PwmY50, textBlock_PwmY50),
+                    Row(Caption(label_PwmY_75, "PWM Y 75:"), slider_PwmY75, textBox_PwmY75, textBlock_PwmY75),
+                    Row(Caption(label_PwmY_Max, "PWM Y Max:"), slider_PwmYMax, textBox_PwmYMax, textBlock_PwmYMax))),
+                Fill(new StackPanel(),
+                Fill(closeSelectionDisplayPanel,
+                    Row(Caption(label_JiDuiShu, "Pole Pairs:"), comboBox_JiDuiShu),
+                    Row(Caption(label_SpdZoom, "Speed Zoom:"), comboBox_SpdZoom),
+                    Row(Caption(Kpi_Sel, "KPI Sel:"), comboBox_Kpi_Sel)),
+                Fill(yaxis_scale_config,
+                    Row(Caption(label_yasix_max, "Y Axis Max:"), yaxis_max),
+                    Row(Caption(label_yasix_min, "Y Axis Min:"), yaxis_min)),
+                Fill(speedCtrlCloseDisplayPanel,
+                    Row(Caption(label_SpdMin_Label, "Min Speed (RPM):"), Spd_Min_TextBox, spd_min_int),
+                    Row(Caption(label_SpdMax_Label, "Max Speed (RPM):"), Spd_Max_TextBox, spd_max_int)),
+                Fill(speedOpenDisplayPanel, Fill(speedCloseDisplayPanel,
+                    Row(Caption(label_SpdMin, "Speed Min:"), slider_SpdMin, textBox_SpdMin, textBlock_SpdMin),
+                    Row(Caption(label_SpdMax, "Speed Max:"), slider_SpdMax, textBox_SpdMax, textBlock_SpdMax))),
+                Row(Caption(new Label(), "Speed Control:"), slider_Spdctrl_curve, slider_Spdctrl_curve_textbox, slider_Spdctrl_curve_textbox_p)));
+
             // Debug tab
             tabItem6 = new TabItem();
             groupBox6 = new GroupBox();
@@ -757,6 +903,17 @@ namespace Prod_FT1601Debugger
             Label_Unit4 = new Label();
             textBox_boot = new TextBox();
 
+            lblMessage.Content = "IDLE";
+            Group(groupBox6, "Status",
+                Row(Caption(label_DebugConfig, "Debug Config:"), comboBox_DebugConfig, temp_1, temp_2),
+                Row(Caption(label_DebugCT, "Debug CT:"), Pair(radioBtn_DebugCTDis, radioBtn_DebugCTEn), temp_3),
+                Row(Caption(label_Spdctrl, "Speed Control:"), slider_Spdctrl, textBox_Spdctrl, text_Spdctrl, Caption(label_BaiFenHao, "%"), Caption(label_RPM, "RPM")),
+                Row(Caption(label93, "Motor Status:"), textBox_MotorStatus, lblMessage),
+                Row(Caption(label_SpdCode, "Speed Code:"), textBox_SpdCode, textBox_SpdCode1, Caption(Label_Unit1, "%"), Caption(Label_Unit2, "RPM")),
+                Row(Caption(label_Speed, "Speed:"), textBox_Speed, Caption(Label_Unit3, "RPM")),
+                Row(Caption(label_Pwmfin, "PWM Fin:"), textBox_Pwmfin1, textBox_Pwmfin, Caption(Label_Unit4, "%")),
+                Row(Caption(label_boot, "Boot:"), textBox_boot));
+
             // Fault status
             groupBox7 = new GroupBox();
             label30 = new Label();
@@ -775,6 +932,16 @@ namespace Prod_FT1601Debugger
             ellipse_OVP = new Ellipse();
             ellipse_TSD0 = new Ellipse();
             ellipse_OCP = new Ellipse();
+
+            Group(groupBox7, "Fault Status",
+                Row(Caption(label30, "Fault Status:"), textBox_FaultStatus),
+                Row(ellipse_LCPV, Caption(label_LCPV, "LCP V")),
+                Row(ellipse_LCPU, Caption(label_LCPU, "LCP U")),
+                Row(ellipse_Stall0, Caption(label_Stall0, "Stall")),
+                Row(ellipse_UVLO, Caption(label_UVLO, "UVLO")),
+                Row(ellipse_OVP, Caption(label_OVP, "OVP")),
+                Row(ellipse_TSD0, Caption(label_TSD0, "TSD")),
+                Row(ellipse_OCP, Caption(label_OCP, "OCP")));
 
             // On / off test
             inner_OnOff = new GroupBox();
@@ -807,8 +974,21 @@ namespace Prod_FT1601Debugger
             label_FailCnt = new Label();
             textBox_FailCnt = new TextBox();
 
+            Group(inner_OnOff, "On/Off Test",
+                Row(Caption(label_OnOffEn, "On/Off Test:"), Caption(checkBox_EnNewOnOffTest, "Enable"), Caption(checkBox_DirSwitch, "Direction Switch")),
+                Row(Caption(label_StartDuty, "Start Duty:"), textBox_StartDuty, Caption(label_StartUnit, "%")),
+                Row(Caption(label_StartTime, "Start Time:"), textBox_StartDurationTime, Caption(label_StartDurationUnit, "s")),
+                Row(Caption(label_StopDuty, "Stop Duty:"), textBox_StopDuty, Caption(label_StopUnit, "%")),
+                Row(Caption(label_StopTime, "Stop Time:"), textBox_StopDurationTime, Caption(label_StopDurationUnit, "s")),
+                Row(Caption(label_TotalCnt, "Total Count:"), textBox_TotalOnOffCnt),
+                Row(Caption(label_ExeCnt, "Executed:"), textBox_DoneCnt),
+                Row(Caption(label_FailCnt, "Failed:"), textBox_FailCnt));
+
             tabItem5 = new TabItem();
             groupBox5 = new GroupBox();
+
+            Tab(tabItem5, "Protect&Other", Group(groupBox5, "Other"));
+            Tab(tabItem6, "Display", groupBox6, groupBox7, inner_OnOff);
 
             // EFuse tab
             tabItem7 = new TabItem();
@@ -849,6 +1029,19 @@ namespace Prod_FT1601Debugger
             textBox_FailedCnt.KeyDown += textBox_FailedCnt_KeyDown;
             textBox_FailedCnt.LostFocus += textBox_FailedCnt_LostFocus;
 
+            textBox_CodeFile.Width = 400;
+            Tab(tabItem7, "Download", Fill(new StackPanel(),
+                Row(Caption(btn_Generate, "Generate"), Caption(btn_WriteEfuse, "Write Efuse"), Caption(btn_Verify, "Verify"),
+                    Caption(checkBox_Vertify_ccfg1, "CCFG1"), Caption(checkBox_Vertify_ccfg2, "CCFG2")),
+                Row(Caption(label_CodeFile, "Code File:"), textBox_CodeFile, Caption(btn_Open, "Open...")),
+                Row(Caption(label_SrcCodeFile, "Source CRC:"), Caption(label_SrcCrc, "0x0000")),
+                Row(Caption(label_ChipCode, "Chip CRC:"), Caption(label_TargetCrc, "0x0000"), ellipse_Verify, label_VerifyStatus),
+                Row(Caption(label_CodeFileAddress, "I2C Address:"), label_Bin_I2CAddr),
+                Row(label_ext_hall, label_write_ext_hall),
+                Row(Caption(checkBox_EnableWritingMode, "Writing Mode")),
+                Row(Caption(label_WriteTotalCnt, "Total:"), textBox_TotalCnt, Caption(label_WritePassedCnt, "Passed:"), textBox_PassedCnt,
+                    Caption(label_WriteFailedCnt, "Failed:"), textBox_FailedCnt)));
+
             // Command buttons and status bar
             btnRead = new Button();
             btnRead.Click += btnRead_Click;
@@ -861,6 +1054,109 @@ namespace Prod_FT1601Debugger
             checkBox_keepreading = new CheckBox();
             statusBar1 = new StatusBar();
             StatusLed = new Ellipse();
+
+            // ExecuteDebugOpt animates StatusLed by its name
+            StatusLed.Name = "StatusLed";
+            NameScope.SetNameScope(this, new NameScope());
+            RegisterName(StatusLed.Name, StatusLed);
+            statusBar1.Items.Add(StatusLed);
+
+            // Window content
+            DockPanel dockMain = new DockPanel();
+            DockPanel.SetDock(menuMain, Dock.Top);
+            DockPanel.SetDock(statusBar1, Dock.Bottom);
+            StackPanel commandRow = Row(Caption(btnRead, "Read"), Caption(btnDebug, "Debug"), Caption(btnStartBw, "Stop"),
+                Caption(btn_OnOffTest, "On/Off Test"), Caption(checkBox_keepreading, "Keep Reading"));
+            DockPanel.SetDock(commandRow, Dock.Bottom);
+            DockPanel.SetDock(grid1, Dock.Left);
+            Fill(dockMain, menuMain, statusBar1, commandRow, grid1, tabControl1);
+            Fill(mainGrid, dockMain);
+            Width = 1280;
+            Height = 860;
+        }
+
+        /// <summary>
+        /// Sets the caption of a label, button, check box or radio button
+        /// </summary>
+        private static T Caption<T>(T control, string strCaption) where T : ContentControl
+        {
+            control.Content = strCaption;
+            return control;
+        }
+
+        /// <summary>
+        /// Adds the elements to a panel
+        /// </summary>
+        private static T Fill<T>(T panel, params UIElement[] elements) where T : Panel
+        {
+            foreach (UIElement element in elements)
+            {
+                panel.Children.Add(element);
+            }
+            return panel;
+        }
+
+        /// <summary>
+        /// Lays the controls out in one row, the caption label first
+        /// </summary>
+        private static StackPanel Row(params FrameworkElement[] controls)
+        {
+            StackPanel row = new StackPanel();
+            row.Orientation = Orientation.Horizontal;
+            row.Margin = new Thickness(2);
+            foreach (FrameworkElement control in controls)
+            {
+                control.VerticalAlignment = VerticalAlignment.Center;
+                control.Margin = new Thickness(2, 0, 6, 0);
+                if (double.IsNaN(control.Width))
+                {
+                    if (control is Label && row.Children.Count == 0)
+                        control.Width = 130;
+                    else if (control is Slider || control is ComboBox)
+                        control.Width = 160;
+                    else if (control is TextBox || control is TextBlock)
+                        control.Width = 60;
+                    else if (control is Ellipse)
+                        control.Width = control.Height = 12;
+                }
+                if (control is Slider)
+                    ((Slider)control).IsSnapToTickEnabled = true;
+                if (control is Ellipse)
+                    ((Ellipse)control).Fill = System.Windows.Media.Brushes.LightGray;
+                row.Children.Add(control);
+            }
+            return row;
+        }
+
+        /// <summary>
+        /// A Disable/Enable radio pair in a row of its own, so that the two make one group
+        /// </summary>
+        private static StackPanel Pair(RadioButton radioBtnDis, RadioButton radioBtnEn)
+        {
+            return Row(Caption(radioBtnDis, "Disable"), Caption(radioBtnEn, "Enable"));
+        }
+
+        /// <summary>
+        /// Stacks the rows as the content of a group box
+        /// </summary>
+        private static GroupBox Group(GroupBox groupBox, string strHeader, params UIElement[] rows)
+        {
+            groupBox.Header = strHeader;
+            groupBox.Content = Fill(new StackPanel(), rows);
+            groupBox.Margin = new Thickness(4);
+            return groupBox;
+        }
+
+        /// <summary>
+        /// Puts the sections side by side on a tab page and adds the page to the tab control
+        /// </summary>
+        private void Tab(TabItem tabItem, string strHeader, params UIElement[] sections)
+        {
+            ScrollViewer scrollViewer = new ScrollViewer();
+            scrollViewer.Content = Fill(new WrapPanel(), sections);
+            tabItem.Header = strHeader;
+            tabItem.Content = scrollViewer;
+            tabControl1.Items.Add(tabItem);
         }
         #endregion
     }
