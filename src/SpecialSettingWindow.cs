@@ -91,6 +91,7 @@ namespace Prod_FT1601Debugger
             checkBox_0x85.IsChecked = mainWindow.checkBox_0x85.IsChecked;
             btn_write_F9.Click += new RoutedEventHandler(mainWindow.btn_write_F9_Click);
             btn_ReadBack.Click += new RoutedEventHandler(mainWindow.btn_ReadBack_Click);
+            curve_test_btn.Click += new RoutedEventHandler(mainWindow.TestCurve);
 
             CommonFunc.SetBinding2TextBox(mainWindow.textBox_SlvID, textBox_SlvID);
             textBox_SlvID.LostFocus += new RoutedEventHandler(mainWindow.textBox_SlvID_LostFocus);

@@ -51,6 +51,13 @@ namespace Prod_FT1601Debugger
                 outputControl.Visibility = Visibility.Hidden;
                 runningContentControl.Visibility = Visibility.Visible;
                 isShowRunningPoint = false;
+                // 3s 后自动切回转速曲线
+                if (autoChangeViewThread == null)
+                {
+                    unOptionTime = System.DateTime.Now;
+                    autoChangeViewThread = new Thread(AutoChangeView);
+                    autoChangeViewThread.Start();
+                }
             }
 
             unOptionTime = System.DateTime.Now;

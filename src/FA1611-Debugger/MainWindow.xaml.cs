@@ -739,6 +739,7 @@ namespace Prod_FT1601Debugger
             slider_PwmXP.MouseWheel += slider_PwmXP_MouseWheel;
             textBox_PwmXP = new TextBox();
             textBox_PwmXP.KeyDown += textBox_PwmXP_KeyDown;
+            textBox_PwmXP.TextChanged += textBox_PWMXP_TextChange;
             textBlock_PwmXP = new TextBlock();
             pwmDisPlayPanel = new StackPanel();
             label_PwmY_On = new Label();
@@ -747,6 +748,7 @@ namespace Prod_FT1601Debugger
             slider_PwmYON.MouseWheel += slider_PwmYON_MouseWheel;
             textBox_PwmYON = new TextBox();
             textBox_PwmYON.KeyDown += textBox_PwmYON_KeyDown;
+            textBox_PwmYON.TextChanged += textBox_PWMYON_TextChange;
             textBlock_PwmYON = new TextBlock();
             label_PwmY_50 = new Label();
             slider_PwmY50 = new Slider();
@@ -754,6 +756,7 @@ namespace Prod_FT1601Debugger
             slider_PwmY50.MouseWheel += slider_PwmY50_MouseWheel;
             textBox_PwmY50 = new TextBox();
             textBox_PwmY50.KeyDown += textBox_PwmY50_KeyDown;
+            textBox_PwmY50.TextChanged += textBox_PWMYM50_TextChange;
             textBlock_PwmY50 = new TextBlock();
             label_PwmY_75 = new Label();
             slider_PwmY75 = new Slider();
@@ -761,6 +764,7 @@ namespace Prod_FT1601Debugger
             slider_PwmY75.MouseWheel += slider_PwmY75_MouseWheel;
             textBox_PwmY75 = new TextBox();
             textBox_PwmY75.KeyDown += textBox_PwmY75_KeyDown;
+            textBox_PwmY75.TextChanged += textBox_PWMYM75_TextChange;
             textBlock_PwmY75 = new TextBlock();
             label_PwmY_Max = new Label();
             slider_PwmYMax = new Slider();
@@ -768,6 +772,7 @@ namespace Prod_FT1601Debugger
             slider_PwmYMax.MouseWheel += slider_PwmYMax_MouseWheel;
             textBox_PwmYMax = new TextBox();
             textBox_PwmYMax.KeyDown += textBox_PwmYMax_KeyDown;
+            textBox_PwmYMax.TextChanged += textBox_PWMYMAX_TextChange;
             textBlock_PwmYMax = new TextBlock();
             closeSelectionDisplayPanel = new StackPanel();
             label_JiDuiShu = new Label();
@@ -815,6 +820,8 @@ namespace Prod_FT1601Debugger
             slider_SpdMax.MouseWheel += slider_SpdMax_MouseWheel;
             textBox_SpdMax = new TextBox();
             textBox_SpdMax.KeyDown += textBox_SpdMax_KeyDown;
+            textBox_SpdMax.LostFocus += textBox_SpdMax_LostFocus;
+            textBox_SpdMax.TextChanged += textBox_SpdMax_TextChange;
             textBlock_SpdMax = new TextBlock();
             slider_Spdctrl_curve_textbox = new TextBox();
             slider_Spdctrl_curve_textbox_p = new TextBox();

@@ -34,7 +34,9 @@ namespace Prod_FT1601Debugger {
         /// </summary>
         /// <returns></returns>
         public int ReadRegister() {
-            return 0;
+            int iRet = ReadRegis();
+            RefreshUI();
+            return iRet;
         }
 
         /// <summary>
@@ -59,7 +61,7 @@ namespace Prod_FT1601Debugger {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void TestCurve(object sender, RoutedEventArgs e) {
+        public void TestCurve(object sender, RoutedEventArgs e) {
             if (isSpeedCurveRunning) {
                 m_outputChart.StopDrawingSpeedCurve();
                 isSpeedCurveRunning = false;

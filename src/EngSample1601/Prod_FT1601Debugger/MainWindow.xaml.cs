@@ -56,7 +56,7 @@ namespace Prod_FT1601Debugger
                         }
                         if (m_byCommunicationStatus == 1)
                         {
-                            return iRetVal;
+                            return 1;
                         }
                     }
                 }
@@ -79,14 +79,14 @@ namespace Prod_FT1601Debugger
                 if (bySpeedMode != 1)
                 {
                     mRslt = MessageBox.Show("Please stop motor first and try again.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
-                    return iRetVal;
+                    return 1;
                 }
 				else if (m_eBtnOptType != E_BtnOptType.eBtn_OPT_ON_OFF_TEST)
 				{
                     mRslt = MessageBox.Show("Do you want to execute this operation? It will stop motor if you do", "Warning", MessageBoxButton.OKCancel, MessageBoxImage.Warning, MessageBoxResult.OK);
                     if (mRslt == MessageBoxResult.Cancel)
                     {
-                        return iRetVal;
+                        return 1;
                     }
                 }
 
@@ -468,6 +468,7 @@ namespace Prod_FT1601Debugger
             int dg = Convert.ToInt32(sld.Value);
             
             m_sMotorParamCfg.m_sHallCfg.iHallHori = dg;
+            textBox_HallHori.Text = Convert.ToString(dg);
             
         }
         public void slider_HallHori_MouseWheel(object sender, MouseWheelEventArgs e)
@@ -513,6 +514,7 @@ namespace Prod_FT1601Debugger
             int dg = Convert.ToInt32(sld.Value);
             
             m_sMotorParamCfg.m_sHallCfg.iHallHos = dg;
+            textBox_HallHos.Text = Convert.ToString(dg);
             
         }
         public void slider_HallHos_MouseWheel(object sender, MouseWheelEventArgs e)
@@ -587,6 +589,7 @@ namespace Prod_FT1601Debugger
             int dg = Convert.ToInt32(sld.Value);
 
             m_sMotorParamCfg.m_sDriveControlCfg.iLeadLag0 = dg;
+            textBox_LeadLag0.Text = Convert.ToString(dg);
 
             double dleadAngle = HandleLeadLag0Display(dg);
             textBlock_LeadLag0.Text = Convert.ToString(dleadAngle) + "°";
@@ -665,6 +668,7 @@ namespace Prod_FT1601Debugger
             byte by = (byte)sld.Value;
 
             m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag1 = by;
+            textBox_LeadLag1.Text = Convert.ToString(by);
 
             double dLagAngle = HandleLeadLag123Display(by);
             String strAngle = textBlock_LeadLag0.Text;
@@ -739,6 +743,7 @@ namespace Prod_FT1601Debugger
             byte by = (byte)sld.Value;
 
             m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag2 = by;
+            textBox_LeadLag2.Text = Convert.ToString(by);
 
             double dLagAngle = HandleLeadLag123Display(by);
             String strAngle = textBlock_LeadLag1.Text;
@@ -803,6 +808,7 @@ namespace Prod_FT1601Debugger
             byte by = (byte)sld.Value;
 
             m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag3 = by;
+            textBox_LeadLag3.Text = Convert.ToString(by);
 
             double dLag2Angle = HandleLeadLag123Display(by);
             String strAngle = textBlock_LeadLag2.Text;

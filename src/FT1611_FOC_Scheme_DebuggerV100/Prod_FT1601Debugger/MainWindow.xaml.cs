@@ -381,6 +381,7 @@ namespace Prod_FT1601Debugger
             Slider slider = sender as Slider;
             byte byValue = (byte)slider.Value;
             m_sMotorParamCfg.m_sDriveControlCfg.byStaLeadLag = byValue;
+            this.textBox_StaLeadLag.Text = Convert.ToString(byValue);
             this.textBlock_StaLeadLag.Text = Convert.ToString(HandleStaLeadLagDisplay(byValue)) + "°";
 
         }
@@ -446,6 +447,7 @@ namespace Prod_FT1601Debugger
             Slider slider = sender as Slider;
             int iValue = (int)slider.Value;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.iKp = iValue;
+            this.textBox_Kp.Text = Convert.ToString(iValue);
             this.textBlock_Kp.Text = Convert.ToString(HandleKpDisplay(iValue));
 
         }
@@ -493,6 +495,7 @@ namespace Prod_FT1601Debugger
             Slider slider = sender as Slider;
             int iValue = (int)slider.Value;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.iKi = iValue;
+            this.textBox_Ki.Text = Convert.ToString(iValue);
             this.textBlock_Ki.Text = Convert.ToString(HandleKiDisplay(iValue));
 
         }
