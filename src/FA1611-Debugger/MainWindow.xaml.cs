@@ -426,6 +426,7 @@ namespace Prod_FT1601Debugger
 
             slider_ModelSel.Minimum = 0;
             slider_ModelSel.Maximum = 3;
+            slider_ModelSel.IsSnapToTickEnabled = true;
             slider_ModelSel.Width = 160;
             Fill(model_sel, slider_ModelSel);
             Group(groupBox22, "FG/RD",
