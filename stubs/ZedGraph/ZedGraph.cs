@@ -96,8 +96,8 @@ namespace ZedGraph
 
     public class CurveItem
     {
-        public string Label;
-        public Color Color;
+        internal string Label;
+        internal Color Color;
         public IPointList Points { get; internal set; }
 
         internal PointPair[] Snapshot()
@@ -118,12 +118,12 @@ namespace ZedGraph
 
     public class LineItem : CurveItem
     {
-        public SymbolType Symbol;
+        internal SymbolType Symbol;
     }
 
     public class Fill
     {
-        public Color Color;
+        internal Color Color;
 
         public Fill(Color color)
         {
@@ -151,7 +151,7 @@ namespace ZedGraph
     {
         private double m_dMin, m_dMax = 1, m_dMajorStep = 0.1;
 
-        public bool MinAuto = true;
+        internal bool MinAuto = true;
         public bool MaxAuto = true;
         public bool MajorStepAuto = true;
 
