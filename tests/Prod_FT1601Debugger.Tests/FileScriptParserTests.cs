@@ -40,6 +40,29 @@ namespace Prod_FT1601Debugger.Tests
         }
 
         [Fact]
+        public void LoadConfigReadsBackWhatSaveConfigWrote()
+        {
+            FileScriptParser parser = NewParser();
+            parser.m_byHallInm = 1;
+            parser.m_iHallHos = -32;
+            parser.m_fPwmFin = 12.5f;
+            parser.m_byE6 = 0x20;
+            parser.m_DirSwitch = 1;
+            string strFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".pfd");
+            Assert.Equal(0, parser.SaveConfig(strFile));
+
+            FileScriptParser loaded = NewParser();
+            Assert.Equal(0, loaded.LoadConfig(strFile));
+            File.Delete(strFile);
+
+            Assert.Equal(1, loaded.m_byHallInm);
+            Assert.Equal(-32, loaded.m_iHallHos);
+            Assert.Equal(12.5f, loaded.m_fPwmFin);
+            Assert.Equal(0x20, loaded.m_byE6);
+            Assert.Equal(1, loaded.m_DirSwitch);
+        }
+
+        [Fact]
         public void SaveConfigReturnsOneWhenTheFileCannotBeWritten()
         {
             string strFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "missing", "a.pfd");
