@@ -682,6 +682,7 @@ namespace Prod_FT1601Debugger {
                 }
                 Spd_Max_Cacul_Logic(); //ËÙ¶È×î´ó»¬¶¯Ìõ Öµ¼ÆËãË¢ÐÂ
                 Spd_Min_Cacul_Logic(); //ËÙ¶È×îÐ¡»¬¶¯Ìõ Öµ¼ÆËãË¢ÐÂ
+                BeginDrawCurve();
             }
         }
         /// <summary>

@@ -128,7 +128,7 @@ namespace Prod_FT1601Debugger
                 separator = comboxStr.Split();
                 comboxDigit = Convert.ToDouble(separator[0]);
             }
-            float sign_max = float.Parse(Spd_Max_TextBox.Text);
+            float sign_max = float.Parse(Spd_Max_TextBox.Text == "" ? "0" : Spd_Max_TextBox.Text);
             float sign_pwmXON = float.Parse(textBlock_PwmXON.Text);
             float sign_pwmXP = float.Parse(textBlock_PwmXP.Text);
              byte b_speed100 = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_100_En;

@@ -491,6 +491,8 @@ namespace Prod_FT1601Debugger
             comboBox_fallcfg.SelectionChanged += comboBox_fallcfg_SelectionChanged;
             label_AutoLeadEn = new Label();
             radioBtn_AutoLeadDis = new RadioButton();
+            // Auto Lead starts disabled, so that Setting2ParamDisplay keeps the Rise/Fall Cfg it selects
+            radioBtn_AutoLeadDis.IsChecked = true;
             radioBtn_AutoLeadDis.Checked += radioBtn_AutoLeadDis_Checked;
             radioBtn_AutoLeadEn = new RadioButton();
             radioBtn_AutoLeadEn.Checked += radioBtn_AutoLeadEn_Checked;
@@ -891,6 +893,10 @@ namespace Prod_FT1601Debugger
             textBox_Spdctrl.LostFocus += textBox_Spdctrl_LostFocus;
             text_Spdctrl = new TextBox();
             text_Spdctrl.KeyDown += text_Spdctrl_KeyDown;
+            // the Curve tab's speed control mirrors this one
+            CommonFunc.SetBinding2Slider(slider_Spdctrl, slider_Spdctrl_curve);
+            CommonFunc.SetBinding2TextBox(textBox_Spdctrl, slider_Spdctrl_curve_textbox);
+            CommonFunc.SetBinding2TextBox(text_Spdctrl, slider_Spdctrl_curve_textbox_p);
             label_BaiFenHao = new Label();
             label_RPM = new Label();
             label93 = new Label();
