@@ -916,13 +916,19 @@ namespace Prod_FT1601Debugger
             textBox_Pwmfin = new TextBox();
             Label_Unit4 = new Label();
             textBox_boot = new TextBox();
+            StatusLed = new Ellipse();
+
+            // ExecuteDebugOpt animates StatusLed by its name; it sits beside lblMessage, as InitUserControl rebuilds statusBar1
+            StatusLed.Name = "StatusLed";
+            NameScope.SetNameScope(this, new NameScope());
+            RegisterName(StatusLed.Name, StatusLed);
 
             lblMessage.Content = "IDLE";
             Group(groupBox6, "Status",
                 Row(Caption(label_DebugConfig, "Debug Config:"), comboBox_DebugConfig, temp_1, temp_2),
                 Row(Caption(label_DebugCT, "Debug CT:"), Pair(radioBtn_DebugCTDis, radioBtn_DebugCTEn), temp_3),
                 Row(Caption(label_Spdctrl, "Speed Control:"), slider_Spdctrl, textBox_Spdctrl, text_Spdctrl, Caption(label_BaiFenHao, "%"), Caption(label_RPM, "RPM")),
-                Row(Caption(label93, "Motor Status:"), textBox_MotorStatus, lblMessage),
+                Row(Caption(label93, "Motor Status:"), textBox_MotorStatus, lblMessage, StatusLed),
                 Row(Caption(label_SpdCode, "Speed Code:"), textBox_SpdCode, textBox_SpdCode1, Caption(Label_Unit1, "%"), Caption(Label_Unit2, "RPM")),
                 Row(Caption(label_Speed, "Speed:"), textBox_Speed, Caption(Label_Unit3, "RPM")),
                 Row(Caption(label_Pwmfin, "PWM Fin:"), textBox_Pwmfin1, textBox_Pwmfin, Caption(Label_Unit4, "%")),
@@ -985,6 +991,7 @@ namespace Prod_FT1601Debugger
             textBox_DoneCnt = new TextBox();
             checkBox_DirSwitch = new CheckBox();
             checkBox_DirSwitch.Checked += checkBox_DirSwitch_Checked;
+            checkBox_DirSwitch.Unchecked += checkBox_DirSwitch_Checked;
             label_FailCnt = new Label();
             textBox_FailCnt = new TextBox();
 
@@ -1067,13 +1074,6 @@ namespace Prod_FT1601Debugger
             btn_OnOffTest.Click += btn_OnOffTest_Click;
             checkBox_keepreading = new CheckBox();
             statusBar1 = new StatusBar();
-            StatusLed = new Ellipse();
-
-            // ExecuteDebugOpt animates StatusLed by its name
-            StatusLed.Name = "StatusLed";
-            NameScope.SetNameScope(this, new NameScope());
-            RegisterName(StatusLed.Name, StatusLed);
-            statusBar1.Items.Add(StatusLed);
 
             // Window content
             DockPanel dockMain = new DockPanel();

@@ -484,6 +484,7 @@ namespace Prod_FT1601Debugger
                 textBlock5.Text = "PAUSE";
 
                 statusBar1.Items.Add(textBlock5);
+                myStaustStoryboard.Remove(StatusLed);
             }
             else
             {

@@ -159,15 +159,13 @@ namespace  Prod_FT1601Debugger
 
         private void menuDebug_Click(object sender, RoutedEventArgs e)
         {
-            int debugResult = 0;
-
             if (false == btnDebug.IsEnabled)
             {
                 System.Windows.MessageBox.Show("please connect device...", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
                 return;
             }
 
-            debugResult = ExecuteDebugOperation();
+            btnDebug_Click(sender, e);
         }
 
         private void menuStop_Click(object sender, RoutedEventArgs e)
@@ -178,9 +176,7 @@ namespace  Prod_FT1601Debugger
                 return;
             }
 
-            DllInterface._sTotalStepCnt = 0;
-
-            ExecuteStopOperation();
+            btnStartBw_Click(sender, e);
         }
 
         private void menuAbout_Click(object sender, RoutedEventArgs e)

@@ -393,7 +393,7 @@ namespace Prod_FT1601Debugger
                             myStaustStoryboard.Children.Add(daStatusLed);
                             Storyboard.SetTargetName(daStatusLed, StatusLed.Name);
                             Storyboard.SetTargetProperty(daStatusLed, new PropertyPath(Ellipse.OpacityProperty));
-                            myStaustStoryboard.Begin(ellipse1, HandoffBehavior.SnapshotAndReplace, true);
+                            myStaustStoryboard.Begin(StatusLed, HandoffBehavior.SnapshotAndReplace, true);
 				}
 			}
 			return i32Ret;
