@@ -221,7 +221,7 @@ namespace Prod_FT1601Debugger {
 
             //*******************//
             label_SpdZoom.IsEnabled = !blret;
-            comboBox_SpdZoom.IsEnabled = blret;
+            comboBox_SpdZoom.IsEnabled = !blret;
 
             label_Spd100En.IsEnabled = !blret;
             radioBtn_Spd100Dis.IsEnabled = !blret;
@@ -658,7 +658,7 @@ namespace Prod_FT1601Debugger {
             int iRet = 0;
             OpenFileDialog  ofd = new OpenFileDialog();  //ÓÃÓÚÅÐ¶Ï¶Ô»°¿òµÄµ÷ÓÃ½á¹û
             ofd.InitialDirectory = System.Environment.CurrentDirectory + "\\UserConfigFile";
-            ofd.Filter = "pfd files(*.Pfd,*.pfd)|*.Pfd;*pfd|All files (*.*)|*.*";
+            ofd.Filter = "pfd files(*.Pfd,*.pfd)|*.Pfd;*.pfd|All files (*.*)|*.*";
             ofd.FilterIndex = 1;//ÉèÖÃÄ¬ÈÏµÄfilter
             ofd.RestoreDirectory = true;
             if (ofd.ShowDialog() == true)
@@ -666,13 +666,13 @@ namespace Prod_FT1601Debugger {
                 ClearUIContent(); //½øÐÐUIÄÚÈÝµÄÇå³ýÁÐ±í
                 iRet = 0;
                 iRet = OpenSpecifyConfig(ofd.FileName);
-                mainWindow.Title = WindowTitle + " pfd:" + ofd.FileName;
 
                 if (iRet != 0)
                 {
                     MessageBox.Show("Failed to load file", "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
                 }
+                mainWindow.Title = WindowTitle + " pfd:" + ofd.FileName;
                 UpdateUserConfigToUI(); //Íê³ÉÁËÏà¹ØÅäÖÃ²ÎÊýÅäÖÃµÄÏÔÊ¾
 
                 checkBox_SimulateComm.IsChecked = false;

@@ -271,8 +271,11 @@ namespace Prod_FT1601Debugger
                 return;            
             }
 
-            int tbvalue = int.Parse(pwmOffValue);
-            int pwm_value = int.Parse(pwmOnValue);
+            int tbvalue, pwm_value;
+            if (!int.TryParse(pwmOffValue, out tbvalue) || !int.TryParse(pwmOnValue, out pwm_value))
+            {
+                return;
+            }
             int set_value = 0;
             
             set_value = tbvalue;
@@ -592,8 +595,11 @@ namespace Prod_FT1601Debugger
                 mainGrid.Focus();
                 TextBox txbox = sender as TextBox;
                 string tbvalue = txbox.Text;
-                int val_max = int.Parse(tbvalue);
-                int val_min = int.Parse(textBox_SpdMin.Text);
+                int val_max, val_min;
+                if (!int.TryParse(tbvalue, out val_max) || !int.TryParse(textBox_SpdMin.Text, out val_min))
+                {
+                    return;
+                }
 
                 if (val_max < val_min)
                 {
@@ -679,6 +685,16 @@ namespace Prod_FT1601Debugger
             if (isOPenFile)
             {
                 return;
+            }
+            // 输入的不是数字时恢复为当前的设置值
+            int iTmpSpd;
+            if (!int.TryParse(Spd_Max_TextBox.Text, out iTmpSpd))
+            {
+                Spd_Max_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax.ToString();
+            }
+            if (!int.TryParse(Spd_Min_TextBox.Text, out iTmpSpd))
+            {
+                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin.ToString();
             }
             if (System.Convert.ToInt32(Spd_Max_TextBox.Text) < System.Convert.ToInt32(Spd_Min_TextBox.Text))
             {
@@ -892,6 +908,11 @@ namespace Prod_FT1601Debugger
             if (isOPenFile)
             {
                 return;
+            }
+            int iTmpSpd;
+            if (!int.TryParse(Spd_Min_TextBox.Text, out iTmpSpd))
+            {
+                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin.ToString();
             }
             string listIndex = Convert.ToString(comboBox_SpdZoom.SelectedValue);
             listIndex = listIndex.Substring(0, (listIndex.Length - 4));

@@ -579,13 +579,18 @@ namespace Prod_FT1601Debugger
                 return;
             }
 
-            byte byPwmYOn = System.Convert.ToByte(sPwmYOn);
-            byte byPwmY50 = (byte)(System.Convert.ToByte(sPwmY50) + 16);
+            byte byPwmYOn, byPwmY50;
+            if (!byte.TryParse(sPwmYOn, out byPwmYOn) || !byte.TryParse(sPwmY50, out byPwmY50))
+            {
+                return;
+            }
+            byPwmY50 = (byte)(byPwmY50 + 16);
 
             if (byPwmYOn > byPwmY50)
             {
                 this.textBox_PwmYON.Text = byPwmY50.ToString();
                 this.slider_PwmYON.Value = byPwmY50;
+                return;
             }
 
             this.slider_PwmYON.Value = byPwmYOn;
@@ -607,7 +612,8 @@ namespace Prod_FT1601Debugger
         {
             // pwmX_On
             if (this.textBox_PwmXON.Text == "") return;
-            if (Convert.ToInt32(this.textBox_PwmXON.Text) < 0 || Convert.ToInt32(this.textBox_PwmXON.Text) > 64)
+            int iPwmXOn;
+            if (!int.TryParse(this.textBox_PwmXON.Text, out iPwmXOn) || iPwmXOn < 0 || iPwmXOn > 64)
             {
                 MessageBox.Show("The range of Pwm_X_On is 0~64!", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
@@ -636,7 +642,8 @@ namespace Prod_FT1601Debugger
         {
  
             if (textBox_PwmY50.Text == "") return;
-            if (Convert.ToInt32(textBox_PwmY50.Text) < 0 || Convert.ToInt32(textBox_PwmY50.Text) > 32)
+            int iPwmY50;
+            if (!int.TryParse(textBox_PwmY50.Text, out iPwmY50) || iPwmY50 < 0 || iPwmY50 > 32)
             {
                 MessageBox.Show("The range of Pwm_Y_50 is 0~32!", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
@@ -662,7 +669,8 @@ namespace Prod_FT1601Debugger
         private void textBox_PwmY75_KeyDown_Logic()
         {
             if (this.textBox_PwmY75.Text == "") return;
-            if (Convert.ToInt32(this.textBox_PwmY75.Text) < 0 || Convert.ToInt32(this.textBox_PwmY75.Text) > 32)
+            int iPwmY75;
+            if (!int.TryParse(this.textBox_PwmY75.Text, out iPwmY75) || iPwmY75 < 0 || iPwmY75 > 32)
             {
                 MessageBox.Show("The range of Pwm_Y_75 is 0~32!", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
@@ -688,7 +696,8 @@ namespace Prod_FT1601Debugger
         private void textBox_PwmYMax_KeyDown_Logic()
         {
             if (textBox_PwmYMax.Text == "") return;
-            if (Convert.ToInt32(textBox_PwmYMax.Text) < 0 || Convert.ToInt32(textBox_PwmYMax.Text) > 16)
+            int iPwmYMax;
+            if (!int.TryParse(textBox_PwmYMax.Text, out iPwmYMax) || iPwmYMax < 0 || iPwmYMax > 16)
             {
                 MessageBox.Show("The range of Pwm_Y_Max is 0~16!", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
@@ -715,14 +724,20 @@ namespace Prod_FT1601Debugger
         private void textBox_PwmXP_KeyDown_Logic()
         {
             if (this.textBox_PwmXP.Text == "") return;
-            if (Convert.ToInt32(this.textBox_PwmXP.Text) < 0 || Convert.ToInt32(this.textBox_PwmXP.Text) > 32)
+            int iPwmXP;
+            if (!int.TryParse(this.textBox_PwmXP.Text, out iPwmXP) || iPwmXP < 0 || iPwmXP > 31)
             {
                 MessageBox.Show("The range of Pwm_X_P is 0~31!", "提示", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
             else
             {
                 byte byPwmXP = Convert.ToByte(this.textBox_PwmXP.Text);
-                byte byPwmXOn = Convert.ToByte(this.textBox_PwmXON.Text);
+                byte byPwmXOn;
+                // Pwm_X_On 框内不是有效值时用滑动条的当前值
+                if (!byte.TryParse(this.textBox_PwmXON.Text, out byPwmXOn))
+                {
+                    byPwmXOn = (byte)this.slider_PwmXON.Value;
+                }
 
                 if (byPwmXOn/2d > byPwmXP)
                 {

@@ -674,7 +674,7 @@ namespace Prod_FT1601Debugger
 
                         byBf_Temp = (byte)(s_ByteArry.byStatusBuf[9] & 0xff);
                         m_byPwmY75 |= (byte)((byBf_Temp & 0x01) << 4);
-                        m_byPwmYMax |= (byte)((byBf_Temp & 0x1e) >> 1);
+                        m_byPwmYMax = (byte)((byBf_Temp & 0x1e) >> 1);
                         m_bySlaveId = (byte)((byBf_Temp & 0x60) >> 5);
                         m_bySpeedPu = (byte)((byBf_Temp & 0x80) >> 7);
 
