@@ -45,7 +45,7 @@ namespace Prod_FT1601Debugger
             {
                 try
                 {
-                    if (speedWorker.CancellationPending)
+                    if (speedWorker.CancellationPending && isWorkerStopped)
                     {
                         return;
                     }
@@ -55,12 +55,16 @@ namespace Prod_FT1601Debugger
                         System.Threading.Thread.Sleep(200);
                         continue;
                     }
-                    myPane.GraphObjList.Clear();
                     Thread.Sleep(100);
-                    myPane.CurveList.Clear();
-                    myPane.AddCurve("", mOutputPointList, Color.Black, ZedGraph.SymbolType.None);
-                    this.runningSpeedChart.AxisChange();
-                    this.runningSpeedChart.Invalidate();
+                    // 曲线和点列表只在界面线程中修改和绘制
+                    this.Dispatcher.Invoke(new Action(() =>
+                    {
+                        myPane.GraphObjList.Clear();
+                        myPane.CurveList.Clear();
+                        myPane.AddCurve("", mOutputPointList, Color.Black, ZedGraph.SymbolType.None);
+                        this.runningSpeedChart.AxisChange();
+                        this.runningSpeedChart.Invalidate();
+                    }));
                     GC.Collect();
                 }
                 catch (Exception exp)
@@ -76,12 +80,13 @@ namespace Prod_FT1601Debugger
         {
             try
             {
+                // 刚停止的绘制线程还没有退出时, 让它继续绘制
                 if (!speedWorker.IsBusy)
                 {
-                    mOutputPointList.Clear();
                     speedWorker.RunWorkerAsync();
-                    isWorkerStopped = false;
                 }
+                mOutputPointList.Clear();
+                isWorkerStopped = false;
             }
             catch (Exception)
             {
@@ -121,7 +126,7 @@ namespace Prod_FT1601Debugger
             myPane.XAxis.Title.Text = "Time(s)";
             myPane.YAxis.Title.Text = "Speed";
 
-            myPane.XAxis.Type = AxisType.Text;
+            myPane.XAxis.Type = AxisType.Linear;
             // Scaling a Y linear axis range
 
             myPane.YAxis.Scale.Min = 0;

@@ -207,7 +207,7 @@ namespace Prod_FT1601Debugger
         private void btn_OpenEfuse_Click(object sender, RoutedEventArgs e)
         {
             Microsoft.Win32.SaveFileDialog dialogShow = new Microsoft.Win32.SaveFileDialog();
-            dialogShow.Filter = "Bin files(*.Bin,*.bin)|*.Bin;*bin";
+            dialogShow.Filter = "Bin files(*.Bin,*.bin)|*.Bin;*.bin";
             dialogShow.FilterIndex = 1;
             dialogShow.RestoreDirectory = true;
             bool? dialogRet = true;

@@ -115,6 +115,7 @@ namespace Prod_FT1601Debugger
 
 
             this.runningStatusChart.ContextMenu = myMenu;
+            this.runningStatusChart.CursorValueEvent -= innerHandle;
             this.runningStatusChart.CursorValueEvent += innerHandle; ;
 
             this.runningStatusChart.IsShowContextMenu = false;
@@ -136,8 +137,7 @@ namespace Prod_FT1601Debugger
         {
             try
             {
-                this.Dispatcher.BeginInvoke(
-                    System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
+                this.Dispatcher.Invoke(new Action(() =>
                 {
                     //
                     // Convert the mouse point to a position within the graph
@@ -202,6 +202,7 @@ namespace Prod_FT1601Debugger
             pane.YAxis.Scale.MajorStep = 5;
 
             this.runningStatusChart.ContextMenu = myMenu;
+            this.runningStatusChart.CursorValueEvent -= innerHandle;
             this.runningStatusChart.CursorValueEvent +=innerHandle; ;
 
 
@@ -251,6 +252,7 @@ namespace Prod_FT1601Debugger
             pane.YAxis.Scale.MajorStep = 5;
 
             this.runningStatusChart.ContextMenu = myMenu;
+            this.runningStatusChart.CursorValueEvent -= innerHandle;
             this.runningStatusChart.CursorValueEvent += innerHandle;
             this.runningStatusChart.IsShowContextMenu = false;
             this.runningStatusChart.PointValueFormat = "0.00%";

@@ -990,7 +990,11 @@ namespace Prod_FT1601Debugger
             Dictionary<string, string> dictTemp = new Dictionary<string, string>();
             foreach (XmlNode xNode in root)
             {
-                dictTemp.Add(xNode.Name, xNode.InnerText);
+                // 重复的节点(如注释)取第一个, 与 SelectSingleNode 一致
+                if (!dictTemp.ContainsKey(xNode.Name))
+                {
+                    dictTemp.Add(xNode.Name, xNode.InnerText);
+                }
             }
 
             m_paramDict = dictTemp;
