@@ -20,6 +20,7 @@ namespace Prod_FT1601Debugger {
             Spd_Max_Cacul_Logic();
             Spd_Min_Cacul_Logic();
             textBox_AutoLeadSeep_LostFocus(null, null);
+            text_0x85_LostFocus(null, null);
 
             textBox_PwmXON_KeyDown_Logic();
             textBox_PwmXP_KeyDown_Logic();

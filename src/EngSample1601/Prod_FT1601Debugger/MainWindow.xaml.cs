@@ -19,6 +19,10 @@ namespace Prod_FT1601Debugger
         private int StopMotorFlow()
         {
             int  iRetVal = SetCurrentDevID();
+            if (iRetVal != 0)
+            {
+                return iRetVal;
+            }
             DllInterface.S_ByteArrayDef sTestRslt = new DllInterface.S_ByteArrayDef();
             sTestRslt.byStatusBuf = new byte[64];
 
@@ -65,6 +69,11 @@ namespace Prod_FT1601Debugger
                     break;
                 }
             } 
+            if (m_byCommunicationStatus == 1)
+            {
+                MessageBox.Show("usb communication fail.", "Warring", MessageBoxButton.OK);
+                return 1;
+            }
 
             m_byMotorStatus = sTestRslt.byStatusBuf[0];
             i = 0;
@@ -141,6 +150,7 @@ namespace Prod_FT1601Debugger
                 }
                 RestoreReadThread();
 
+                int iWaitCnt = 0;
                 while (m_wSpeed != 0)
                 {
                     System.Threading.Thread.Sleep(20);
@@ -149,6 +159,12 @@ namespace Prod_FT1601Debugger
                         SurspendReadThread();
                         Thread.Sleep(150);
                         break;
+                    }
+                    // 5s 内没有读到转速为 0 (读线程已停止时不会再更新转速)
+                    if (++iWaitCnt >= 250)
+                    {
+                        MessageBox.Show("Please stop motor first and try again.", "Warning", MessageBoxButton.OK, MessageBoxImage.Warning, MessageBoxResult.OK);
+                        return 1;
                     }
                 }
 

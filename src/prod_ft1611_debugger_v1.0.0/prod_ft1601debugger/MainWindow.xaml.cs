@@ -103,6 +103,10 @@ namespace Prod_FT1601Debugger
 				m_dwOkFailFlag = 0;
 				dtBeginTime = DateTime.Now;
 				i32Ret = SetCurrentDevID();
+				if (i32Ret != 0)
+				{
+					break;
+				}
 				//keep reading, reserved 
 				sPreCcfgReg.byRegisterNum = 1;
 				sPreCcfgReg.adwRegAdd[0] = sPreReg.adwRegAdd[12];
@@ -182,7 +186,7 @@ namespace Prod_FT1601Debugger
                                 }
                                 if (1 == m_byCommunicationStatus)
                                 {
-                                    return i32Ret;
+                                    return 1;
                                 }
                             }
                         }
@@ -191,6 +195,10 @@ namespace Prod_FT1601Debugger
                             break;
                         }
                         
+					}
+					if (1 == m_byCommunicationStatus)
+					{
+						return 1;
 					}
 					{
                     ProgressBar progressBar1 = new ProgressBar();
@@ -270,6 +278,10 @@ namespace Prod_FT1601Debugger
 						    sPreCcfgReg.byRegisterNum = 1;
 	                        sPreCcfgReg.adwRegAdd[0] = (uint)(0x84);
 						    i32Ret = DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg);
+						    if (i32Ret != 0)
+						    {
+							    break;
+						    }
 						    byte valArray = (byte)(sPreCcfgReg.adwRegVal[0] & 0xDF);
                             valArray |= (byte)(m_sMotorParamCfg.m_sHallCfg.iHallPlate << 0x05);
 
@@ -285,6 +297,10 @@ namespace Prod_FT1601Debugger
 					    sPreCcfgReg.adwRegAdd[0] = sPreReg.adwRegAdd[20];
 					    sPreCcfgReg.adwRegAdd[1] = sPreReg.adwRegAdd[21];
 						i32Ret = DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg);
+						if (i32Ret != 0)
+						{
+							break;
+						}
 						if (InnerMode)  
 					    {
                             if (m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite)
@@ -347,10 +363,11 @@ namespace Prod_FT1601Debugger
 						
 						byDevType = 1; byModId = 2;
 						bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
-						i32Ret = DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg);
+						i32Ret = bRetBl ? DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg) : 2;
 						bytetmp = (byte)(sPreCcfgReg.adwRegVal[0]);
 						sPreCcfgReg.adwRegVal[0] = (uint)((bytetmp & (~1)) | 1);
-						i32Ret = DllInterface.DLL_FT8215CmdPassThrough(1, ref sPreCcfgReg);
+						if (i32Ret == 0)
+							i32Ret = DllInterface.DLL_FT8215CmdPassThrough(1, ref sPreCcfgReg);
 						
 						if (i32Ret != 0)
 						{
@@ -549,7 +566,16 @@ namespace Prod_FT1601Debugger
 			//,register init
 			sSetParam1.adwRegAdd[0] = 0x36;
 			string i2cAddrDevID = this.textBox_SetI2CAddr.Text;	
-            Byte i2cAddr = Convert.ToByte(i2cAddrDevID, 0x10);//十六进制
+            Byte i2cAddr;
+            try
+            {
+                i2cAddr = Convert.ToByte(i2cAddrDevID, 0x10);//十六进制
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("invalid I2C address.", "Warring", MessageBoxButton.OK);
+                return 1;
+            }
 			sSetParam1.adwRegVal[0] = i2cAddr;
 			sSetParam1.adwRegAdd[1] = 0x37;
 			sSetParam1.adwRegVal[1] = 5;

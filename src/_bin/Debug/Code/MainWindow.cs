@@ -285,6 +285,7 @@ namespace Prod_FT1601Debugger
             {
                 MessageBox.Show("Write Register Failed!");
                 statusBar1.Items.Remove(progressbar1);
+                RestoreReadThread();
                 return;
             }
 
@@ -296,6 +297,7 @@ namespace Prod_FT1601Debugger
                 if (!bRslt)
                 {
                     iRet = 2;
+                    RestoreReadThread();
                     return;
                 }
                 byte dwRegNum = 140;
@@ -306,6 +308,7 @@ namespace Prod_FT1601Debugger
                 {
                     MessageBox.Show("read cflash1 Fail...");
                     statusBar1.Items.Remove(progressbar1);
+                    RestoreReadThread();
                     return;
                 }
 
@@ -351,6 +354,7 @@ namespace Prod_FT1601Debugger
                     {
                         statusBar1.Items.Remove(progressbar1);
                         MessageBox.Show("Using The Same Bin File, Nothing Changed.");
+                        RestoreReadThread();
                         return;
                     }
                 }
@@ -369,6 +373,8 @@ namespace Prod_FT1601Debugger
                 {
                     if (MessageBox.Show("Please Confirm The First Burning!", "Warring", MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
                     {
+                        statusBar1.Items.Remove(progressbar1);
+                        RestoreReadThread();
                         return;
                     }
                     bySelectedChannel = 133;
@@ -377,6 +383,7 @@ namespace Prod_FT1601Debugger
                     if (!bRslt)
                     {
                         iRet = 2;
+                        RestoreReadThread();
                         return;
                     }
                     byte dwStartAdd = 0;
@@ -424,6 +431,9 @@ namespace Prod_FT1601Debugger
                         m_wDownloadFlag = 2;
                         MessageBox.Show("write cflash1 Fail...");
                         statusBar1.Items.Remove(progressbar1);
+                        m_dwTotalCnt = m_dwPassCnt + m_dwFailCnt;
+                        textBox_TotalCnt.Text = m_dwTotalCnt.ToString();
+                        RestoreReadThread();
                         return;
                     }
                     m_dwPassCnt++;
@@ -438,6 +448,7 @@ namespace Prod_FT1601Debugger
                     if (!bRslt)
                     {
                         iRet = 2;
+                        RestoreReadThread();
                         return;
                     }
                     dwRegNum = 224;
@@ -448,6 +459,7 @@ namespace Prod_FT1601Debugger
                     {
                         MessageBox.Show("read cflash2 Fail...");
                         statusBar1.Items.Remove(progressbar1);
+                        RestoreReadThread();
                         return;
                     }
 
@@ -480,6 +492,7 @@ namespace Prod_FT1601Debugger
                     {
                         statusBar1.Items.Remove(progressbar1);
                         MessageBox.Show("Using The Same Bin File, Nothing Changed.");
+                        RestoreReadThread();
                         return;
                     }
                     if (iTmp1 == 0)
@@ -487,6 +500,7 @@ namespace Prod_FT1601Debugger
                         if (MessageBox.Show("Please Confirm The Second Burning!", "Warring", MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
                         {
                             statusBar1.Items.Remove(progressbar1);
+                            RestoreReadThread();
                             return;
                         }
                         bySelectedChannel = 133;
@@ -495,6 +509,7 @@ namespace Prod_FT1601Debugger
                         if (!bRslt)
                         {
                             iRet = 2;
+                            RestoreReadThread();
                             return;
                         }
                         byte dwLoadAddr = 56;
@@ -543,6 +558,9 @@ namespace Prod_FT1601Debugger
                             m_wDownloadFlag = 2;
                             MessageBox.Show("write cflash2 Fail...");
                             statusBar1.Items.Remove(progressbar1);
+                            m_dwTotalCnt = m_dwPassCnt + m_dwFailCnt;
+                            textBox_TotalCnt.Text = m_dwTotalCnt.ToString();
+                            RestoreReadThread();
                             return;
                         }
                         m_dwPassCnt++;
@@ -553,6 +571,7 @@ namespace Prod_FT1601Debugger
                     {
                         statusBar1.Items.Remove(progressbar1);
                         MessageBox.Show("This chip can not be programmed!");
+                        RestoreReadThread();
                         return;
                     }
                 }
@@ -598,7 +617,7 @@ namespace Prod_FT1601Debugger
             int iTmp = 0;
             Microsoft.Win32.OpenFileDialog openDlg = new Microsoft.Win32.OpenFileDialog();
             openDlg.InitialDirectory = Environment.CurrentDirectory + "\\UserConfigFile";
-            openDlg.Filter = "Bin files(*.Bin,*.bin)|*.Bin;*bin|All files (*.*)|*.*";
+            openDlg.Filter = "Bin files(*.Bin,*.bin)|*.Bin;*.bin|All files (*.*)|*.*";
             openDlg.FilterIndex = 1;
             openDlg.RestoreDirectory = true;
             bool? flag = true;
@@ -612,7 +631,8 @@ namespace Prod_FT1601Debugger
             bcfgValue = 0;
             for (iTmp = 48; iTmp < 56; iTmp++ )
             {
-                bcfgValue += m_byREfuseBitArr[iTmp];
+                // 取消或打开失败时仍按当前要写入的缓冲区计算
+                bcfgValue += (m_byWriteBufSrcMode == 2) ? m_byREfuseBitArr[iTmp] : m_byWEfuseBitArr[iTmp];
             }
             if (bcfgValue != 0)
             {
@@ -745,14 +765,16 @@ namespace Prod_FT1601Debugger
             string sPath = strFilePath;
             if (bWriteFlag)
             {
+                FileStream fs = null;
                 try
                 {
-                    FileStream fs = new FileStream(sPath, FileMode.OpenOrCreate);
+                    fs = new FileStream(sPath, FileMode.OpenOrCreate);
                     BinaryWriter bw = new BinaryWriter(fs);
 
                     if (pbyDataBuf == null)
                     {
                         MessageBox.Show("write buffer invalid.");
+                        fs.Close();
                         return 1;
                     }
                     bw.Write(pbyDataBuf);
@@ -763,6 +785,8 @@ namespace Prod_FT1601Debugger
                 }
                 catch (Exception e)
                 {
+                    if (fs != null)
+                        fs.Close();
                     MessageBox.Show(e.Message);
                     iRet = 1;
                 }

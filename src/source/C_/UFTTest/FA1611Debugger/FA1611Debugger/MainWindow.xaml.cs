@@ -439,14 +439,19 @@ namespace Prod_FT1601Debugger
             strsnTemp.Capacity = 50;
             if (i32DevCount < i32ListCount)
             {
-                for (i32DevIndex = 0; i32DevIndex < i32ListCount; i32DevIndex++)
+                //仍连接的设备
+                List<string> arrConnectedSN = new List<string>();
+                for (i32DevIndex = 0; i32DevIndex < i32DevCount; i32DevIndex++)
                 {
                     //read mcu by serialNumber, datetime
                     i32DevNum = DllInterface.DLL_GPL32DownloaderGetDeviceSerial(i32DevIndex, strsnTemp);
+                    arrConnectedSN.Add(strsnTemp.ToString());
+                }
+                {
                     int i32Index = 0;
                     foreach (string pulloutSN in arrDeviceSN.ToArray())
                     {
-                        if (pulloutSN.CompareTo(strsnTemp.ToString()) == 0)
+                        if (arrConnectedSN.Contains(pulloutSN))
                         {
                             i32Index++;
                             continue;
@@ -673,6 +678,7 @@ namespace Prod_FT1601Debugger
             catch (Exception e){
                 System.Windows.MessageBox.Show(e.Message, "Warring", MessageBoxButton.OK);
                 System.Windows.MessageBox.Show("load dll failed.", "Warring", MessageBoxButton.OK);
+                return false;
             }
             finally
             {
