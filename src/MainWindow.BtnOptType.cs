@@ -1,12 +1,5 @@
-using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
-
-using System.Net.NetworkInformation;
-
-using static System.Windows.Forms.LinkLabel;
-
-using System.Windows.Interop;
 
 namespace Prod_FT1601Debugger
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Win32;
 
 
 namespace Prod_FT1601Debugger
@@ -14,7 +13,7 @@ namespace Prod_FT1601Debugger
         /// <summary>
         /// 参数第二部分初始化
         /// </summary>
-        public int InitSetting2DefaultConfig()
+        public int InitDriveControlDefaultConfig()
         {
             /* Config2 Cfg_ModeSel [4:0] 模式选择 DRV_MODE=0 设置为 3 [00011] */
             m_sMotorParamCfg.m_sDriveControlCfg.byModeSel = 3;
@@ -89,7 +88,7 @@ namespace Prod_FT1601Debugger
         /// <summary>
         /// 第二部分的参数设置与显示
         /// </summary>
-        private void Setting2ParamDisplay()
+        private void DriveControlParamDisplay()
         {   
             isOPenFile = true;
 
@@ -112,7 +111,7 @@ namespace Prod_FT1601Debugger
                     m_sMotorParamCfg.m_sDriveControlCfg.byRiseCfg = 2;
                 } 
             }
-            comboBox_risecfg.SelectedIndex = (int)m_sMotorParamCfg.m_sDriveControlCfg.byRiseCfg;
+            comboBox_risecfg.SelectedIndex = m_sMotorParamCfg.m_sDriveControlCfg.byRiseCfg;
 
             /* Config2 Cfg_FallCfg[3:2] */
             comboBox_fallcfg.Items.Add((string)FindResource("Cfg_fallcfg0"));
@@ -133,10 +132,10 @@ namespace Prod_FT1601Debugger
                     m_sMotorParamCfg.m_sDriveControlCfg.byFallCfg = 2;
                 }                
             }
-            comboBox_fallcfg.SelectedIndex = (int)m_sMotorParamCfg.m_sDriveControlCfg.byFallCfg;
+            comboBox_fallcfg.SelectedIndex = m_sMotorParamCfg.m_sDriveControlCfg.byFallCfg;
 
             /* Config2 Cfg_ModeSel[4:0] */
-            slider_ModelSel.Value = (double)m_sMotorParamCfg.m_sDriveControlCfg.byModeSel;
+            slider_ModelSel.Value = m_sMotorParamCfg.m_sDriveControlCfg.byModeSel;
 
             /* Config3 Cfg_Sel[7] */
             byte byTmp = m_sMotorParamCfg.m_sDriveControlCfg.byDrvMode;
@@ -234,34 +233,34 @@ namespace Prod_FT1601Debugger
 
             /* Config5 Cfg_leadlag1[3]*/
             sTagN = "Cfg_leadlag1";
-            byte iLeadLag1 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag1;
+            byte byLeadLag1 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag1;
             InitSliderTicks(slider_LeadLag1, sTagN);
-            textBox_LeadLag1.Text = Convert.ToString(iLeadLag1);
-            double LeadLag1 = HandleLeadLag123Display(iLeadLag1);
+            textBox_LeadLag1.Text = Convert.ToString(byLeadLag1);
+            double LeadLag1 = HandleLeadLag123Display(byLeadLag1);
             LeadLag1 = LeadLag1 + LeadLag0;
             textBlock_LeadLag1.Text = Convert.ToString(LeadLag1) + "°";
 
             /* Config5 Cfg_leadlag2[4] */
             sTagN = "Cfg_leadlag1";
-            byte iLeadLag2 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag2;
+            byte byLeadLag2 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag2;
             InitSliderTicks(slider_LeadLag2, sTagN);
-            textBox_LeadLag2.Text = Convert.ToString(iLeadLag2);
-            double LeadLag2 = HandleLeadLag123Display(iLeadLag2);
+            textBox_LeadLag2.Text = Convert.ToString(byLeadLag2);
+            double LeadLag2 = HandleLeadLag123Display(byLeadLag2);
             LeadLag2 = LeadLag2 + LeadLag1;
             textBlock_LeadLag2.Text = Convert.ToString(LeadLag2) + "°";
 
             /* Config5 Cfg_leadlag3[5] */
             sTagN = "Cfg_leadlag1";
-            byte iLeadLag3 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag3;
+            byte byLeadLag3 = m_sMotorParamCfg.m_sDriveControlCfg.byLeadLag3;
             InitSliderTicks(slider_LeadLag3, sTagN);
-            textBox_LeadLag3.Text = Convert.ToString(iLeadLag3);
-            double LeadLag3 = HandleLeadLag123Display(iLeadLag3);
+            textBox_LeadLag3.Text = Convert.ToString(byLeadLag3);
+            double LeadLag3 = HandleLeadLag123Display(byLeadLag3);
             LeadLag3 = LeadLag3 + LeadLag2;
             textBlock_LeadLag3.Text = Convert.ToString(LeadLag3) + "°";
 
             /* Config3 Cfg_Step[1:0] */
             textBox_AutoLeadSeep.Text = Convert.ToString(m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep);
-            slider_AutoLead.Value = (double)m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep;
+            slider_AutoLead.Value = m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep;
 
             //增加Setting3页面中autolead使能按钮的禁用与可用
             G3G4Enable(true);
@@ -290,7 +289,7 @@ namespace Prod_FT1601Debugger
             /* 0xB9 Cfg_HallSel[3] 内置霍尔信号a 或b */
             comboBox_HallInm.Items.Add((string)FindResource("Cfg_HallInm_0"));
             comboBox_HallInm.Items.Add((string)FindResource("Cfg_HallInm_1"));
-            comboBox_HallInm.SelectedIndex = (int)m_sMotorParamCfg.m_sHallCfg.byHallInm;
+            comboBox_HallInm.SelectedIndex = m_sMotorParamCfg.m_sHallCfg.byHallInm;
 
             /* 0xB9 Cfg_HallHori[5:4] */
             sTagN = "Cfg_HallHori";

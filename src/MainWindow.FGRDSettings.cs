@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Prod_FT1601Debugger;
-using System.Reflection.Emit;
 namespace Prod_FT1601Debugger
 {
     /// <summary>
@@ -11,7 +9,7 @@ namespace Prod_FT1601Debugger
     public partial class MainWindow : Window
     {
         //第一部分初始化
-        private void Setting1ParamDisplay()
+        private void FGRDParamDisplay()
         {
 
             /* FGRD位置选择 */
@@ -23,19 +21,19 @@ namespace Prod_FT1601Debugger
             comboBox_FGRD.Items.Add((string)FindResource("Cfg_FGRD5"));
             comboBox_FGRD.Items.Add((string)FindResource("Cfg_FGRD6"));
             comboBox_FGRD.Items.Add((string)FindResource("Cfg_FGRD7"));
-            comboBox_FGRD.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.byFGRD_Sel;
+            comboBox_FGRD.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.byFGRD_Sel;
 
             /* Duty_Step选择*/
             comboBox_DutyStep.Items.Add((string)FindResource("Cfg_DutyStep0"));
             comboBox_DutyStep.Items.Add((string)FindResource("Cfg_DutyStep1"));
             comboBox_DutyStep.Items.Add((string)FindResource("Cfg_DutyStep2"));
             comboBox_DutyStep.Items.Add((string)FindResource("Cfg_DutyStep3"));
-            comboBox_DutyStep.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.byDutyStep;
+            comboBox_DutyStep.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.byDutyStep;
 
             /* 极对数选择 */
             comboBox_JiDuiShu.Items.Add((string)FindResource("Cfg_JiDuiShu0"));
             comboBox_JiDuiShu.Items.Add((string)FindResource("Cfg_JiDuiShu1"));
-            comboBox_JiDuiShu.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.byJiDuiShu;
+            comboBox_JiDuiShu.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.byJiDuiShu;
 
             
             /* BEMF hysteresis */
@@ -43,21 +41,21 @@ namespace Prod_FT1601Debugger
             comboBox_BemfHysAdj.Items.Add((string)FindResource("Cfg_BemfHysAdj1"));
             comboBox_BemfHysAdj.Items.Add((string)FindResource("Cfg_BemfHysAdj2"));
             comboBox_BemfHysAdj.Items.Add((string)FindResource("Cfg_BemfHysAdj3"));     
-            comboBox_BemfHysAdj.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.byBemfHysAdj;
+            comboBox_BemfHysAdj.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.byBemfHysAdj;
 
             /* Kpi_Sel */
             comboBox_Kpi_Sel.Items.Add((string)FindResource("Cfg_KpiSel0"));
             comboBox_Kpi_Sel.Items.Add((string)FindResource("Cfg_KpiSel1"));
             comboBox_Kpi_Sel.Items.Add((string)FindResource("Cfg_KpiSel2"));
             comboBox_Kpi_Sel.Items.Add((string)FindResource("Cfg_KpiSel3"));
-            comboBox_Kpi_Sel.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.byKpiSelModel;
+            comboBox_Kpi_Sel.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.byKpiSelModel;
 
             /* Speed_Pin */
             comboBox_Speed_Pin.Items.Add((string)FindResource("Cfg_PinSel0"));
             comboBox_Speed_Pin.Items.Add((string)FindResource("Cfg_PinSel1"));
             comboBox_Speed_Pin.Items.Add((string)FindResource("Cfg_PinSel2"));
             comboBox_Speed_Pin.Items.Add((string)FindResource("Cfg_PinSel3"));
-            comboBox_Speed_Pin.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedPin;
+            comboBox_Speed_Pin.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedPin;
 
             /* 转速倍率 */
             if (comboBox_SpdZoom.Items.Count == 0)
@@ -85,7 +83,7 @@ namespace Prod_FT1601Debugger
                     comboBox_SpdZoom.Items.Add((string)FindResource("Cfg_SpdZoom8"));
                 }
             }
-            comboBox_SpdZoom.SelectedIndex = (int)m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Zoom;
+            comboBox_SpdZoom.SelectedIndex = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Zoom;
 
             /* 速度闭环使能 */
             if (m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMod == 0)
@@ -145,7 +143,7 @@ namespace Prod_FT1601Debugger
             string sTagN = "Cfg_PwmY75";
             byte byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmY_75;
             InitSliderTicks(slider_PwmY75, sTagN); 
-            slider_PwmY75.Value = (double)byValue;
+            slider_PwmY75.Value = byValue;
             textBox_PwmY75.Text = Convert.ToString(byValue);
             textBlock_PwmY75.Text = Convert.ToString(HandlePwmY_75Display(byValue));
 
@@ -153,7 +151,7 @@ namespace Prod_FT1601Debugger
             sTagN = "Cfg_PwmY50";
             byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmY_50;
             InitSliderTicks(slider_PwmY50, sTagN); 
-            slider_PwmY50.Value = (double)byValue;
+            slider_PwmY50.Value = byValue;
             textBox_PwmY50.Text = Convert.ToString(byValue);
             textBlock_PwmY50.Text = Convert.ToString(HandlePwmY_50Display(byValue));
 
@@ -161,7 +159,7 @@ namespace Prod_FT1601Debugger
             sTagN = "Cfg_PwmYON";
             byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmY_On;
             InitSliderTicks(slider_PwmYON, sTagN); 
-            slider_PwmYON.Value = (double)byValue;
+            slider_PwmYON.Value = byValue;
             textBox_PwmYON.Text = Convert.ToString(byValue);
             textBlock_PwmYON.Text = Convert.ToString(HandlePwmXY_OnDisplay(byValue));
 
@@ -169,7 +167,7 @@ namespace Prod_FT1601Debugger
             sTagN = "Cfg_PwmYMax";
             byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmY_Max;
             InitSliderTicks(slider_PwmYMax, sTagN); 
-            slider_PwmYMax.Value = (double)byValue;
+            slider_PwmYMax.Value = byValue;
             textBox_PwmYMax.Text = Convert.ToString(byValue);
             textBlock_PwmYMax.Text = Convert.ToString(HandlePwmY_MaxDisplay(byValue));
 
@@ -177,7 +175,7 @@ namespace Prod_FT1601Debugger
             sTagN = "Cfg_PwmXP";
             byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmX_P;
             InitSliderTicks(slider_PwmXP, sTagN);
-            slider_PwmXP.Value = (double)byValue;
+            slider_PwmXP.Value = byValue;
             textBox_PwmXP.Text = Convert.ToString(byValue);
             textBlock_PwmXP.Text = Convert.ToString(HandlePwmXPDisplay(byValue));
 
@@ -185,7 +183,7 @@ namespace Prod_FT1601Debugger
             sTagN = "Cfg_PwmXON";
             byValue = m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmX_On;
             InitSliderTicks(slider_PwmXON, sTagN); 
-            slider_PwmXON.Value = (double)byValue;
+            slider_PwmXON.Value = byValue;
             textBox_PwmXON.Text = Convert.ToString(byValue);
             textBlock_PwmXON.Text = Convert.ToString(HandlePwmX_OnDisplay(byValue));
 

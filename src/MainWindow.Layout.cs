@@ -491,7 +491,7 @@ namespace Prod_FT1601Debugger
             comboBox_fallcfg.SelectionChanged += comboBox_fallcfg_SelectionChanged;
             label_AutoLeadEn = new Label();
             radioBtn_AutoLeadDis = new RadioButton();
-            // Auto Lead starts disabled, so that Setting2ParamDisplay keeps the Rise/Fall Cfg it selects
+            // Auto Lead starts disabled, so that DriveControlParamDisplay keeps the Rise/Fall Cfg it selects
             radioBtn_AutoLeadDis.IsChecked = true;
             radioBtn_AutoLeadDis.Checked += radioBtn_AutoLeadDis_Checked;
             radioBtn_AutoLeadEn = new RadioButton();

@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Forms.Integration;
-using System.Windows.Interop;
 using Microsoft.Win32;
-using ZedGraph;
-using System.Windows.Media.TextFormatting;
 
 namespace  Prod_FT1601Debugger
 {
@@ -13,10 +9,7 @@ namespace  Prod_FT1601Debugger
     {
         public int OpenSpecifyConfig(string filename)
         {                     
-            string strPath = filename;
-            int iRet = 0;
-
-            iRet = commonConfigSetting.LoadConfig(strPath);
+            int iRet = commonConfigSetting.LoadConfig(filename);
             if (iRet != 0)
             {
                 return iRet;
@@ -121,9 +114,6 @@ namespace  Prod_FT1601Debugger
 
         private void menuSave_Click(object sender, RoutedEventArgs e)
         {
-            int iRet = 0;
-            int iSaveRet = 0;
-            
             //create save file dialog
             SaveFileDialog saveFileDlg = new SaveFileDialog();
             saveFileDlg.Filter = "pfd files(*.pfd)|*.pfd";
@@ -143,18 +133,16 @@ namespace  Prod_FT1601Debugger
             if (true == saveFileDlg.ShowDialog())
             {
                 UpdateUIDataToUserCfg();
-                iSaveRet = SaveSpecifyConfig(saveFileDlg.FileName.ToString());
+                SaveSpecifyConfig(saveFileDlg.FileName);
             }
 
         }
 
         private void MenuLoadDefaultCfg_Click(object sender, RoutedEventArgs e)
         {
-            bool success = true;
-
             ClearUIContent();
 
-            success = LoadDefaultConfig();
+            LoadDefaultConfig();
         }
 
         private void menuDebug_Click(object sender, RoutedEventArgs e)
@@ -326,9 +314,9 @@ namespace  Prod_FT1601Debugger
             onlyChangeValue = false;
 
             //需要修正，
-            double sPWMX_P = Convert.ToDouble(textBlock_PwmXP.Text);
-            double sPWMX_On = Convert.ToDouble(textBlock_PwmXON.Text);
-            if (sPWMX_P < sPWMX_On)
+            double dPWMX_P = Convert.ToDouble(textBlock_PwmXP.Text);
+            double dPWMX_On = Convert.ToDouble(textBlock_PwmXON.Text);
+            if (dPWMX_P < dPWMX_On)
             {
                 m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmX_P = (byte)(m_sMotorParamCfg.m_sFGRDParamHwCfg.byPwmX_P + 1);
                 if (!textBox_PwmXP.IsFocused)
@@ -348,10 +336,10 @@ namespace  Prod_FT1601Debugger
         private int CompareY()
         {
             //需要修正，
-            double sPWMY_On = Convert.ToDouble(textBlock_PwmYON.Text);
-            double sPWMY_50 = Convert.ToDouble(textBlock_PwmY50.Text);
-            double sPWMY_75 = Convert.ToDouble(textBlock_PwmY75.Text);
-            if (sPWMY_50 < sPWMY_On)
+            double dPWMY_On = Convert.ToDouble(textBlock_PwmYON.Text);
+            double dPWMY_50 = Convert.ToDouble(textBlock_PwmY50.Text);
+            double dPWMY_75 = Convert.ToDouble(textBlock_PwmY75.Text);
+            if (dPWMY_50 < dPWMY_On)
             {
                 if (this.isShowMessage)
                 {
@@ -360,7 +348,7 @@ namespace  Prod_FT1601Debugger
                 }
             }
 
-            if (sPWMY_50 > sPWMY_75)
+            if (dPWMY_50 > dPWMY_75)
             {
                 if (this.isShowMessage)
                 {
@@ -558,7 +546,7 @@ namespace  Prod_FT1601Debugger
                 if (inputValue >= spdMin && inputValue <= spdMax)
                 {
 
-                    text_Spdctrl.Text = spdMinValue.ToString();;
+                    text_Spdctrl.Text = spdMinValue.ToString();
                 }
                 else if (inputValue > spdMax && inputValue <= 98)
                 {

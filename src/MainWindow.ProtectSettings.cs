@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Forms;
 
 
 namespace Prod_FT1601Debugger
@@ -58,14 +57,14 @@ namespace Prod_FT1601Debugger
             comboBox_FaultRB.Items.Add((string)FindResource("Cfg_FaultRB0"));
             comboBox_FaultRB.Items.Add((string)FindResource("Cfg_FaultRB1"));
             comboBox_FaultRB.Items.Add((string)FindResource("Cfg_FaultRB2"));
-            comboBox_FaultRB.SelectedIndex = (int)m_sMotorParamCfg.m_sProtectCfg.byFaultRB;
+            comboBox_FaultRB.SelectedIndex = m_sMotorParamCfg.m_sProtectCfg.byFaultRB;
             #endregion
 
 
             #region LCPSel
             comboBox_LCPSel.Items.Add((string)FindResource("Cfg_LCPSel0"));
             comboBox_LCPSel.Items.Add((string)FindResource("Cfg_LCPSel1"));
-            comboBox_LCPSel.SelectedIndex = (int)m_sMotorParamCfg.m_sProtectCfg.byLCPSel;
+            comboBox_LCPSel.SelectedIndex = m_sMotorParamCfg.m_sProtectCfg.byLCPSel;
             #endregion
 
 

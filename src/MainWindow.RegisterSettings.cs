@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Reflection.Emit;
-using Microsoft.Win32;
 namespace Prod_FT1601Debugger
 {
     public partial class MainWindow : Window
@@ -9,7 +7,7 @@ namespace Prod_FT1601Debugger
         /// <summary>
         /// 参数第三部分初始化
         /// </summary>
-        public int InitSetting3DefaultConfig()
+        public int InitRegDefaultConfig()
         {
             /* Config3 Cfg_? AutoLead Counter Reset:default : active*/
             m_sMotorParamCfg.m_sRegCfg.byE1 = 0x00;
@@ -41,7 +39,7 @@ namespace Prod_FT1601Debugger
         /// <summary>
         /// 设置第三部分的参数
         /// </summary>
-        private void Setting3ParamDisplay()
+        private void RegParamDisplay()
         {
             #region 寄存器方式配置
 

@@ -156,7 +156,7 @@ namespace Prod_FT1601Debugger
         byte m_byCommunicationStatus = 0;
         byte m_bySlaveId = 0;
 
-        int i32Flag = 0;
+        int i32DevPlugFlag = 0;
         // 是否探测到设备插入
         bool m_bFindDev = false;
 
@@ -248,7 +248,7 @@ namespace Prod_FT1601Debugger
 
             
             //启动应用程序时，自动扫描设备。
-            i32Flag = 1;
+            i32DevPlugFlag = 1;
             EnumDevice();
         }
 
@@ -505,10 +505,10 @@ namespace Prod_FT1601Debugger
         {
             PropertyNodeItem currentItem = e.NewValue as PropertyNodeItem;
 
-            PropertyNodeItem currentItem1 = e.OldValue as PropertyNodeItem;
+            PropertyNodeItem oldItem = e.OldValue as PropertyNodeItem;
 
-            if (currentItem1 != null)
-                txtOldItem.Text = string.Format("'{0}'", currentItem1 == null ? string.Empty : currentItem1.Name);
+            if (oldItem != null)
+                txtOldItem.Text = string.Format("'{0}'", oldItem == null ? string.Empty : oldItem.Name);
            
             txtNewItem.Text = string.Format("'{0}'", currentItem == null ? string.Empty : currentItem.Name);
 
@@ -701,17 +701,10 @@ namespace Prod_FT1601Debugger
 
         public int SaveSpecifyConfig(string filename)
         {
-            int ret = 0;
             if (commonConfigSetting == null)
                 return 1;
 
-            string filepath = filename;
-
-            ret = commonConfigSetting.SaveConfig(filepath);
-            if (ret != 0)
-                return ret;
-
-            return ret;
+            return commonConfigSetting.SaveConfig(filename);
         }
 
 
@@ -719,14 +712,14 @@ namespace Prod_FT1601Debugger
         {
             m_byIsLoadDefault = 0;
 
-            InitSetting1DefaultConfig();
-            Setting1ParamDisplay();
+            InitFGRDDefaultConfig();
+            FGRDParamDisplay();
 
-            InitSetting2DefaultConfig();
-            Setting2ParamDisplay();
+            InitDriveControlDefaultConfig();
+            DriveControlParamDisplay();
 
-            InitSetting3DefaultConfig();
-            Setting3ParamDisplay();
+            InitRegDefaultConfig();
+            RegParamDisplay();
 
             InitProtectDefaultConfig();
             ProtectParamDisplay();
@@ -739,7 +732,7 @@ namespace Prod_FT1601Debugger
             return true;
         }
 
-        public int InitSetting1DefaultConfig()
+        public int InitFGRDDefaultConfig()
         {
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byFGRD_Sel = 0;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMod = 0;

@@ -722,11 +722,11 @@ namespace Prod_FT1601Debugger {
         {
             m_byIsLoadDefault = 0x01;
             /////Setting 1 Page/////Setting 1 Page/////Setting 1 Page/////Setting 1 Page/////Setting 1 Page/////Setting 1 
-            Setting1ParamDisplay();
+            FGRDParamDisplay();
             /////Setting 2 Page/////Setting 2 Page/////Setting 2 Page/////Setting 2 Page/////Setting 2 Page/////Setting 2 
-            Setting2ParamDisplay();
+            DriveControlParamDisplay();
             /////Setting 3 Page/////Setting 3 Page/////Setting 3 Page/////Setting 3 Page/////Setting 3 Page/////Setting 3 
-            Setting3ParamDisplay();
+            RegParamDisplay();
 
             ProtectParamDisplay();
 

@@ -380,7 +380,7 @@ namespace Prod_FT1601Debugger
 
                     OutputDebugString(i32Parm.ToString());
  
-                    i32Flag = 0;
+                    i32DevPlugFlag = 0;
                     switch (i32Parm)
                     {
                         case 0x8000://DBT_DEVICEARRIVAL（设备到来）下的DBT_DEVTYP_VOLUME（有USB连入）
@@ -389,25 +389,25 @@ namespace Prod_FT1601Debugger
                             {
                                 if (d.DriveType == DriveType.Removable)
                                 {
-                                    i32Flag = 1; //插入USB设备
+                                    i32DevPlugFlag = 1; //插入USB设备
                                     break;
                                 }
                             }
                             break;
 
                         case 0x8004://DBT_DEVICEREMOVECOMPLETE（设备被删除）
-                            i32Flag = 2; //拔出USB设备
+                            i32DevPlugFlag = 2; //拔出USB设备
                             break;
                     }
                     if (!DllInterface.DLL_GPL32DownloaderEnumerateDevices())
                         return IntPtr.Zero;
                     int i32DevCount = DllInterface.DLL_GPL32DownloaderGetDeviceCount();
                     if (i32DevCount > 0)
-                        i32Flag = 1;
+                        i32DevPlugFlag = 1;
                     else
-                        i32Flag = 2;
+                        i32DevPlugFlag = 2;
                     EnumDevice();
-                    i32Flag = 0;
+                    i32DevPlugFlag = 0;
                 }
             }
             catch (Exception e)
@@ -429,10 +429,10 @@ namespace Prod_FT1601Debugger
             int i32DevNum = 0;
             //check device be QC or not
             int i32ListCount = arrDeviceSN.Count();
-            if (i32Flag == 1)
+            if (i32DevPlugFlag == 1)
                 if (i32ListCount > 0)
                     return true;
-            if (i32Flag == 2)
+            if (i32DevPlugFlag == 2)
                 if (i32ListCount <= 0)
                     return true;
             StringBuilder strsnTemp = new StringBuilder();
@@ -468,7 +468,7 @@ namespace Prod_FT1601Debugger
                     }
                 }
             }
-            if (i32Flag == 1)
+            if (i32DevPlugFlag == 1)
             {
                 for (i32DevIndex = 0; i32DevIndex < i32DevCount; i32DevIndex++)
                 {
@@ -551,7 +551,7 @@ namespace Prod_FT1601Debugger
                 }
             }
             //when remove a dev or ID changed, dec its num
-            if (i32Flag == 2)
+            if (i32DevPlugFlag == 2)
             {
                 if (arrPulloutDeviceSN.Count > 0)
                 {
