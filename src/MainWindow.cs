@@ -44,9 +44,9 @@ namespace Prod_FT1601Debugger
         //Efuse读出和读入数据存储
         public byte[] m_byEfuseArr = new byte[128];
         public byte[] m_byREfuseArr = new byte[128];
-        public byte[] m_byWEfuseBitArr = new byte[1024];
-        public byte[] m_byREfuseBitArr = new byte[1024];
-        public byte[] m_byAdminREfuseBitArr = new byte[1024];
+        public byte[] m_byWEfuseBitArr = new byte[DllInterface.MAX_EFUSE_NUM];
+        public byte[] m_byREfuseBitArr = new byte[DllInterface.MAX_EFUSE_NUM];
+        public byte[] m_byAdminREfuseBitArr = new byte[DllInterface.MAX_EFUSE_NUM];
 
         bool m_isWindowClosing = false;
         ushort wBinCrc = 0;
@@ -206,17 +206,17 @@ namespace Prod_FT1601Debugger
             m_byFaultStatus = 0;
 
             sPreReg.byRegisterNum = 32;
-            sPreReg.adwRegAdd = new UInt32[384];
-            sPreReg.adwRegVal = new UInt32[384];
+            sPreReg.adwRegAdd = new UInt32[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new UInt32[DllInterface.MAX_REG_NUM];
 
-            sPreCcfgReg.adwRegAdd = new UInt32[384];
-            sPreCcfgReg.adwRegVal = new UInt32[384];
+            sPreCcfgReg.adwRegAdd = new UInt32[DllInterface.MAX_REG_NUM];
+            sPreCcfgReg.adwRegVal = new UInt32[DllInterface.MAX_REG_NUM];
 
         
-            sPreCcfgReg_1.adwRegAdd = new UInt32[384];
-            sPreCcfgReg_1.adwRegVal = new UInt32[384];
+            sPreCcfgReg_1.adwRegAdd = new UInt32[DllInterface.MAX_REG_NUM];
+            sPreCcfgReg_1.adwRegVal = new UInt32[DllInterface.MAX_REG_NUM];
 
-            for (i = 0; i < 1024; ++i)
+            for (i = 0; i < DllInterface.MAX_EFUSE_NUM; ++i)
             {
                 m_byWEfuseBitArr[i] = 0;
                 m_byREfuseBitArr[i] = 0;

@@ -167,8 +167,8 @@ namespace Prod_FT1601Debugger {
 
         private void Write_F9Reg() {
             DllInterface.S_PreReg regCfg = new DllInterface.S_PreReg();
-            regCfg.adwRegAdd = new uint[384];
-            regCfg.adwRegVal = new uint[384];
+            regCfg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            regCfg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
             int usbStatus = ScanI2CAddrDevID();
             if (usbStatus != 0) {
                 System.Windows.MessageBox.Show("usb communication fail.", "Warring", MessageBoxButton.OK);

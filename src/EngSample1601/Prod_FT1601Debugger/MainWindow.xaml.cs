@@ -120,8 +120,8 @@ namespace Prod_FT1601Debugger
 		    {
 
                 DllInterface.S_PreReg sRegs = new DllInterface.S_PreReg();
-                sRegs.adwRegAdd = new uint[384];
-                sRegs.adwRegVal = new uint[384];
+                sRegs.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+                sRegs.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
                 sRegs.byRegisterNum = 2;
 
@@ -192,8 +192,8 @@ namespace Prod_FT1601Debugger
 
             int i;
             DllInterface.S_PreReg sRegs = new DllInterface.S_PreReg();
-            sRegs.adwRegAdd = new uint[384];
-            sRegs.adwRegVal = new uint[384];
+            sRegs.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sRegs.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
             sRegs.byRegisterNum = 68;
 
@@ -203,7 +203,7 @@ namespace Prod_FT1601Debugger
                 sRegs.adwRegVal[i] = 0;
             }
 
-            for (i = 0; i < 1024; i++)
+            for (i = 0; i < DllInterface.MAX_EFUSE_NUM; i++)
                 m_byAdminREfuseBitArr[i] = 0;
 
             ushort wDat = 0;

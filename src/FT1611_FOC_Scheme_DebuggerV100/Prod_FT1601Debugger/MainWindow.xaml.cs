@@ -427,7 +427,7 @@ namespace Prod_FT1601Debugger
         private void radioBtn_atmdDis_Checked(object sender, RoutedEventArgs e)
         {
             m_sMotorParamCfg.m_sDriveControlCfg.byAtmd = 0;
-            G3G4Enable(false);
+            RiseFallItemsEnable(false);
 
         }
         /// <summary>
@@ -436,7 +436,7 @@ namespace Prod_FT1601Debugger
         private void radioBtn_atmdEn_Checked(object sender, RoutedEventArgs e)
         {
             m_sMotorParamCfg.m_sDriveControlCfg.byAtmd = 1;
-            G3G4Enable(true);
+            RiseFallItemsEnable(true);
 
         }
         /// <summary>
@@ -545,8 +545,8 @@ namespace Prod_FT1601Debugger
             this.m_byFaultCnt = 0;
             DllInterface.S_ByteArrayDef s_ByteArry = new DllInterface.S_ByteArrayDef(); s_ByteArry.byStatusBuf = new byte[64];
             DllInterface.S_PreReg S_PreRegDefPage = new DllInterface.S_PreReg(); 
-            S_PreRegDefPage.adwRegAdd = new uint[384];
-            S_PreRegDefPage.adwRegVal = new uint[384];
+            S_PreRegDefPage.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            S_PreRegDefPage.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
             ClearStatusReg();
 
             int iDeviceCount = arrDeviceSN.Count;

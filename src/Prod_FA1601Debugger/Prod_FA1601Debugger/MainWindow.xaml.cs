@@ -240,8 +240,8 @@ namespace Prod_FT1601Debugger
                 return ret;
             }
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
-            sPreReg.adwRegAdd = new UInt32[384];
-            sPreReg.adwRegVal = new UInt32[384];
+            sPreReg.adwRegAdd = new UInt32[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new UInt32[DllInterface.MAX_REG_NUM];
             ClearStatusReg();
             int i32EnableReadNandId = 0;
             

@@ -440,8 +440,8 @@ namespace Prod_FT1601Debugger
 			m_byCommunicationStatus = 0;
 			DllInterface.S_PreReg sSetParam1;
             sSetParam1 = new DllInterface.S_PreReg();
-            sSetParam1.adwRegAdd = new uint[384]; 
-            sSetParam1.adwRegVal = new uint[384]; 
+            sSetParam1.adwRegAdd = new uint[DllInterface.MAX_REG_NUM]; 
+            sSetParam1.adwRegVal = new uint[DllInterface.MAX_REG_NUM]; 
 			sSetParam1.byRegisterNum = 2;
 			byte byDevType = 4, byModId = 5; 
 			bool bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
@@ -560,8 +560,8 @@ namespace Prod_FT1601Debugger
 			int i32Ret = 0;
 			DllInterface.S_PreReg sSetParam1;
             sSetParam1 = new DllInterface.S_PreReg();
-            sSetParam1.adwRegAdd = new uint[384];
-            sSetParam1.adwRegVal = new uint[384];
+            sSetParam1.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sSetParam1.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 			sSetParam1.byRegisterNum = 2;
 			//,register init
 			sSetParam1.adwRegAdd[0] = 0x36;

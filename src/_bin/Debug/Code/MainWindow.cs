@@ -270,8 +270,8 @@ namespace Prod_FT1601Debugger
             int ii = 0;
             DllInterface.S_PreReg sSrcRegInfo;
             sSrcRegInfo = new DllInterface.S_PreReg();
-            sSrcRegInfo.adwRegAdd = new uint[384];
-            sSrcRegInfo.adwRegVal = new uint[384];
+            sSrcRegInfo.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sSrcRegInfo.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
             sPreCcfgReg.byRegisterNum = 1;
             sPreCcfgReg.adwRegAdd[0] = 0x04;
             sPreCcfgReg.adwRegVal[0] = 0x01;            //device work mode =1:efuse record;  0:flash-recorder
@@ -799,7 +799,7 @@ namespace Prod_FT1601Debugger
                     fs = new FileStream(sPath, FileMode.Open);
                     BinaryReader br = new BinaryReader(fs);
                     byte[] temp;
-                    if (fs.Length == 1024)
+                    if (fs.Length == DllInterface.MAX_EFUSE_NUM)
                     {
                         temp = (byte[])pbyDataBuf;
                         br.Read(temp, 0, (int)fs.Length);

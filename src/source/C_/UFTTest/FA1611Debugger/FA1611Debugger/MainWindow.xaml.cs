@@ -106,8 +106,8 @@ namespace Prod_FT1601Debugger
         {
             int i32Ret = 0;
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
-            sPreReg.adwRegAdd = new uint[384];
-            sPreReg.adwRegVal = new uint[384];
+            sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
             byte byTargetInterface = 19;
             byte byCommProtocol = 19;
             bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
@@ -129,8 +129,8 @@ namespace Prod_FT1601Debugger
             int j = 0;
             int i32Ret = 0;
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
-            sPreReg.adwRegAdd = new uint[384];
-            sPreReg.adwRegVal = new uint[384];          
+            sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];          
 
             byte byTargetInterface = 49;
             byte byCommProtocol = 2;
@@ -234,8 +234,8 @@ namespace Prod_FT1601Debugger
             m_bFindDev = false;
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
             sPreReg.byRegisterNum = 1;
-            sPreReg.adwRegAdd = new uint[384];
-            sPreReg.adwRegVal = new uint[384];
+            sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
             byte byTargetInterface = 5;
             byte byCommProtocol = 5;
@@ -298,8 +298,8 @@ namespace Prod_FT1601Debugger
             int i32Ret = 0;
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
             sPreReg.byRegisterNum = 2;
-            sPreReg.adwRegAdd = new uint[384];
-            sPreReg.adwRegVal = new uint[384];
+            sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
             byte byTargetInterface = 4;
             byte byCommProtocol = 5;
@@ -751,8 +751,8 @@ namespace Prod_FT1601Debugger
         {
             Boolean bResult = true;
             DllInterface.S_PreReg sRWPara = new DllInterface.S_PreReg();
-            sRWPara.adwRegAdd = new uint[384];
-            sRWPara.adwRegVal = new uint[384];
+            sRWPara.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
+            sRWPara.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
             int i32Ret = 0;
             sPreReg.byRegisterNum = 25;
             sRWPara.byRegisterNum = sPreReg.byRegisterNum;
