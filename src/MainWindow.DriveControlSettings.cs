@@ -263,7 +263,7 @@ namespace Prod_FT1601Debugger
             slider_AutoLead.Value = m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep;
 
             //增加Setting3页面中autolead使能按钮的禁用与可用
-            G3G4Enable(true);
+            RiseFallItemsEnable(true);
 
             /* Config3 Cfg_ADvMingOn[6] AUTO Lead Mode:enable lead */
             if (m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadEn == 0)

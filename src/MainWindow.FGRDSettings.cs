@@ -220,19 +220,19 @@ namespace Prod_FT1601Debugger
 
             if ((bool)radioBtn_SpdLoopDis.IsChecked)
             {
-                G1G2Enable(true);
+                OpenLoopItemsEnable(true);
                 if ((bool)radioBtn_CurveSELEn.IsChecked)
                 {
-                    DisablePwnOnItems(false);
+                    PwmY50Y75ItemsEnable(false);
                 }
                 else
                 {
-                    DisablePwnOnItems(true);
+                    PwmY50Y75ItemsEnable(true);
                 }
             }
             else
             {
-                G1G2Enable(false);
+                OpenLoopItemsEnable(false);
             }
         }
     }

@@ -522,7 +522,7 @@ namespace Prod_FT1601Debugger
             radioBtn_AutoLeadSrcZero = new RadioButton();
             radioBtn_AutoLeadSrcZero.Checked += radioBtn_AutoLeadSrc0;
             radioBtn_AutoLeadSrcOne = new RadioButton();
-            radioBtn_AutoLeadSrcOne.Checked += radioBtn_AutoLeadSr1;
+            radioBtn_AutoLeadSrcOne.Checked += radioBtn_AutoLeadSrc1;
             label_leadlag0 = new Label();
             label_leadlag1 = new Label();
             label_leadlag2 = new Label();
@@ -799,7 +799,7 @@ namespace Prod_FT1601Debugger
             speedCtrlCloseDisplayPanel = new StackPanel();
             label_SpdMin_Label = new Label();
             Spd_Min_TextBox = new TextBox();
-            Spd_Min_TextBox.KeyDown += Spd_Min_TextBox_KeyDown_Enent;
+            Spd_Min_TextBox.KeyDown += Spd_Min_TextBox_KeyDown_Event;
             Spd_Min_TextBox.LostFocus += Spd_Min_TextBox_LostFocus;
             spd_min_int = new TextBox();
             label_SpdMax_Label = new Label();

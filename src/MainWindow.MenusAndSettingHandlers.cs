@@ -231,11 +231,11 @@ namespace  Prod_FT1601Debugger
             curve_sel_stackpanel.Visibility = Visibility.Visible;
             spd_100EN.Visibility = Visibility.Collapsed;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpdLoop_En = 0;
-            G1G2Enable(true);
+            OpenLoopItemsEnable(true);
 
             if (true == radioBtn_CurveSELEn.IsChecked)
             {
-                DisablePwnOnItems(false);
+                PwmY50Y75ItemsEnable(false);
             }
              label_BaiFenHao.Visibility = Visibility.Visible;
             label_RPM.Visibility = Visibility.Hidden;
@@ -256,7 +256,7 @@ namespace  Prod_FT1601Debugger
             curve_sel_stackpanel.Visibility = Visibility.Collapsed;
             spd_100EN.Visibility = Visibility.Visible;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpdLoop_En = 1;
-            G1G2Enable(false);
+            OpenLoopItemsEnable(false);
             
             label_BaiFenHao.Visibility = Visibility.Hidden;
             label_RPM.Visibility = Visibility.Visible;
@@ -277,7 +277,7 @@ namespace  Prod_FT1601Debugger
         {
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byCurveSel = 0;
 
-            G5Enable(true);
+            PwmY50Y75ItemsEnable(true);
 
             BeginDrawCurve();
         }
@@ -286,8 +286,7 @@ namespace  Prod_FT1601Debugger
         {
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byCurveSel = 1;
 
-            G5Enable(false);
-            DisablePwnOnItems(false);
+            PwmY50Y75ItemsEnable(false);
 
             BeginDrawCurve();
         }

@@ -2,16 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using System.Windows.Media.Effects;
-using System.IO.Ports;
-using System.Windows.Threading;
-
-
-using System.Resources;
-using System.Drawing;
 using Microsoft.Win32;
-
-using ZedGraph;
 
 namespace Prod_FT1601Debugger {
     /// <summary>
@@ -19,7 +10,7 @@ namespace Prod_FT1601Debugger {
     /// </summary>
     /// 
     public partial class MainWindow : Window {
-        #region Ä¬ÈÏ²ÎÊý³õÊ¼»¯º¯Êý
+        #region 默认参数初始化函数
 
         public int InitDisplayDefaultConfig()
         {
@@ -31,26 +22,26 @@ namespace Prod_FT1601Debugger {
             m_sMotorParamCfg.m_sUserStatusInfoCfg.fPwmfin = 0.0f;
 
             m_sMotorParamCfg.m_sUserStatusInfoCfg.byBoot = 0;
-            m_sMotorParamCfg.m_sUserStatusInfoCfg.byMotorStatus = 0x07;//¿¨Ä£Ê½
+            m_sMotorParamCfg.m_sUserStatusInfoCfg.byMotorStatus = 0x07;//卡模式
             return 0;
         }
         #endregion
-        #region ¸÷²¿·Ö²ÎÊý³õÊ¼»¯Ïà¹Øº¯Êý
+        #region 各部分参数初始化相关函数
         private void DisplayParamDisplay()
         {
             string strDebugCfgItemName = "Cfg_DebugCH";
             string strItemKey = "";
             string strItemName = "";
-            //³õÊ¼»¯UIÄÚÈÝ
+            //初始化UI内容
             for (int i = 0; i < 5; i++)
             {
-                //¾ßÌåÐÅºÅÍ¨µÀÃû³Æ
+                //具体信号通道名称
                 strItemKey = strDebugCfgItemName + i.ToString();
                 strItemName = (string)FindResource(strItemKey);
                 comboBox_DebugConfig.Items.Add(strItemName);
             }
             comboBox_DebugConfig.SelectedIndex = 0;
-            //ÅÐ¶ÏÊÇ·ñ´ò¿ª¹Ü½Åµ÷ÊÔ (Î´Ìí¼ÓÂß¼­½«ËùÓÐÅäÖÃÏî½øÐÐ¿ØÖÆ)
+            //判断是否打开管脚调试 (未添加逻辑将所有配置项进行控制)
             byte byRet = m_sMotorParamCfg.m_sUserStatusInfoCfg.byDebugCT;
             if (byRet == 0)
             {
@@ -63,10 +54,9 @@ namespace Prod_FT1601Debugger {
             radioBtn_DebugCTDis.IsChecked = true;
             m_sMotorParamCfg.m_sUserStatusInfoCfg.byDebugCT = 0x00;
             /*****Slider******/
-            string strValPrefix = "";
-            strValPrefix = "Cfg_Spdctrl";
+            string strValPrefix = "Cfg_Spdctrl";
             int iSpdctrl = m_sMotorParamCfg.m_sUserStatusInfoCfg.iSpdCtrl;
-            iSpdctrl = 0x80;//Ä¬ÈÏ²ÎÊýµÄÉèÖÃ
+            iSpdctrl = 0x80;//默认参数的设置
             InitSliderTicks(slider_Spdctrl, strValPrefix);
             InitSliderTicks(slider_Spdctrl_curve, strValPrefix);
 
@@ -79,9 +69,9 @@ namespace Prod_FT1601Debugger {
             else
             {
                 strItemName = System.Convert.ToString(comboBox_SpdZoom.SelectedValue);
-                strItemName = strItemName.Substring(0, strItemName.Length - 4);  //È¥µô×îºóµÄµ¥Î»rpm
+                strItemName = strItemName.Substring(0, strItemName.Length - 4);  //去掉最后的单位rpm
                 text_Spdctrl.Text = System.Convert.ToString(HandleSpdctrlDisplay(strItemName, iSpdctrl));
-                //ÐÞ¸Ä·ÑÈÞÊý£¬×¢ÊÍµô°´ÉÏÃæ±»±»µÄÆô¶¯£¬Æô¶¯²ÎÊýÀÏÊÇÊä³öÂúduty£¬ÐÞ¸Ä³É50%
+                //修改费绒数，注释掉按上面被被的启动，启动参数老是输出满duty，修改成50%
                 text_Spdctrl.Text = System.Convert.ToString(50);
             }
             textBox_SpdCode.Text = System.Convert.ToString(m_sMotorParamCfg.m_sUserStatusInfoCfg.wSpdCode);
@@ -156,12 +146,12 @@ namespace Prod_FT1601Debugger {
             m_wSpdCode = 0x00;
             m_wPwmFin = 0x00;
             m_wSpeed = 0x00;
-            ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î ////////±£Áô×Ö¶Î
+            ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段 ////////保留字段
             m_byHallExt = 0x00;
             m_byBoot = 0x00;
             m_byDebugCfg = 0x00;
             m_byDebugCT = 0x00;
-            //////ÄÚ²¿×Ö¶Î£º0x28BY7
+            //////内部字段：0x28BY7
             m_byLeadSel0 = 0x00;
             m_byLeadSel1 = 0x00;
             m_byLeadSel2 = 0x00;
@@ -174,26 +164,14 @@ namespace Prod_FT1601Debugger {
             m_byIsdSel = 0x00;
             return 0;
         }
-        private void DisablePwnOnItems(bool blret)
-        {
-            label_PwmY_50.IsEnabled = blret;
-            slider_PwmY50.IsEnabled = blret;
-            textBox_PwmY50.IsEnabled = blret;
-            textBlock_PwmY50.IsEnabled = blret;
-
-            label_PwmY_75.IsEnabled = blret;
-            slider_PwmY75.IsEnabled = blret;
-            textBox_PwmY75.IsEnabled = blret;
-            textBlock_PwmY75.IsEnabled = blret;
-        }
         /// <summary>
-        ///   ¿ØÖÆG1ÏîµÄnableÓëflase
+        ///   控制G1项的nable与flase
         /// </summary>
         /// <param name="blret">
-        /// true:¿ªÆôG1G2
-        /// flase:¹Ø±ÕG1G2
+        /// true:开启G1G2
+        /// flase:关闭G1G2
         /// </param>
-        private void G1G2Enable(bool blret)
+        private void OpenLoopItemsEnable(bool blret)
         {
             label_CurveSEL.IsEnabled = blret;
             radioBtn_CurveSELDis.IsEnabled = blret;
@@ -252,13 +230,13 @@ namespace Prod_FT1601Debugger {
 
         }
         /// <summary>
-        ///  ¿ØÖÆG3G4ÏîµÄnableÓëflase
+        ///  控制G3G4项的nable与flase
         /// </summary>
         /// <param name="blret">
-        /// true:¿ªÆôG3G4
-        /// flase:¹Ø±ÕG3G4
+        /// true:开启G3G4
+        /// flase:关闭G3G4
         /// </param>
-        private void G3G4Enable(bool blret)
+        private void RiseFallItemsEnable(bool blret)
         {
             label_risecfg.IsEnabled = blret;
             comboBox_risecfg.IsEnabled = blret;
@@ -270,7 +248,7 @@ namespace Prod_FT1601Debugger {
             textBox_StaLeadLag.IsEnabled = blret;
             textBlock_StaLeadLag.IsEnabled = blret;
         }
-        private void G5Enable(bool blret)
+        private void PwmY50Y75ItemsEnable(bool blret)
         {
             label_PwmY_50.IsEnabled = blret;
             slider_PwmY50.IsEnabled = blret;
@@ -283,14 +261,14 @@ namespace Prod_FT1601Debugger {
             textBlock_PwmY75.IsEnabled = blret;
         }
         /// <summary>
-        /// ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ´¿Ç¶²ÎÊýÉèÖÃ
-        ///     ¿ØÖÆÎ´¿ØÖÆ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ
-        ///     ¿ØÖÆÎ´¿ØÖÆ 
+        /// 纯嵌参数设置纯嵌参数设置纯嵌参数设置纯嵌参数设置纯嵌参数设置纯嵌参数设置纯嵌参数设置
+        ///     控制未控制控制未控制
+        ///     控制未控制
+        ///     控制未控制
+        ///     控制未控制
+        ///     控制未控制
+        ///     控制未控制
+        ///     控制未控制 
         /// </summary>
         /// <param name="blret"></param>
         private void LeadLagEnable(bool blret)
@@ -338,132 +316,128 @@ namespace Prod_FT1601Debugger {
         }
 
         /// <summary>
-        /// ÏòSlider¿Ø¼þÖÐÌí¼ÓÖ¸¶¨µÄÍ¨µÀ(½ö»áÔÚ²ÎÊý¶ÁÈ¡µÄÊ±ºò²Å»áÌí¼Ó)
+        /// 向Slider控件中添加指定的通道(仅会在参数读取的时候才会添加)
         /// </summary>
-        /// <param name="slider">Slider¿Ø¼þÃû³Æ</param>
+        /// <param name="slider">Slider控件名称</param>
         /// <param name="strValPrefix">resource key prefix of the tick values</param>
         public void InitSliderTicks(Slider slider, string strValPrefix)
         {
             slider.Ticks = null;
             double dMin = 0;
             double dMax = 0;
-            double dValue = 0;
 
-            UInt16 usIterator = 0x00; //×ÊÔ´ÎÄ¼þµÄÒýÓÃ±äÁ¿
-            UInt16 usCount;           //»¬¶¯Ìõ¿É»¬¶¯µÄ¿Ì¶ÈµÄ¸öÊý
+            UInt16 usIterator = 0x00; //资源文件的引用变量
+            UInt16 usCount;           //滑动条可滑动的刻度的个数
             DoubleCollection dcDoubleCollection = new DoubleCollection();
-            //»ñÈ¡¿Ì¶ÈµÄ×ÜÊý
-            //×¢Òâ£ºÕâÀïÊÇ»á·¢ÉúÔ½½çµÄ!
-            //    ÏÂÃæÔÚÇóusIterator×îºó³õÖµµÄÊ±ºò»á³öÏÖÒ»¸ö-1µÄÔ½½ç
+            //获取刻度的总数
+            //注意：这里是会发生越界的!
+            //    下面在求usIterator最后初值的时候会出现一个-1的越界
             //
             string strItemName = strValPrefix + "Cnt";
             string strItemValue = (string)FindResource(strItemName);
             usCount = UInt16.Parse(strItemValue);
-            //»ñÈ¡×îÐ¡¿Ì¶È(¡°×îÐ¡¡±»¬¶¯Ìõ¿Ì¶È)
+            //获取最小刻度(“最小”滑动条刻度)
             usIterator = 0x00;
             strItemName = strValPrefix + usIterator;
             strItemValue = (string)FindResource(strItemName);
             dMin = Double.Parse(strItemValue);
-            //»ñÈ¡×îÐ¡¿Ì¶È(¡°×î´ó¡±»¬¶¯Ìõ¿Ì¶È)
+            //获取最小刻度(“最大”滑动条刻度)
             usIterator = (UInt16)(usCount - 1);
             strItemName = strValPrefix + usIterator;
             strItemValue = (string)FindResource(strItemName);
             dMax = Double.Parse(strItemValue);
-            //ÉèÖÃ»¬¶¯ÌõµÄ·¶Î§£ºÓÉ×îÐ¡¿Ì¶È(¡°°×µã¡±»¬¶¯Ìõ¿Ì¶È)ºÍ×î´ó¿Ì¶È(¡°×î´ó¡±»¬¶¯Ìõ¿Ì¶È)¹¹³É
-            //ÉèÖÃ½ø¶ÈÌõõû
+            //设置滑动条的范围：由最小刻度(“白点”滑动条刻度)和最大刻度(“最大”滑动条刻度)构成
+            //设置进度条觖
             slider.Minimum = dMin;
             slider.Maximum = dMax;
-            //»ñÈ¡ÿÒ»¸ö¿Ì¶ÈµÄÖµ,·ÅÈë¼¯ºÏÖÐ
+            //获取每一个刻度的值,放入集合中
             for (usIterator = 0x00; usIterator < usCount; usIterator++)
             {
-                strItemValue = System.Convert.ToString(usIterator);
-                dcDoubleCollection.Add(Double.Parse(strItemValue));
+                dcDoubleCollection.Add(usIterator);
             }
-            //¼ÓÈë¿Ì¶È
+            //加入刻度
             slider.Ticks = dcDoubleCollection;
-            //ÏÔÊ¾ÑÕÉ«ÉèÖÃ
+            //显示颜色设置
             slider.Foreground = System.Windows.Media.Brushes.Red;
         }
         /// <summary>
-        /// ÏòSlider¿Ø¼þÖÐÌí¼ÓÖ¸¶¨µÄÍ¨µÀ(½ö»áÔÚ²ÎÊý¶ÁÈ¡µÄÊ±ºò²Å»áÌí¼Ó)
+        /// 向Slider控件中添加指定的通道(仅会在参数读取的时候才会添加)
         /// </summary>
-        /// <param name="slider">Slider¿Ø¼þÃû³Æ</param>
+        /// <param name="slider">Slider控件名称</param>
         /// <param name="strValPrefix">resource key prefix of the tick values</param>
-        // ÌØÊâÓÃÓÚexcel»¬¶¯Ìõµ÷ÊÔ£¡£¡£¡£¡£¡£¡£¡£¡£¡£¡£¡£¡£¡£¡
+        // 特殊用于excel滑动条调试！！！！！！！！！！！！！！
         public void InitSliderTicks_LeadLag(Slider slider, string strValPrefix)
         {
             slider.Ticks = null;
             double dMin = 0;
             double dMax = 0;
-            double dValue = 0;
 
-            UInt16 usIterator = 0x00; //×ÊÔ´ÎÄ¼þµÄÒýÓÃ±äÁ¿
-            UInt16 usCount;           //»¬¶¯Ìõ¿É»¬¶¯µÄ¿Ì¶ÈµÄ¸öÊý
+            UInt16 usIterator = 0x00; //资源文件的引用变量
+            UInt16 usCount;           //滑动条可滑动的刻度的个数
             DoubleCollection dcDoubleCollection = new DoubleCollection();
-            //»ñÈ¡¿Ì¶ÈµÄ×ÜÊý
-            //×¢Òâ£ºÕâÀïÊÇ»á·¢ÉúÔ½½çµÄ!
-            //    ÏÂÃæÔÚÇóusIterator×îºó³õÖµµÄÊ±ºò»á³öÏÖÒ»¸ö-1µÄÔ½½ç
+            //获取刻度的总数
+            //注意：这里是会发生越界的!
+            //    下面在求usIterator最后初值的时候会出现一个-1的越界
             //
             string strItemName = strValPrefix + "Cnt";
             string strItemValue = (string)FindResource(strItemName);
             usCount = UInt16.Parse(strItemValue);
-            //»ñÈ¡×îÐ¡¿Ì¶È(¡°×îÐ¡¡±»¬¶¯Ìõ¿Ì¶È)
+            //获取最小刻度(“最小”滑动条刻度)
             usIterator = 0x00;
             strItemName = strValPrefix + usIterator;
             strItemValue = (string)FindResource(strItemName);
             dMin = Double.Parse(strItemValue);
-            //»ñÈ¡×îÐ¡¿Ì¶È(¡°×î´ó¡±»¬¶¯Ìõ¿Ì¶È)
+            //获取最小刻度(“最大”滑动条刻度)
             usIterator = (UInt16)(usCount - 1);
             strItemName = strValPrefix + usIterator;
             strItemValue = (string)FindResource(strItemName);
             dMax = Double.Parse(strItemValue);
-            //ÉèÖÃ»¬¶¯ÌõµÄ·¶Î§£ºÓÉ×îÐ¡¿Ì¶È(¡°°×µã¡±»¬¶¯Ìõ¿Ì¶È)ºÍ×î´ó¿Ì¶È(¡°×î´ó¡±»¬¶¯Ìõ¿Ì¶È)¹¹³É
-            //ÉèÖÃ½ø¶ÈÌõõû
+            //设置滑动条的范围：由最小刻度(“白点”滑动条刻度)和最大刻度(“最大”滑动条刻度)构成
+            //设置进度条觖
             slider.Minimum = dMin;
             slider.Maximum = dMax;
-            //»ñÈ¡ÿÒ»¸ö¿Ì¶ÈµÄÖµ,·ÅÈë¼¯ºÏÖÐ
+            //获取每一个刻度的值,放入集合中
             int iStart = Convert.ToInt32(dMin);
 
             for (int i = iStart; i < usCount; i++)
             {
-                strItemValue = Convert.ToString(i);
-                dcDoubleCollection.Add(Double.Parse(strItemValue));
+                dcDoubleCollection.Add(i);
             }
-            //¼ÓÈë¿Ì¶È
+            //加入刻度
             slider.Ticks = dcDoubleCollection;
-            //ÏÔÊ¾ÑÕÉ«ÉèÖÃ
+            //显示颜色设置
             slider.Foreground = System.Windows.Media.Brushes.Red;
         }
         #endregion
-        #region Ö¡½âÎöº¯Êý¼°ÓÃÓÚ¼ÆËãµÄ×öºÃµÄFunction
+        #region 帧解析函数及用于计算的做好的Function
         /// <summary>
-        /// SPD_MIN ÏÔÊ¾µÄº¯Êý¼ÆËã
-        /// SPD_MIN£¨Rpm£© = SPD_MIN_SEL * SPD_MIN / 256
+        /// SPD_MIN 显示的函数计算
+        /// SPD_MIN（Rpm） = SPD_MIN_SEL * SPD_MIN / 256
         /// </summary>
-        /// <param name="strSpdZoom">¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MIN_SEL¡±µÄÑ¡Ôñ(º¬µ¥Î»)</param>
-        /// <param name="bySpdMin">¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MIN¡±µ÷ÕûÖµ</param>
-        /// <returns>·µ»Ø¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MIN¡±µÄÏÔÊ¾Öµ£¬ºóÐø¼ÓÉÏ¡°SPD_MIN¡±µÄ¼ÆËã(Á½Î»Ð¡Êý)</returns>
+        /// <param name="strSpdZoom">“工作速度范围设置”的“SPD_MIN_SEL”的选择(含单位)</param>
+        /// <param name="bySpdMin">“工作速度范围设置”的“SPD_MIN”调整值</param>
+        /// <returns>返回“工作速度范围设置”的“SPD_MIN”的显示值，后续加上“SPD_MIN”的计算(两位小数)</returns>
         private double HandleSpd_MinDisplay(string strSpdZoom, byte bySpdMin)
         {
-            double dSpdZoom = System.Convert.ToDouble(strSpdZoom);//·¢¶¯»ú×î´óËÙ¶È
+            double dSpdZoom = System.Convert.ToDouble(strSpdZoom);//发动机最大速度
             double dSpdMin = System.Convert.ToDouble(bySpdMin);
-            double dSpd_min_sel = System.Convert.ToDouble(byQ8);  //D-5 ½øÖÆ×ª»»ÖÐ¼äÊý¾Ý,byQ8×îºóÒ»¸öÖµÎª0£¬ÒìÐÎ¸ôÏÎÌÀ
+            double dSpd_min_sel = System.Convert.ToDouble(byQ8);  //D-5 进制转换中间数据,byQ8最后一个值为0，异形隔衔汤
             double dRet = dSpdZoom * dSpdMin / dSpd_min_sel;
 
             dRet = Math.Round(dRet, 2);
             return dRet;
         }
         /// <summary>
-        /// SPD_MAXÏÔÊ¾º¯Êý¼ÆËã
-        /// SPD_MAX£¨Rpm£©= SPD_MIN_SEL * SPD_MAX / 256
+        /// SPD_MAX显示函数计算
+        /// SPD_MAX（Rpm）= SPD_MIN_SEL * SPD_MAX / 256
         /// </summary>
-        /// <param name="strSpdZoom">¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MIN_SEL¡±µÄÑ¡Ôñ</param>
-        /// <param name="bySpdMax">¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MAX¡±µ÷ÕûÖµ</param>
-        /// <returns>·µ»Ø¡°¹¤×÷ËÙ¶È·¶Î§ÉèÖÃ¡±µÄ¡°SPD_MAX¡±µÄÏÔÊ¾Öµ£¬ºóÐø¼ÓÉÏ¡°SPD_MAX¡±µÄ¼ÆËã(Á½Î»Ð¡Êý)</returns>
+        /// <param name="strSpdZoom">“工作速度范围设置”的“SPD_MIN_SEL”的选择</param>
+        /// <param name="bySpdMax">“工作速度范围设置”的“SPD_MAX”调整值</param>
+        /// <returns>返回“工作速度范围设置”的“SPD_MAX”的显示值，后续加上“SPD_MAX”的计算(两位小数)</returns>
         private double HandleSpd_MaxDisplay(string strSpdZoom, byte bySpdMax)
         {
-            double dSpd_min_sel = System.Convert.ToDouble(byQ8);  //D-5 ½øÖÆ×ª»»ÖÐ¼äÊý¾Ý
-            double dSpdZoom = System.Convert.ToDouble(strSpdZoom);      //·¢¶¯»ú×î´óËÙ¶È
+            double dSpd_min_sel = System.Convert.ToDouble(byQ8);  //D-5 进制转换中间数据
+            double dSpdZoom = System.Convert.ToDouble(strSpdZoom);      //发动机最大速度
             double dSpdMax = System.Convert.ToDouble(bySpdMax);
             double dRet = dSpdZoom * dSpdMax / dSpd_min_sel;
 
@@ -471,7 +445,7 @@ namespace Prod_FT1601Debugger {
             return dRet;
         }
         /// <summary>
-        /// "PWM ¿ª¹Ø¿ØÖÆ²ÎÊý"ÖÐµÄ¡°pwm_x_on¡±Ö¡º¯Êý£ºÊý¾Ý=MCU_FREQ(Hz)*0.5*zhanke duty (255)/255
+        /// "PWM 开关控制参数"中的“pwm_x_on”帧函数：数据=MCU_FREQ(Hz)*0.5*zhanke duty (255)/255
         /// PWM_X_ON (%) duty (255) x 100/255
         /// </summary>
         /// <param name="byOnValue"></param>
@@ -485,7 +459,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PWM ¿ª¹Ø¿ØÖÆ²ÎÊý"ÖÐµÄ¡°X_on¡±Ö¡º¯Êý£º
+        /// "PWM 开关控制参数"中的“X_on”帧函数：
         /// </summary>
         /// <param name="byOnValue"></param>
         /// <returns></returns>
@@ -498,7 +472,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PWM ¿ª¹Ø¿ØÖÆ²ÎÊý"ÖÐµÄ¡°Y_50¡±Ö¡º¯Êý£º0.25 * 0.5 * fMCU_FREQ / 255 * duty (255).
+        /// "PWM 开关控制参数"中的“Y_50”帧函数：0.25 * 0.5 * fMCU_FREQ / 255 * duty (255).
         /// </summary>
         /// <param name="byPwmY_50"></param>
         /// <returns></returns>
@@ -511,7 +485,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PWM ¿ª¹Ø¿ØÖÆ²ÎÊý"ÖÐµÄ¡°Y_75¡±Ö¡º¯Êý£º0.5 * 0.5 * MCU_FREQ / 255 * duty (255).
+        /// "PWM 开关控制参数"中的“Y_75”帧函数：0.5 * 0.5 * MCU_FREQ / 255 * duty (255).
         /// </summary>
         /// <param name="byPwmY_75"></param>
         /// <returns></returns>
@@ -524,7 +498,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PWM ¿ª¹Ø¿ØÖÆ²ÎÊý"ÖÐµÄ¡°Y_MAX¡±Ö¡º¯Êý£º1 - (PWM_Y_MAX * MCU_FREQ / 255 * duty (100) / 100 - 0.5) * 0.5
+        /// "PWM 开关控制参数"中的“Y_MAX”帧函数：1 - (PWM_Y_MAX * MCU_FREQ / 255 * duty (100) / 100 - 0.5) * 0.5
         /// PWM_Y_MAX (%)  float PARAM_PWM_Y_MAX = 0.75 + (255 - PWM_Y_MAX) * 0.25 / 255
         /// </summary>
         /// <param name="byPwmY_Max"></param>
@@ -539,7 +513,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "Spdctrl Settings" ¡°Spd_ctrlº¯Êý¡±º¯Êý£ºÊý¾Ý=KI_SEL*Spd_ctrl(128)/128
+        /// "Spdctrl Settings" “Spd_ctrl函数”函数：数据=KI_SEL*Spd_ctrl(128)/128
         ///   ADC_DUTY%=ADC_VALUE/256
         ///   PWM_DUTY_INPUT[15:0]=({8'd0,ADC_VALUE[7:0]}*16'd512-512)
         /// </summary>
@@ -563,7 +537,7 @@ namespace Prod_FT1601Debugger {
 
             return dZhanke;
         }
-        //ÒÑÑéÖ¤
+        //已验证
         private double HandlePwmXPDisplay(byte byPwmXP)
         {
             double dValue1 = System.Convert.ToDouble(byQ5);
@@ -573,7 +547,7 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// STA_LEAD_LAG;  º¯Êý : D-5 = STA_LEAD_LAG * (MCU_FREQ/2048)
+        /// STA_LEAD_LAG;  函数 : D-5 = STA_LEAD_LAG * (MCU_FREQ/2048)
         /// </summary>
         /// <param name="byStaLeadLag"></param>
         /// <returns></returns>
@@ -622,8 +596,8 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PID¡±º¯Êý£ºD-6 = KP * KPI_SEL / 256
-        ///              Kp±íÊ¾Í¬±ÈÇóµÄ¹¦ÄÜ 
+        /// "PID”函数：D-6 = KP * KPI_SEL / 256
+        ///              Kp表示同比求的功能 
         /// </summary>
         /// <param name="iKp"></param>
         /// <returns></returns>
@@ -636,8 +610,8 @@ namespace Prod_FT1601Debugger {
             return dZhanke;
         }
         /// <summary>
-        /// "PID¡±º¯Êý£ºD-6 = Ki * KI_SEL (0x8F) / 256
-        ///              Ki±íÊ¾»ý·ÖÇóµÄ¹¦ÄÜ 
+        /// "PID”函数：D-6 = Ki * KI_SEL (0x8F) / 256
+        ///              Ki表示积分求的功能 
         /// </summary>
         /// <param name="iKi"></param>
         /// <returns></returns>
@@ -655,17 +629,15 @@ namespace Prod_FT1601Debugger {
 
         private void menuOpen_Click(object sender, RoutedEventArgs e)
         {
-            int iRet = 0;
-            OpenFileDialog  ofd = new OpenFileDialog();  //ÓÃÓÚÅÐ¶Ï¶Ô»°¿òµÄµ÷ÓÃ½á¹û
+            OpenFileDialog  ofd = new OpenFileDialog();  //用于判断对话框的调用结果
             ofd.InitialDirectory = System.Environment.CurrentDirectory + "\\UserConfigFile";
             ofd.Filter = "pfd files(*.Pfd,*.pfd)|*.Pfd;*.pfd|All files (*.*)|*.*";
-            ofd.FilterIndex = 1;//ÉèÖÃÄ¬ÈÏµÄfilter
+            ofd.FilterIndex = 1;//设置默认的filter
             ofd.RestoreDirectory = true;
             if (ofd.ShowDialog() == true)
             {
-                ClearUIContent(); //½øÐÐUIÄÚÈÝµÄÇå³ýÁÐ±í
-                iRet = 0;
-                iRet = OpenSpecifyConfig(ofd.FileName);
+                ClearUIContent(); //进行UI内容的清除列表
+                int iRet = OpenSpecifyConfig(ofd.FileName);
 
                 if (iRet != 0)
                 {
@@ -673,20 +645,20 @@ namespace Prod_FT1601Debugger {
                     return;
                 }
                 mainWindow.Title = WindowTitle + " pfd:" + ofd.FileName;
-                UpdateUserConfigToUI(); //Íê³ÉÁËÏà¹ØÅäÖÃ²ÎÊýÅäÖÃµÄÏÔÊ¾
+                UpdateUserConfigToUI(); //完成了相关配置参数配置的显示
 
                 checkBox_SimulateComm.IsChecked = false;
                 if (commonConfigSetting.m_byLogEn == 1)
                 {
                     checkBox_SimulateComm.IsChecked = true;
                 }
-                Spd_Max_Cacul_Logic(); //ËÙ¶È×î´ó»¬¶¯Ìõ Öµ¼ÆËãË¢ÐÂ
-                Spd_Min_Cacul_Logic(); //ËÙ¶È×îÐ¡»¬¶¯Ìõ Öµ¼ÆËãË¢ÐÂ
+                Spd_Max_Cacul_Logic(); //速度最大滑动条 值计算刷新
+                Spd_Min_Cacul_Logic(); //速度最小滑动条 值计算刷新
                 BeginDrawCurve();
             }
         }
         /// <summary>
-        /// ÔÚÐÂÄ¿±êÅäÖÃ¸ø¸³ÖµÇ°£¬¶ÔÔÓÎÐÅäÖÃÄÚÈÝ½øÐÐÇå³ýµÄ
+        /// 在新目标配置给赋值前，对杂涡配置内容进行清除的
         /// </summary>
         /// <returns></returns>
         private bool ClearUIContent()
@@ -712,9 +684,6 @@ namespace Prod_FT1601Debugger {
             comboBox_LCPSel.Items.Clear();
 
             comboBox_DebugConfig.Items.Clear();
-
-            byte bySlaveId = m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId;
-            string strSlaveId = String.Format("0x{0:X2}", bySlaveId);
 
             return true;
         }

@@ -18,17 +18,7 @@ using System.Windows.Media.Animation;
 
 
 
-using WinForms = System.Windows.Forms;
-
-using System.Windows.Threading;
-
-
-
 using System.Threading;
-
-
-
-using ZedGraph;
 
 namespace Prod_FT1601Debugger
 {
@@ -119,7 +109,7 @@ namespace Prod_FT1601Debugger
 
             string getText = Spd_Min_TextBox.Text == "" ? "0":Spd_Min_TextBox.Text;
             
-            float sign_8speed = float.Parse(getText);
+            float fSpeedMin = float.Parse(getText);
             
             string comboxStr = comboBox_SpdZoom.SelectedValue.ToString();
             double comboxDigit = 100;
@@ -128,23 +118,23 @@ namespace Prod_FT1601Debugger
                 separator = comboxStr.Split();
                 comboxDigit = Convert.ToDouble(separator[0]);
             }
-            float sign_max = float.Parse(Spd_Max_TextBox.Text == "" ? "0" : Spd_Max_TextBox.Text);
-            float sign_pwmXON = float.Parse(textBlock_PwmXON.Text);
-            float sign_pwmXP = float.Parse(textBlock_PwmXP.Text);
+            float fSpeedMax = float.Parse(Spd_Max_TextBox.Text == "" ? "0" : Spd_Max_TextBox.Text);
+            float fPwmXON = float.Parse(textBlock_PwmXON.Text);
+            float fPwmXP = float.Parse(textBlock_PwmXP.Text);
              byte b_speed100 = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_100_En;
             m_GraphChart.mPointList.Clear();
             m_GraphChart.pointNumber = 4;
-                m_GraphChart.mPointList.Add(sign_pwmXON, 0);
-                m_GraphChart.mPointList.Add(sign_pwmXON, sign_8speed);
-                m_GraphChart.mPointList.Add(sign_pwmXP, sign_8speed);
-                m_GraphChart.mPointList.Add(98, sign_max);
+                m_GraphChart.mPointList.Add(fPwmXON, 0);
+                m_GraphChart.mPointList.Add(fPwmXON, fSpeedMin);
+                m_GraphChart.mPointList.Add(fPwmXP, fSpeedMin);
+                m_GraphChart.mPointList.Add(98, fSpeedMax);
                 if (b_speed100 == 1)
                 {
-                    m_GraphChart.mPointList.Add(100, sign_max * 1.1f);
+                    m_GraphChart.mPointList.Add(100, fSpeedMax * 1.1f);
                 }
                 else
                 {
-                    m_GraphChart.mPointList.Add(100, sign_max);
+                    m_GraphChart.mPointList.Add(100, fSpeedMax);
                 }
                 
                 m_GraphChart.wMaxSpeed = (float)comboxDigit;
@@ -157,22 +147,22 @@ namespace Prod_FT1601Debugger
        
          private void DrawPWM98Curve()
         {
-            float sign_max = float.Parse(textBlock_PwmYON.Text);
-            float sign_pwmMax = float.Parse(textBlock_PwmYMax.Text);
-            float sign_pwmXON = float.Parse(textBlock_PwmXON.Text);
-            float sign_pwmXP = float.Parse(textBlock_PwmXP.Text);
+            float fPwmYON = float.Parse(textBlock_PwmYON.Text);
+            float fPwmYMax = float.Parse(textBlock_PwmYMax.Text);
+            float fPwmXON = float.Parse(textBlock_PwmXON.Text);
+            float fPwmXP = float.Parse(textBlock_PwmXP.Text);
             m_GraphChart.mPointList.Clear();
              m_GraphChart.mPointDashList.Clear();
             m_GraphChart.mPointFloatList.Clear();
             m_GraphChart.pointNumber = 5;
-            m_GraphChart.mPointList.Add(sign_pwmXON, 0);
-            m_GraphChart.mPointList.Add(sign_pwmXON, sign_max);
-            m_GraphChart.mPointList.Add(sign_pwmXP, sign_max);
+            m_GraphChart.mPointList.Add(fPwmXON, 0);
+            m_GraphChart.mPointList.Add(fPwmXON, fPwmYON);
+            m_GraphChart.mPointList.Add(fPwmXP, fPwmYON);
             m_GraphChart.mPointList.Add(98, 98);
             m_GraphChart.mPointDashList.Add(98, 98);
-            m_GraphChart.mPointDashList.Add(98, sign_pwmMax);
-            m_GraphChart.mPointFloatList.Add(98, sign_pwmMax);
-            m_GraphChart.mPointFloatList.Add(100, sign_pwmMax);
+            m_GraphChart.mPointDashList.Add(98, fPwmYMax);
+            m_GraphChart.mPointFloatList.Add(98, fPwmYMax);
+            m_GraphChart.mPointFloatList.Add(100, fPwmYMax);
             m_GraphChart.XAsixTitle = "Duty(%)";
              m_GraphChart.yAsixTitle = "OUTPUT";
             runningContentControl.Content = m_GraphChart;
@@ -182,21 +172,21 @@ namespace Prod_FT1601Debugger
         }
          private void DrawMultDotCurve()
          {
-             float sign_pwmYON = float.Parse(textBlock_PwmYON.Text);
-             float sign_MaxPwm = float.Parse(textBlock_PwmYMax.Text);
-             float sign_XON = float.Parse(textBlock_PwmXON.Text);
-             float sign_pwmXP = float.Parse(textBlock_PwmXP.Text);
-             float pwmY50 = float.Parse(textBlock_PwmY50.Text);
-             float pwmY75 = float.Parse(textBlock_PwmY75.Text);
+             float fPwmYON = float.Parse(textBlock_PwmYON.Text);
+             float fPwmYMax = float.Parse(textBlock_PwmYMax.Text);
+             float fPwmXON = float.Parse(textBlock_PwmXON.Text);
+             float fPwmXP = float.Parse(textBlock_PwmXP.Text);
+             float fPwmY50 = float.Parse(textBlock_PwmY50.Text);
+             float fPwmY75 = float.Parse(textBlock_PwmY75.Text);
              m_GraphChart.mPointList.Clear();
              m_GraphChart.pointNumber = 6;
-             m_GraphChart.mPointList.Add(sign_XON, 0);
-             m_GraphChart.mPointList.Add(sign_XON, sign_pwmYON);
-             m_GraphChart.mPointList.Add(sign_pwmXP, sign_pwmYON);
-             m_GraphChart.mPointList.Add(50, pwmY50);
-             m_GraphChart.mPointList.Add(75, pwmY75);
-             m_GraphChart.mPointList.Add(98, sign_MaxPwm);
-             m_GraphChart.mPointList.Add(100, sign_MaxPwm);
+             m_GraphChart.mPointList.Add(fPwmXON, 0);
+             m_GraphChart.mPointList.Add(fPwmXON, fPwmYON);
+             m_GraphChart.mPointList.Add(fPwmXP, fPwmYON);
+             m_GraphChart.mPointList.Add(50, fPwmY50);
+             m_GraphChart.mPointList.Add(75, fPwmY75);
+             m_GraphChart.mPointList.Add(98, fPwmYMax);
+             m_GraphChart.mPointList.Add(100, fPwmYMax);
              m_GraphChart.XAsixTitle = "Duty(%)";
              m_GraphChart.yAsixTitle = "OUTPUT";
              runningContentControl.Content = m_GraphChart;
@@ -277,10 +267,6 @@ namespace Prod_FT1601Debugger
                 return;
             }
             int set_value = 0;
-            
-            set_value = tbvalue;
-            double xaxisval = Convert.ToDouble(HandlePwmXPDisplay((byte)tbvalue));
-            double pwmOnXAxisVal = Convert.ToDouble(HandlePwmX_OnDisplay((byte)pwm_value));
      
             if (tbvalue < pwm_value)
             {
@@ -410,12 +396,8 @@ namespace Prod_FT1601Debugger
                  } 
 
                 double val_pwm_ymax = HandlePwmY_MaxDisplay(Byte.Parse(tbvalue));
-                double val_pwm_ymin75 = double.Parse(textBlock_PwmY75.Text);
-                if (int.Parse(tbvalue) < 0)
-                {
-                    return;
-                }
-                if (val_pwm_ymax < val_pwm_ymin75 && !inLaunching)
+                double val_pwm_y75 = double.Parse(textBlock_PwmY75.Text);
+                if (val_pwm_ymax < val_pwm_y75 && !inLaunching)
                 {
                     if (isShowMessage)
                     {
@@ -450,16 +432,16 @@ namespace Prod_FT1601Debugger
                 {
                     return;
                 }
-                double val_pwm_ymax75 = HandlePwmY_75Display(Byte.Parse(tbvalue));
+                double val_pwm_y75 = HandlePwmY_75Display(Byte.Parse(tbvalue));
                 double val_pwm_ymax = double.Parse(textBlock_PwmYMax.Text);
-                double val_pwm_ymin50 = double.Parse(textBlock_PwmY50.Text);
+                double val_pwm_y50 = double.Parse(textBlock_PwmY50.Text);
                
-                if (((val_pwm_ymax < val_pwm_ymax75) || (val_pwm_ymax75 < val_pwm_ymin50)) && !inLaunching)
+                if (((val_pwm_ymax < val_pwm_y75) || (val_pwm_y75 < val_pwm_y50)) && !inLaunching)
                 {                   
                     if (isShowMessage)
                     {
                         isShowMessage = false;
-                        if(val_pwm_ymax75 < val_pwm_ymin50)
+                        if(val_pwm_y75 < val_pwm_y50)
                         {
                             if (slider_PwmY50.Value > 16)
                             {
@@ -467,7 +449,7 @@ namespace Prod_FT1601Debugger
                             }
                             
                         }
-                        if(val_pwm_ymax75 > val_pwm_ymax)
+                        if(val_pwm_y75 > val_pwm_ymax)
                         {
                             slider_PwmY75.Value = slider_PwmY75.Value - 1;
                         }
@@ -501,13 +483,13 @@ namespace Prod_FT1601Debugger
                 {
                     return;
                 }
-                double val_pwm_ymax50 = HandlePwmY_50Display(Byte.Parse(tbvalue));
-                double val_pwm_YONX = double.Parse(textBlock_PwmYON.Text);
-                double val_pwm_ymax75 = double.Parse(textBlock_PwmY75.Text);
+                double val_pwm_y50 = HandlePwmY_50Display(Byte.Parse(tbvalue));
+                double val_pwm_yon = double.Parse(textBlock_PwmYON.Text);
+                double val_pwm_y75 = double.Parse(textBlock_PwmY75.Text);
                 
-                if (((val_pwm_ymax75 < val_pwm_ymax50) || (val_pwm_ymax50 < val_pwm_YONX)) && !inLaunching) 
+                if (((val_pwm_y75 < val_pwm_y50) || (val_pwm_y50 < val_pwm_yon)) && !inLaunching) 
                 {
-                    if (val_pwm_ymax75 < val_pwm_ymax50)
+                    if (val_pwm_y75 < val_pwm_y50)
                     {
                         if (slider_PwmY75.Value <= 15)
                         {
@@ -515,7 +497,7 @@ namespace Prod_FT1601Debugger
                         }
                         
                     }
-                    if (val_pwm_YONX > val_pwm_ymax50)
+                    if (val_pwm_yon > val_pwm_y50)
                     {
                         
                           if (slider_PwmYON.Value > 16)
@@ -553,9 +535,9 @@ namespace Prod_FT1601Debugger
                 {
                     return;
                 }
-                double val_pwm_ymax = HandlePwmXY_OnDisplay(Byte.Parse(tbvalue));
-                double val_pwm_ymin50 = double.Parse(textBlock_PwmY50.Text);
-                if (val_pwm_ymin50 < val_pwm_ymax && !inLaunching)
+                double val_pwm_yon = HandlePwmXY_OnDisplay(Byte.Parse(tbvalue));
+                double val_pwm_y50 = double.Parse(textBlock_PwmY50.Text);
+                if (val_pwm_y50 < val_pwm_yon && !inLaunching)
                 {
                     if (isShowMessage)
                     {
@@ -651,10 +633,10 @@ namespace Prod_FT1601Debugger
             comboxStr = comboxStr.Substring(0, (comboxStr.Length - 4));
 
             double dbIndex = Convert.ToDouble(comboxStr);
-            double dbMaxSpeed = Convert.ToDouble(mMinSpeed);
+            double dbMinSpeed = Convert.ToDouble(mMinSpeed);
             double dBquotiety = Convert.ToDouble(this.byQ8);
 
-            int iMinSpeed = (int)((dbMaxSpeed * dBquotiety) / dbIndex);
+            int iMinSpeed = (int)((dbMinSpeed * dBquotiety) / dbIndex);
             int iReutrnSpeed; 
             if (iMinSpeed == 128)
             {
@@ -891,7 +873,7 @@ namespace Prod_FT1601Debugger
                 spd_max_int.Text = intMaxSpd.ToString();
         }
 
-        private void Spd_Min_TextBox_KeyDown_Enent(object sender, KeyEventArgs e)
+        private void Spd_Min_TextBox_KeyDown_Event(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Enter)
             {
@@ -939,7 +921,7 @@ namespace Prod_FT1601Debugger
             m_sMotorParamCfg.m_sDriveControlCfg.byLeadSrc = 0;
         }
 
-        private void radioBtn_AutoLeadSr1(object sender, RoutedEventArgs e)
+        private void radioBtn_AutoLeadSrc1(object sender, RoutedEventArgs e)
         {
             m_sMotorParamCfg.m_sDriveControlCfg.byLeadSrc = 1;
         }
@@ -1045,8 +1027,7 @@ namespace Prod_FT1601Debugger
             dtBeginTime = System.DateTime.Now;
 
 
-            ProgressBar pg2bar = new ProgressBar();
-            pg2bar = (ProgressBar)statusBar1.Items.GetItemAt(5);
+            ProgressBar pg2bar = (ProgressBar)statusBar1.Items.GetItemAt(5);
             Duration duration2 = new Duration(TimeSpan.FromSeconds(1));
             DoubleAnimation myAnimation2 = new DoubleAnimation(40, duration2);
             pg2bar.BeginAnimation(System.Windows.Controls.Primitives.RangeBase.ValueProperty, myAnimation2);
@@ -1082,9 +1063,7 @@ namespace Prod_FT1601Debugger
             String strTimeValue = diffTime.ToString();
             String str = strTimeValue.Substring(0, 11);
 
-            TextBlock tb = new TextBlock();
-            tb.Text = str;
-            tb = (TextBlock)statusBar1.Items.GetItemAt(3);
+            TextBlock tb = (TextBlock)statusBar1.Items.GetItemAt(3);
             tb.Text = str;
             statusBar1.Items.Refresh();
             //Update status bar
@@ -1094,8 +1073,7 @@ namespace Prod_FT1601Debugger
 
         private void ShowProcessBar()
         {
-            ProgressBar pg2bar = new ProgressBar();
-            pg2bar = (ProgressBar)statusBar1.Items.GetItemAt(5);
+            ProgressBar pg2bar = (ProgressBar)statusBar1.Items.GetItemAt(5);
             Duration duration2 = new Duration(TimeSpan.FromSeconds(1));
             DoubleAnimation myAnimation2 = new DoubleAnimation(100, duration2);
             pg2bar.BeginAnimation(System.Windows.Controls.Primitives.RangeBase.ValueProperty, myAnimation2);
@@ -1171,11 +1149,7 @@ namespace Prod_FT1601Debugger
 
         private void slider_AutoLead_MouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
-            string val;
-            val = (System.Convert.ToInt16(slider_AutoLead.Value) + (e.Delta / 120)).ToString();
-            
-            
-            slider_AutoLead.Value = Convert.ToDouble(val);
+            slider_AutoLead.Value = System.Convert.ToInt16(slider_AutoLead.Value) + (e.Delta / 120);
         }
 
 
