@@ -549,7 +549,7 @@ namespace  Prod_FT1601Debugger
                 }
                 else if (inputValue > spdMax && inputValue <= 98)
                 {
-                    double resultValue = CaculationTheResult(spdMax, spdMinValue, 98, spdMaxValue, inputValue);
+                    double resultValue = InterpolateCurveValue(spdMax, spdMinValue, 98, spdMaxValue, inputValue);
                     text_Spdctrl.Text = resultValue.ToString();
                 }
                 else if (inputValue < spdMin)

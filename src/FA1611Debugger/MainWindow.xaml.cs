@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using Prod_FT1601Debugger;
 
 namespace Prod_FT1601Debugger {
     /// <summary>
@@ -46,15 +45,13 @@ namespace Prod_FT1601Debugger {
         /// <param name="strUserFilePath"></param>
         /// <returns></returns>
         public int LogEfuse2Bin(string strUserFilePath) {
-            byte[] m_byTemporaryREfuseBitArr = new byte[56];
+            byte[] byTemporaryREfuseBitArr = new byte[56];
             int forCount = 0;
             for (; forCount < 56; forCount++) {
-                m_byTemporaryREfuseBitArr[forCount] = 0x00;
+                byTemporaryREfuseBitArr[forCount] = 0x00;
             }
-            System.Array.Copy(m_byTemporaryREfuseBitArr, 0, m_byAdminREfuseBitArr, 0, 56);
-            int result;
-            result = WriteEfuse2Bin(true, m_byAdminREfuseBitArr, strUserFilePath);
-            return result;
+            System.Array.Copy(byTemporaryREfuseBitArr, 0, m_byAdminREfuseBitArr, 0, 56);
+            return WriteEfuse2Bin(true, m_byAdminREfuseBitArr, strUserFilePath);
         }
 
         /// <summary>
@@ -141,11 +138,11 @@ namespace Prod_FT1601Debugger {
         private void text_0xF9_KeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return) {
                 int result = 0;
-                string _0x85 = text_0xF9.Text;
+                string _0xF9 = text_0xF9.Text;
 
                 try {
-                    byte _0x85_Byte = Convert.ToByte(_0x85, 16);
-                    if (_0x85_Byte > 255) {
+                    byte _0xF9_Byte = Convert.ToByte(_0xF9, 16);
+                    if (_0xF9_Byte > 255) {
                         System.Windows.MessageBox.Show("invalid value, please input decimal integer between 0 and 255.");
                         result = 1;
                     }
@@ -177,12 +174,12 @@ namespace Prod_FT1601Debugger {
             if (m_byCommunicationStatus == 0x01) {
                 return;
             }
-            byte slaveAddr = 0x01;
-            byte accessMod = (byte)(DllInterface.ENUM_ACCESS_MODE.BYTE_ACCESS);
+            byte optType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+            byte accessMod = (byte)DllInterface.ENUM_ACCESS_MODE.BYTE_ACCESS;
 
-            bool readStatus = DllInterface.DLL_GPLB32SetOptType(slaveAddr, accessMod);
+            bool setStatus = DllInterface.DLL_GPLB32SetOptType(optType, accessMod);
 
-            if (readStatus == false) {
+            if (setStatus == false) {
                 System.Windows.MessageBox.Show("Config error!");
                 return;
             }

@@ -1,12 +1,8 @@
 using Microsoft.Win32;
 using System;
-using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Interop;
-using System.Windows.Markup;
-using ZedGraph;
 
 namespace Prod_FT1601Debugger
 {
@@ -17,7 +13,6 @@ namespace Prod_FT1601Debugger
     {
         private void RefreshUI()
         {
-            m_bySlaveId = m_bySlaveId;
             string strShowByte = string.Format("0x{0:X2}", m_bySlaveId);
             textBox_SlvID.Text = strShowByte;
 
@@ -875,19 +870,14 @@ namespace Prod_FT1601Debugger
         // 对调速环Kp变化滚动滚动条进行响应
         private void slider_Kp_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            string sKp;
-            sKp = (Convert.ToInt16(slider_Kp.Value) + e.Delta / 120).ToString();
-            this.slider_Kp.Value = System.Convert.ToDouble(sKp);
+            this.slider_Kp.Value = Convert.ToInt16(slider_Kp.Value) + e.Delta / 120;
 
         }
 
         // 对调速环Ki变化滚动滚动条进行响应
         private void slider_Ki_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            string sKi;
-            sKi = (Convert.ToInt16(slider_Ki.Value) + e.Delta / 120).ToString();
-
-            this.slider_Ki.Value = System.Convert.ToDouble(sKi);
+            this.slider_Ki.Value = Convert.ToInt16(slider_Ki.Value) + e.Delta / 120;
         }
 
         private void slider_PwmYON_MouseWheel(object sender, MouseWheelEventArgs e)
@@ -925,9 +915,7 @@ namespace Prod_FT1601Debugger
         {
             this.mainGrid.Focus();
 
-            string sPwmXON;
-            sPwmXON = (Convert.ToInt16(slider_PwmXON.Value) + e.Delta / 120).ToString();
-            this.slider_PwmXON.Value = System.Convert.ToDouble(sPwmXON);
+            this.slider_PwmXON.Value = Convert.ToInt16(slider_PwmXON.Value) + e.Delta / 120;
 
             if (this.radioBtn_SpdLoopEn.IsChecked == true)// 限制RPM
             {
@@ -1026,9 +1014,7 @@ namespace Prod_FT1601Debugger
         {
             this.mainGrid.Focus();
 
-            string sPwmXP;
-            sPwmXP = (Convert.ToInt16(slider_PwmXP.Value) + e.Delta / 120).ToString();
-            this.slider_PwmXP.Value = System.Convert.ToDouble(sPwmXP);
+            this.slider_PwmXP.Value = Convert.ToInt16(slider_PwmXP.Value) + e.Delta / 120;
 
             if (this.radioBtn_SpdLoopEn.IsChecked == true)// 限制RPM
             {
@@ -1039,17 +1025,13 @@ namespace Prod_FT1601Debugger
         // 对启动的固定超前角或固定相位角变化滚动滚动条进行响应
         private void slider_StaLeadLag_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            string sStaLeadLag;
-            sStaLeadLag = (Convert.ToInt16(slider_StaLeadLag.Value) + e.Delta / 120).ToString();
-            this.slider_StaLeadLag.Value = System.Convert.ToDouble(sStaLeadLag);
+            this.slider_StaLeadLag.Value = Convert.ToInt16(slider_StaLeadLag.Value) + e.Delta / 120;
         }
 
         //对启动转速变化滚动滚动条进行响应
         private void slider_Spdctrl_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            string sSpdctrl;
-            sSpdctrl = (Convert.ToInt16(slider_Spdctrl.Value) + e.Delta / 120).ToString();
-            this.slider_Spdctrl.Value = System.Convert.ToDouble(sSpdctrl);
+            this.slider_Spdctrl.Value = Convert.ToInt16(slider_Spdctrl.Value) + e.Delta / 120;
         }
     }
 }

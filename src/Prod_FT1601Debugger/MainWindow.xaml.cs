@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace Prod_FT1601Debugger
 {
@@ -16,7 +15,6 @@ namespace Prod_FT1601Debugger
         {
             //设置文件路径
             DateTime now = DateTime.Now;
-            int Seconds = 0;
             string strTime = now.ToString("yyyy_MM_dd_HH_mm_ss");
             m_strFilePath = Environment.CurrentDirectory + @"\log\FA1611_" + strTime + ".xls";
             bool bIsEverySet = false;
@@ -67,20 +65,14 @@ namespace Prod_FT1601Debugger
             OnTimer.Interval = TimeSpan.FromSeconds(byStartDuration);
             OffTimer.Interval = TimeSpan.FromSeconds(byStopDuration);
 
-            int iTmpRetValue = 0;
-            int iSpdCtrl = 0;
             byTmpValue = m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty;
             //set speed
             m_sMotorParamCfg.m_sUserStatusInfoCfg.iSpdCtrl = byTmpValue;
-            byte byToken, bySpdCtrl;
-            bool bIsRead = true;
-            iTmpRetValue = ExecuteDebugOperation();
+            ExecuteDebugOperation();
             if (checkBox_SimulateComm.IsChecked == true)
             {
                 LogWriteDataToTxt();
             }
-            byToken = 0;
-            bySpdCtrl = 0;
 
             OutputDebugString("begin onoff test..\r\n");
             m_bFinishedTest = false;       
@@ -94,7 +86,7 @@ namespace Prod_FT1601Debugger
             }                
         }       
         
-        private bool CalculateParam1()
+        private bool CalculateEfuseParam()
         {            
             int  iTmpValue = 0;                        
             //驱动参数设置          
@@ -317,7 +309,7 @@ namespace Prod_FT1601Debugger
             //SlvID
             string strTmpValue = textBox_SlvID.Text;
             byte slaveId = System.Convert.ToByte(strTmpValue, 16);
-            slaveId = (byte)(slaveId & (byte)0x07);
+            slaveId = (byte)(slaveId & 0x07);
             m_sMotorParamCfg.m_sUserStatusInfoCfg.bySlaveId = slaveId;          
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byFGRD_Sel = (byte)(comboBox_FGRD.SelectedIndex);
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byBemfHysAdj = (byte)(comboBox_BemfHysAdj.SelectedIndex);
@@ -543,7 +535,7 @@ namespace Prod_FT1601Debugger
 
             strTmpValue = "";           
 
-            byte byTmp = new byte();
+            byte byTmp = 0;
             strTmpValue = text_0xE1.Text;
             byTmp = System.Convert.ToByte(strTmpValue, 16);
             m_sMotorParamCfg.m_sRegCfg.byE1 = byTmp;

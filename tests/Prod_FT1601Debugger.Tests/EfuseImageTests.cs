@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Prod_FT1601Debugger.Tests
 {
-    // Debug and Generate pack the parameters into efuse bytes (CalculateParam1), which Debug writes to
+    // Debug and Generate pack the parameters into efuse bytes (CalculateEfuseParam), which Debug writes to
     // registers 0x87.. and Generate spreads one bit per byte (ConvertRegByte2MtpBitBuf) and signs with
     // crc16, the CRC that Write Efuse and Verify compare. The window is made without its WPF constructor.
     public class EfuseImageTests
@@ -41,7 +41,7 @@ namespace Prod_FT1601Debugger.Tests
             cfg.m_sUserStatusInfoCfg.bySlaveId = 3;
             cfg.m_sUserStatusInfoCfg.iSpdCtrl = 0x80;
 
-            Assert.True((bool)Call(window, "CalculateParam1"));
+            Assert.True((bool)Call(window, "CalculateEfuseParam"));
 
             byte[] efuse = window.m_byEfuseArr;
             Assert.Equal(0x80 | 0x40 | 0x02, efuse[0]);
@@ -63,7 +63,7 @@ namespace Prod_FT1601Debugger.Tests
             cfg.m_sFGRDParamHwCfg.byPwmY_Max = 0x0F;
             cfg.m_sFGRDParamHwCfg.bySpeedPin = 2;
 
-            Assert.True((bool)Call(window, "CalculateParam1"));
+            Assert.True((bool)Call(window, "CalculateEfuseParam"));
 
             byte[] efuse = window.m_byEfuseArr;
             Assert.Equal(0x1B, (efuse[7] & 0x3) << 3 | efuse[6] >> 5);

@@ -143,7 +143,7 @@ namespace Prod_FT1601Debugger
                     // Convert the mouse point to a position within the graph
                     //
                     pane.ReverseTransform((System.Drawing.PointF)mousePt, out x, out y);
-                    res = mainWindow.IsPointInCurve(x, y, pointNumber, true);
+                    res = mainWindow.GetPointValueInCurve(x, y, pointNumber, true);
                 }));
                 if (isInCloseMode)
                 {

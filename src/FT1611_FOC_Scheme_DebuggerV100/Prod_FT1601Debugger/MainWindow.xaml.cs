@@ -3,9 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Runtime.InteropServices;// for DllImport using
-using System.Windows.Forms;
-
-using System.Windows.Interop;
 
 namespace Prod_FT1601Debugger
 {
@@ -43,7 +40,7 @@ namespace Prod_FT1601Debugger
                             return true;
                         else if (xMouse > dXP && xMouse <= 98)
                         {
-                            double dResult = CaculationTheResult(dXP, dSpdMin, 98, dSpdMax, xMouse);
+                            double dResult = InterpolateCurveValue(dXP, dSpdMin, 98, dSpdMax, xMouse);
                             if (yMouse * (1 - dYShift) < dResult && yMouse * (1 + dYShift) > dResult)
                                 return true;
                             else
@@ -61,7 +58,7 @@ namespace Prod_FT1601Debugger
                             return true;
                         else if (xMouse > dXP && xMouse <= 98)
                         {
-                            double dResult = CaculationTheResult(dXP, dYMin, 98, dYMax, xMouse);
+                            double dResult = InterpolateCurveValue(dXP, dYMin, 98, dYMax, xMouse);
                             if (yMouse * (1 - dYShift) < dResult && yMouse * (1 + dYShift) > dResult)
                                 return true;
                             else
@@ -80,7 +77,7 @@ namespace Prod_FT1601Debugger
                             return true;
                         else if (xMouse > dXP && xMouse <= 50)
                         {
-                            double dResult = CaculationTheResult(dXP, dYMin, 50, dY50, xMouse);
+                            double dResult = InterpolateCurveValue(dXP, dYMin, 50, dY50, xMouse);
                             if (yMouse * (1 - dYShift) < dResult && yMouse * (1 + dYShift) > dResult)
                                 return true;
                             else
@@ -88,7 +85,7 @@ namespace Prod_FT1601Debugger
                         }
                         else if (xMouse > 50 && xMouse <= 75)
                         {
-                            double dResult = CaculationTheResult(50, dY50, 75, dY75, xMouse);
+                            double dResult = InterpolateCurveValue(50, dY50, 75, dY75, xMouse);
                             if (yMouse * (1 - dYShift) < dResult && yMouse * (1 + dYShift) > dResult)
                                 return true;
                             else
@@ -96,7 +93,7 @@ namespace Prod_FT1601Debugger
                         }
                         else if (xMouse > 75 && xMouse <= 98)
                         {
-                            double dResult = CaculationTheResult(75, dY75, 98, dYMax, xMouse);
+                            double dResult = InterpolateCurveValue(75, dY75, 98, dYMax, xMouse);
                             if (yMouse * (1 - dYShift) < dResult && yMouse * (1 + dYShift) > dResult)
                                 return true;
                             else
@@ -120,7 +117,7 @@ namespace Prod_FT1601Debugger
         /// <summary>
         /// Get the value of specified point.
         /// </summary>
-        public double IsPointInCurve(double xMouse, double yMouse, int pointNumber, bool isSelected)
+        public double GetPointValueInCurve(double xMouse, double yMouse, int pointNumber, bool isSelected)
         {
             try
             {
@@ -137,7 +134,7 @@ namespace Prod_FT1601Debugger
                             return dSpdMin;
                         else if (xMouse > dXP && xMouse <= 98)
                         {
-                            return CaculationTheResult(dXP, dSpdMin, 98, dSpdMax, xMouse);
+                            return InterpolateCurveValue(dXP, dSpdMin, 98, dSpdMax, xMouse);
                         }
                         else if (xMouse < dXON)
                             return 0;
@@ -153,7 +150,7 @@ namespace Prod_FT1601Debugger
                             return dYMin;
                         else if (xMouse > dXP && xMouse <= 98)
                         {
-                            return CaculationTheResult(dXP, dYMin, 98, dYMax, xMouse);
+                            return InterpolateCurveValue(dXP, dYMin, 98, dYMax, xMouse);
                         }
                         else if (xMouse < dXON)
                             return 0;
@@ -171,15 +168,15 @@ namespace Prod_FT1601Debugger
                             return dYMin;
                         else if (xMouse > dXP && xMouse <= 50)
                         {
-                            return CaculationTheResult(dXP, dYMin, 50, dY50, xMouse);
+                            return InterpolateCurveValue(dXP, dYMin, 50, dY50, xMouse);
                         }
                         else if (xMouse > 50 && xMouse <= 75)
                         {
-                            return CaculationTheResult(50, dY50, 75, dY75, xMouse);
+                            return InterpolateCurveValue(50, dY50, 75, dY75, xMouse);
                         }
                         else if (xMouse > 75 && xMouse <= 98)
                         {
-                            return CaculationTheResult(75, dY75, 98, dYMax, xMouse);
+                            return InterpolateCurveValue(75, dY75, 98, dYMax, xMouse);
                         }
                         else if (xMouse > 98)
                             return dYMax;
@@ -563,15 +560,15 @@ namespace Prod_FT1601Debugger
             DllInterface._sTotalStepCnt = 1;
             if (0 < DllInterface._sTotalStepCnt)
             {
-                byte SubAddres = Convert.ToByte("01", 16);
-                byte FlashAddrLen = Convert.ToByte("02", 16);
-                bool bRet = DllInterface.DLL_GPLB32SetOptType(SubAddres, FlashAddrLen);
+                byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+                byte byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+                bool bRet = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bRet)
                 {
                     retValue = 2;
                     return retValue;
                 }
-                UInt32 dwRegAdd = Convert.ToUInt32("2");
+                UInt32 dwRegAdd = (UInt32)DllInterface.E_ID.E_ID_SPEEDCODE_HI;
                 retValue = DllInterface.DLL_GPLB32DownloaderGetNandID(sDeviceName, dwRegAdd, ref s_ByteArry, 3);
 
                 if (retValue == 0)
@@ -593,9 +590,9 @@ namespace Prod_FT1601Debugger
 
                 }
 
-                SubAddres = Convert.ToByte("04", 16);
-                FlashAddrLen = Convert.ToByte("13", 16);
-                bRet = DllInterface.DLL_GPLB32SetOptType(SubAddres, FlashAddrLen);
+                byOptType = 0x04;
+                byAccType = 0x13;
+                bRet = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bRet)
                 {
                     retValue = 2;
@@ -698,9 +695,9 @@ namespace Prod_FT1601Debugger
                     }
 
                     m_byCommunicationStatus = 0;
-                    S_PreRegDefPage.byRegisterNum = (byte)2;
-                    S_PreRegDefPage.adwRegVal[0] = (byte)0;
-                    S_PreRegDefPage.adwRegVal[1] = (byte)1;
+                    S_PreRegDefPage.byRegisterNum = 2;
+                    S_PreRegDefPage.adwRegVal[0] = 0;
+                    S_PreRegDefPage.adwRegVal[1] = 1;
 
                     retValue = GetCommStatusCmd();
                     if (retValue != 0)

@@ -632,7 +632,7 @@ namespace Prod_FT1601Debugger
                     {
 
                         double dTemp = 0;
-                        dTemp = CaculationTheResult(dXP, dMin, 98, dMax, dCur);
+                        dTemp = InterpolateCurveValue(dXP, dMin, 98, dMax, dCur);
                         textBox_SpdCode1.Text = dTemp.ToString();
                     }
                     else if (dCur < dXON)
@@ -674,7 +674,7 @@ namespace Prod_FT1601Debugger
             textBox_Pwmfin1.Text = m_wPwmFin.ToString();
             textBox_boot.Text = Convert.ToString(m_byBoot);
         }
-        private double CaculationTheResult(double x1Axis, double y1Axis, double x2Axis, double y2Axis, double currentPoint)
+        private double InterpolateCurveValue(double x1Axis, double y1Axis, double x2Axis, double y2Axis, double currentPoint)
         {
             // 取x轴2个坐标点
 

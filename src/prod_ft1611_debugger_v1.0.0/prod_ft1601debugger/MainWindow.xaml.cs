@@ -467,7 +467,7 @@ namespace Prod_FT1601Debugger
             //check if config correct
 			ConverUIToParam();
 			bool bTmp = false;
-			bTmp = CalculateParam1();
+			bTmp = CalculateEfuseParam();
 			if (!bTmp) return 1;
 			int K = 0;  
 			
