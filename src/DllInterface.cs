@@ -25,7 +25,7 @@ namespace Prod_FT1601Debugger
             eGPL32_DOWNLOADER_CALLBACK_SEND_TRACK_INFO
         };
 
-        // DLL_GPLB32SetOptType 的总线和访问方式, 与各处寄存器读写所用的 (1, 2) 相同
+        // DLL_GPLB32SetOptType 的总线和访问方式, 寄存器读写都用这一对
         public enum E_OptBus
         {
             eOPTEXTI2C = 1
@@ -186,16 +186,16 @@ namespace Prod_FT1601Debugger
         {
             mainWindow = (MainWindow)System.Windows.Application.Current.MainWindow;
         }
-        private MainWindow dj;
+        private MainWindow m_mainWindow;
         public MainWindow mainWindow
         {
             set
             {
-                dj = value;
+                m_mainWindow = value;
             }
             get
             {
-                return dj;
+                return m_mainWindow;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Prod_FT1601Debugger
         S_PreReg sPreReg;
         S_PreReg sPreCcfgReg;
         S_PreReg sPreCcfgReg_1 = new S_PreReg();
-        int i32Test = 0;
+        int i32ReadPass = 0;
 
         byte m_byMotorStatus = 0;
         byte m_byFaultStatus = 0;

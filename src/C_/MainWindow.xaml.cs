@@ -7,7 +7,6 @@ namespace Prod_FT1601Debugger
     using System.Windows;
     using System.Windows.Media.Animation;
     using System.Windows.Threading;
-    using ZedGraph;
     public partial class MainWindow : System.Windows.Window
     {
         private const int AUTO_EXIT_MSG_BOX_TIME = 1000; // Millisecond

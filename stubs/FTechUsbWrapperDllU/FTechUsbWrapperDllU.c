@@ -10,7 +10,7 @@
 
 #define MAX_REG_NUM     384
 #define MAX_VALUE       250
-#define EFUSE_BIT_NUM   1024
+#define MAX_EFUSE_NUM   1024
 
 typedef struct
 {
@@ -39,7 +39,7 @@ static const WCHAR g_tszDevSN[] = L"FTech Device1";
 static PFN_GPL32DownloaderCallback g_pfnCallback;
 static BYTE g_byOptType, g_byAccType;
 static BYTE g_abyReg[256] = { [0x01] = 0x11 };     /* chip registers; 0x01: chip id of FA1611 */
-static BYTE g_abyEfuse[EFUSE_BIT_NUM];             /* efuse, one bit per byte as the .bin holds it */
+static BYTE g_abyEfuse[MAX_EFUSE_NUM];             /* efuse, one bit per byte as the .bin holds it */
 static DWORD g_adwAdapterCfg[MAX_REG_NUM];         /* adapter settings (command 4) */
 
 __declspec(dllexport) BOOL __stdcall DLL_GPL32DownloaderInitialize(LPCWSTR ptszConfigFile, LPCWSTR ptszScriptFile, PFN_GPL32DownloaderCallback pfnCallback)
@@ -110,7 +110,7 @@ __declspec(dllexport) INT32 __stdcall DLL_FT8215CmdPassThrough(BYTE byWriteData,
     case 0:
         if (bEfuse)
         {
-            for (i = 0; i < dwLen && dwStart + i < EFUSE_BIT_NUM && i + 1 < MAX_REG_NUM; i++)
+            for (i = 0; i < dwLen && dwStart + i < MAX_EFUSE_NUM && i + 1 < MAX_REG_NUM; i++)
                 psPreReg->adwRegVal[i + 1] = g_abyEfuse[dwStart + i];
         }
         else
@@ -122,7 +122,7 @@ __declspec(dllexport) INT32 __stdcall DLL_FT8215CmdPassThrough(BYTE byWriteData,
     case 1:
         if (bEfuse)
         {
-            for (i = 0; i < dwLen && dwStart + i < EFUSE_BIT_NUM && i + 1 < MAX_REG_NUM; i++)
+            for (i = 0; i < dwLen && dwStart + i < MAX_EFUSE_NUM && i + 1 < MAX_REG_NUM; i++)
                 g_abyEfuse[dwStart + i] |= (BYTE)(psPreReg->adwRegVal[i + 1] & 0x01);
         }
         else

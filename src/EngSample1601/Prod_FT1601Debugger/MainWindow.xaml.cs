@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Forms.Integration;
-using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Threading;
 
@@ -26,9 +24,9 @@ namespace Prod_FT1601Debugger
             DllInterface.S_ByteArrayDef sTestRslt = new DllInterface.S_ByteArrayDef();
             sTestRslt.byStatusBuf = new byte[64];
 
-            byte byType = 1;
-            byte byPhase = 2;
-            bool bSetOptTypeRslt = DllInterface.DLL_GPLB32SetOptType(byType, byPhase);
+            byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+            byte byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+            bool bSetOptTypeRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
             if (!bSetOptTypeRslt)
             {
                 iRetVal = 2;
@@ -99,7 +97,6 @@ namespace Prod_FT1601Debugger
                     }
                 }
 
-                iRetVal = 0;
                 iRetVal = StopMotor();
                 if (iRetVal != 0)
                 {
@@ -131,10 +128,10 @@ namespace Prod_FT1601Debugger
                 sRegs.adwRegVal[1] = 0;
 
                 //bySetOptType
-                byte byInterface = 1;
-                byte byTestPhase = 2;
-                byte mode = 1;
-                bSetOptTypeRslt = DllInterface.DLL_GPLB32SetOptType(byInterface, byTestPhase);
+                byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+                byte byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+                byte byWriteData = 1;
+                bSetOptTypeRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bSetOptTypeRslt)
                 {
                     iRetVal = 2;
@@ -142,7 +139,7 @@ namespace Prod_FT1601Debugger
                 }
 
                 SurspendReadThread();
-                iRetVal = DllInterface.DLL_FT8215CmdPassThrough(mode, ref sRegs);
+                iRetVal = DllInterface.DLL_FT8215CmdPassThrough(byWriteData, ref sRegs);
                 if (iRetVal != 0)
                 {
                     RestoreReadThread();
@@ -207,16 +204,16 @@ namespace Prod_FT1601Debugger
                 m_byAdminREfuseBitArr[i] = 0;
 
             ushort wDat = 0;
-            ushort wBypassCSUMCode = 0xffff;
+            ushort wBypassCSUMCode = CRC_SEED;
             byte byDataIdx = 0;
             ushort wFlashAdd = 0x38;
             ushort wFlashAdd2 = 0x8C;
             ushort wFlashNumByte = 84;
 
             int iIndex = 0;
-            byte byType = 6;
-            byte byTestPhase = 5;
-            DllInterface.DLL_GPLB32SetOptType(byType, byTestPhase);
+            byte byOptType = 6;
+            byte byAccType = 5;
+            DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
             sRegs.adwRegAdd[0] = wFlashAdd;
             sRegs.adwRegVal[0] = wFlashNumByte;
 
@@ -279,9 +276,9 @@ namespace Prod_FT1601Debugger
             DllInterface._sTotalStepCnt = 1;
             if (DllInterface._sTotalStepCnt > 0)
             {
-                byte byType = 1;
-                byte bySetOptphase = 2;
-                bool bSetOptRslt = DllInterface.DLL_GPLB32SetOptType(byType, bySetOptphase);
+                byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+                byte byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+                bool bSetOptRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bSetOptRslt)
                 {
                     i = 2;
@@ -443,7 +440,7 @@ namespace Prod_FT1601Debugger
                     MessageBox.Show("invalid value, please input decimal integer between 0 and 31.");
                     iError = 1;
                 }
-                slider_AutoLead.Value = (double)(byte)(itmp);
+                slider_AutoLead.Value = (byte)itmp;
             }
             catch (Exception)
             {
@@ -455,12 +452,12 @@ namespace Prod_FT1601Debugger
             {
                 if (m_byIsLoadDefault == 1)
                 {
-                    slider_AutoLead.Value = (Double)(m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep);
+                    slider_AutoLead.Value = m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep;
                     textBox_AutoLeadSeep.Text = m_sMotorParamCfg.m_sDriveControlCfg.byAutoLeadSeep.ToString();
                 }
                 else
                 {
-                    slider_AutoLead.Value = (Double)0;
+                    slider_AutoLead.Value = 0;
                     textBox_AutoLeadSeep.Text = "0";
                 }
                     
@@ -489,11 +486,7 @@ namespace Prod_FT1601Debugger
         }
         public void slider_HallHori_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_HallHori.Value) + e.Delta / 120).ToString();
-
-            slider_HallHori.Value = Convert.ToDouble(sValue);
+            slider_HallHori.Value = Convert.ToInt16(slider_HallHori.Value) + e.Delta / 120;
         }
         private void textBox_HallHori_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -535,11 +528,7 @@ namespace Prod_FT1601Debugger
         }
         public void slider_HallHos_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_HallHos.Value) + e.Delta / 120).ToString();
-
-            slider_HallHos.Value = Convert.ToDouble(sValue);
+            slider_HallHos.Value = Convert.ToInt16(slider_HallHos.Value) + e.Delta / 120;
         }
         private void textBox_HallHos_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -641,11 +630,7 @@ namespace Prod_FT1601Debugger
         }
         private void slider_LeadLag0_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_LeadLag0.Value) + e.Delta / 120).ToString();
-
-            slider_LeadLag0.Value = Convert.ToDouble(sValue);
+            slider_LeadLag0.Value = Convert.ToInt16(slider_LeadLag0.Value) + e.Delta / 120;
         }
 
         private void textBox_LeadLag0_LostFocus(object sender, RoutedEventArgs e)
@@ -717,11 +702,7 @@ namespace Prod_FT1601Debugger
         }
         private void slider_LeadLag1_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_LeadLag1.Value) + e.Delta / 120).ToString();
-
-            slider_LeadLag1.Value = Convert.ToDouble(sValue);
+            slider_LeadLag1.Value = Convert.ToInt16(slider_LeadLag1.Value) + e.Delta / 120;
         }
         private void textBox_LeadLag1_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -782,11 +763,7 @@ namespace Prod_FT1601Debugger
         }
         private void slider_LeadLag2_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_LeadLag2.Value) + e.Delta / 120).ToString();
-
-            slider_LeadLag2.Value = Convert.ToDouble(sValue);
+            slider_LeadLag2.Value = Convert.ToInt16(slider_LeadLag2.Value) + e.Delta / 120;
         }
         private void textBox_LeadLag2_LostFocus(object sender, RoutedEventArgs e)
         {
@@ -835,11 +812,7 @@ namespace Prod_FT1601Debugger
         }
         private void slider_LeadLag3_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_LeadLag3.Value) + e.Delta / 120).ToString();
-            
-            slider_LeadLag3.Value = Convert.ToDouble(sValue);
+            slider_LeadLag3.Value = Convert.ToInt16(slider_LeadLag3.Value) + e.Delta / 120;
         }
         #region config
         private void slider_StaModSel_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
@@ -852,11 +825,7 @@ namespace Prod_FT1601Debugger
         }
         private void slider_StaModSel_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            String sValue = "";
-
-            sValue = (Convert.ToInt16(slider_ModelSel.Value) + e.Delta / 120).ToString();
-
-            slider_ModelSel.Value = Convert.ToDouble(sValue);
+            slider_ModelSel.Value = Convert.ToInt16(slider_ModelSel.Value) + e.Delta / 120;
         }
         #endregion
         private void textBox_LeadLag3_LostFocus(object sender, RoutedEventArgs e)

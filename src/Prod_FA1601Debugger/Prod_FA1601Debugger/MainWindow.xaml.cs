@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.Security.Principal;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using System.Windows.Interop;
 using System.Text;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Threading;
-using System.Timers;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation.Provider;
 
 
 namespace Prod_FT1601Debugger
@@ -88,7 +83,6 @@ namespace Prod_FT1601Debugger
             commonConfigSetting.m_iHallHori = m_sMotorParamCfg.m_sHallCfg.iHallHori;
 
             commonConfigSetting.m_byHallInmCtrl = m_sMotorParamCfg.m_sHallCfg.mHallInmCtrl;
-            m_sMotorParamCfg.m_sHallCfg.iHallPlate = m_sMotorParamCfg.m_sHallCfg.iHallPlate;
 
             commonConfigSetting.m_byE1 = m_sMotorParamCfg.m_sRegCfg.byE1;
             commonConfigSetting.m_byE2 = m_sMotorParamCfg.m_sRegCfg.byE2;
@@ -136,7 +130,7 @@ namespace Prod_FT1601Debugger
         {
             byte byTest = 0;
             int ret;
-            bool i32Pass;
+            bool bPass;
 
             if (checkBox_EnNewOnOffTest.IsChecked == true)
             {
@@ -154,19 +148,19 @@ namespace Prod_FT1601Debugger
                 timer.Stop();
             }
 
-            i32Pass = true;
+            bPass = true;
 
             byTest = m_sMotorParamCfg.m_sOnOffTestCfg.byOnOffTestEn;
             if (byTest == (byte)ParamDefine.OnOffTestEnum.eOnOffTestEn_Ext)
             {
-                HandleOnoffDisplay(i32Pass);
-                btnDebug.IsEnabled = !i32Pass;
+                HandleOnoffDisplay(bPass);
+                btnDebug.IsEnabled = !bPass;
             }
             else
             {
-                btn_OnOffTest.IsEnabled = !i32Pass;
-                btnDebug.IsEnabled = i32Pass;
-                btnStartBw.IsEnabled = i32Pass;
+                btn_OnOffTest.IsEnabled = !bPass;
+                btnDebug.IsEnabled = bPass;
+                btnStartBw.IsEnabled = bPass;
                 
             }
             m_bCanceled = true;
@@ -213,17 +207,17 @@ namespace Prod_FT1601Debugger
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            e.Result = ComputeFibonacci(worker, e);
+            e.Result = ReadMotorStatusLoop(worker, e);
         }
         
-        private int ComputeFibonacci(object sender, DoWorkEventArgs e)
+        private int ReadMotorStatusLoop(object sender, DoWorkEventArgs e)
         {
             /// Checks to see whether the work has been cancelled.
             int ret;
             ret = (int)e.Argument;
 
-            byte m_byBus;
-            byte m_byType;
+            byte byOptType;
+            byte byAccType;
             bool ret1;
 
             ret = 0;
@@ -231,9 +225,9 @@ namespace Prod_FT1601Debugger
             DllInterface.S_ByteArrayDef sDataBuf = new DllInterface.S_ByteArrayDef();
             sDataBuf.byStatusBuf = new byte[64];
 
-            m_byBus = (byte)DllInterface.E_OptBus.eOPTEXTI2C;   // I2C Bus
-            m_byType = (byte)DllInterface.E_OptMem.eOPTI2C08B;   // I2C Type
-            ret1 = DllInterface.DLL_GPLB32SetOptType(m_byBus, m_byType);
+            byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;   // I2C Bus
+            byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;   // I2C Type
+            ret1 = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
             if (!ret1)
             {
                 ret = 2;
@@ -258,19 +252,19 @@ namespace Prod_FT1601Debugger
                         return -1;
                     }
                     UInt32 adwValue = 0;
-                    int m_iDevCnt;
+                    int iDevCnt;
                     string szDeviceID;
-                    m_iDevCnt = arrDeviceSN.Count;
-                    if (0 != m_iDevCnt)
+                    iDevCnt = arrDeviceSN.Count;
+                    if (0 != iDevCnt)
                         szDeviceID = arrDeviceSN.First();
                     else
                         szDeviceID = "Selmerel Device1";
                     if (DllInterface._sTotalStepCnt > 0)
                     {
-                        m_byBus = (byte)DllInterface.E_OptBus.eOPTEXTI2C;   // I2C Bus
-                        m_byType = (byte)DllInterface.E_OptMem.eOPTI2C08B;   // I2C Type
+                        byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;   // I2C Bus
+                        byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;   // I2C Type
 
-                        ret1 = DllInterface.DLL_GPLB32SetOptType(m_byBus, m_byType);
+                        ret1 = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                         if (!ret1)
                         {
                             ret = 2;
@@ -377,14 +371,13 @@ namespace Prod_FT1601Debugger
                     }
                     if (ret == 0)
                     {
-                        ret = 0;
-                        i32Test = 1;
+                        i32ReadPass = 1;
                     }
                     else
                     {
                         OutputDebugString("While--ret!=0--3\r\n");
                         ret = 1;
-                        i32Test = 0;
+                        i32ReadPass = 0;
                         break;
                     }
                     
@@ -428,12 +421,10 @@ namespace Prod_FT1601Debugger
             if (e.Error != null)
             {
 
-                Ellipse ellipse2 = new Ellipse();
-                ellipse2 = (Ellipse)statusBar1.Items.GetItemAt(4);
+                Ellipse ellipse2 = (Ellipse)statusBar1.Items.GetItemAt(4);
                 ellipse2.Fill = Brushes.Red;
 
-                TextBlock textBlock2 = new TextBlock();
-                textBlock2 = (TextBlock)statusBar1.Items.GetItemAt(5);
+                TextBlock textBlock2 = (TextBlock)statusBar1.Items.GetItemAt(5);
                 textBlock2.Text = "ERROR";
                 statusBar1.Items.Refresh();
 
@@ -488,11 +479,6 @@ namespace Prod_FT1601Debugger
             }
             else
             {
-                int i32Cnt = 0;
-
-                int pass;
-                pass = 0;
-                string msg = string.Format("Result = {0}", e.Result);
                 Brush brusFill;
                 string strTemp = "";
 
@@ -588,11 +574,9 @@ namespace Prod_FT1601Debugger
             {
 
 
-                Ellipse ellipse2 = new Ellipse();
-                ellipse2 = (Ellipse)statusBar1.Items.GetItemAt(4);
+                Ellipse ellipse2 = (Ellipse)statusBar1.Items.GetItemAt(4);
 
-                TextBlock textBlock2 = new TextBlock();
-                textBlock2 = (TextBlock)statusBar1.Items.GetItemAt(5);
+                TextBlock textBlock2 = (TextBlock)statusBar1.Items.GetItemAt(5);
                 textBlock2.Text = lblMessage.Content.ToString();
                 statusBar1.Items.Refresh();
             }
@@ -631,8 +615,7 @@ namespace Prod_FT1601Debugger
                     else if ((dCur > dXP) && (dCur <= 98.0))
                     {
 
-                        double dTemp = 0;
-                        dTemp = InterpolateCurveValue(dXP, dMin, 98, dMax, dCur);
+                        double dTemp = InterpolateCurveValue(dXP, dMin, 98, dMax, dCur);
                         textBox_SpdCode1.Text = dTemp.ToString();
                     }
                     else if (dCur < dXON)

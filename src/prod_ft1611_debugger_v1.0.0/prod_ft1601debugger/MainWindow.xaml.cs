@@ -6,12 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using System.Timers;
 using System.Threading;
 using System.Windows.Shapes;
-using System.Windows.Forms.Integration;
-using ZedGraph;
-using System.Xml.Serialization;
 using System.Windows.Threading;
 
 namespace Prod_FT1601Debugger
@@ -113,8 +109,8 @@ namespace Prod_FT1601Debugger
 				sPreCcfgReg.adwRegVal[0] = sPreReg.adwRegVal[12];
 				unsafe
 				{
-					Byte byDevType = 1, byModId = 2;
-					bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+					Byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C, byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+					bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 					if (!bRetBl)
 					{
 						i32Ret = 2;
@@ -126,8 +122,8 @@ namespace Prod_FT1601Debugger
 						break;
 					}
 					
-						byDevType = 4; byModId = 19; // LIN
-						bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+						byOptType = 4; byAccType = 19;
+						bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 						if (!bRetBl)
 						{
 							i32Ret = 2;
@@ -201,8 +197,7 @@ namespace Prod_FT1601Debugger
 						return 1;
 					}
 					{
-                    ProgressBar progressBar1 = new ProgressBar();
-					progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
+                    ProgressBar progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
                     progressBar1.BeginAnimation(ProgressBar.ValueProperty, new DoubleAnimation(70.0, new Duration(TimeSpan.FromSeconds(1.0))));
                     ToolTip toolTip = new ToolTip();
                     toolTip.Content = "downloading:70%";
@@ -219,8 +214,8 @@ namespace Prod_FT1601Debugger
                             sPreCcfgReg.adwRegAdd[K] = sPreReg.adwRegAdd[11 + K];
                             sPreCcfgReg.adwRegVal[K] = sPreReg.adwRegVal[11 + K];
                         }
-                        byDevType = 1; byModId = 2;
-                        bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+                        byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C; byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+                        bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                         if (!bRetBl)
                         {
                             i32Ret = 2;
@@ -243,16 +238,15 @@ namespace Prod_FT1601Debugger
 					    }
 					}
 					{
-                    ProgressBar progressBar1 = new ProgressBar();
-					progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
+                    ProgressBar progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
                     progressBar1.BeginAnimation(ProgressBar.ValueProperty, new DoubleAnimation(90.0, new Duration(TimeSpan.FromSeconds(1.0))));
                     ToolTip toolTip = new ToolTip();
                     toolTip.Content = "downloading:90%";
                     progressBar1.ToolTip = toolTip;
                     statusBar1.Items.Refresh();
 				    }
-					byDevType = 19; byModId = 19; // LIN
-					bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+					byOptType = 19; byAccType = 19;
+					bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 					if (!bRetBl)
 					{
 							i32Ret = 2;
@@ -361,8 +355,8 @@ namespace Prod_FT1601Debugger
 						sPreCcfgReg.adwRegVal[0] = 0;	
 						bytetmp = 0;
 						
-						byDevType = 1; byModId = 2;
-						bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+						byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C; byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+						bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 						i32Ret = bRetBl ? DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreCcfgReg) : 2;
 						bytetmp = (byte)(sPreCcfgReg.adwRegVal[0]);
 						sPreCcfgReg.adwRegVal[0] = (uint)((bytetmp & (~1)) | 1);
@@ -377,8 +371,7 @@ namespace Prod_FT1601Debugger
 					}
 
 					{
-                    ProgressBar progressBar1 = new ProgressBar();
-					progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
+                    ProgressBar progressBar1 = (ProgressBar)(statusBar1.Items.GetItemAt(6));
                     progressBar1.BeginAnimation(ProgressBar.ValueProperty, new DoubleAnimation(100.0, new Duration(TimeSpan.FromSeconds(1.0))));
                     ToolTip toolTip = new ToolTip();
                     toolTip.Content = "100%, write register completely";
@@ -443,8 +436,8 @@ namespace Prod_FT1601Debugger
             sSetParam1.adwRegAdd = new uint[DllInterface.MAX_REG_NUM]; 
             sSetParam1.adwRegVal = new uint[DllInterface.MAX_REG_NUM]; 
 			sSetParam1.byRegisterNum = 2;
-			byte byDevType = 4, byModId = 5; 
-			bool bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+			byte byOptType = 4, byAccType = 5;
+			bool bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 			if (!bRetBl)
 			{
 				i32Ret = 2;
@@ -466,9 +459,7 @@ namespace Prod_FT1601Debugger
 		{
             //check if config correct
 			ConverUIToParam();
-			bool bTmp = false;
-			bTmp = CalculateEfuseParam();
-			if (!bTmp) return 1;
+			if (!CalculateEfuseParam()) return 1;
 			int K = 0;  
 			
 			sPreReg.byRegisterNum = 23;
@@ -579,18 +570,14 @@ namespace Prod_FT1601Debugger
 			sSetParam1.adwRegVal[0] = i2cAddr;
 			sSetParam1.adwRegAdd[1] = 0x37;
 			sSetParam1.adwRegVal[1] = 5;
-			byte byDevType = 4, byModId = 5; // SPI, spi only
-			bool bRetBl = DllInterface.DLL_GPLB32SetOptType(byDevType, byModId);
+			byte byOptType = 4, byAccType = 5;
+			bool bRetBl = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 			if (!bRetBl)
 			{
 				i32Ret = 2;
 				return i32Ret;
 			}
 			i32Ret = DllInterface.DLL_FT8215CmdPassThrough(4, ref sSetParam1);	
-			if (i32Ret != 0)
-			{
-				return i32Ret;
-			}
 			return i32Ret;
 		}
 
@@ -729,10 +716,8 @@ namespace Prod_FT1601Debugger
 			m_sMotorParamCfg.m_sUserStatusInfoCfg.iSpdCtrl = ctrl;
 			CancelBackWorker();
 			
-			int i32OptVal1 = 0;
-			bool bRetBl = true;
 			if (!m_bCanceled)
-				i32OptVal1 = ExecuteDebugOperation();
+				ExecuteDebugOperation();
 			m_bStartFlag = false;
 			m_bStopFlag = true;
 			OutputDebugString("start");
@@ -740,14 +725,12 @@ namespace Prod_FT1601Debugger
 		  private void timer_OffTick(object sender, EventArgs e)
 		  {
              //repeat the the driver config
-			 int i32OptVal1 = 0;
 			byte ctrl;
 			ctrl = m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty;
 			m_sMotorParamCfg.m_sUserStatusInfoCfg.iSpdCtrl = ctrl;
 			bw.CancelAsync();
-			bool bRetBl = true;
 			if (!m_bCanceled && m_sMotorParamCfg.m_sOnOffTestCfg.wExecutedCnt != m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt)
-				i32OptVal1 = ExecuteDebugOperation();
+				ExecuteDebugOperation();
 			m_bStartFlag = true;
 			m_bStopFlag = false;
 			OutputDebugString("stop");	
@@ -769,7 +752,7 @@ namespace Prod_FT1601Debugger
                   {//set ctrl to zero， and make it stop first
                       byte ctrl = m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuty;
                       m_sMotorParamCfg.m_sUserStatusInfoCfg.iSpdCtrl = ctrl;
-                      int i32OptVal1 = ExecuteDebugOperation();
+                      ExecuteDebugOperation();
                   }
 
               }
@@ -780,9 +763,6 @@ namespace Prod_FT1601Debugger
               while (true)
               {
                   byte OnOffTGL = 0;//0:onstate, 1:off_state
-                  int i32OptVal1 = 0;
-                  int dispact = 0;
-                  byte on_cnt = 0;
                   byte off_cnt = 0;
                   ushort cycle_cnt = m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt;
                   int k;

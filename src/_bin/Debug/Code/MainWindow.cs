@@ -1,5 +1,4 @@
 using System;
-using System.Runtime;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,19 +9,12 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.IO;
-using System.Xml.Serialization;
-using System.Xml.Schema;
 using System.Windows.Media.Animation;
-using System.Windows.Ink;
-using System.Timers;
-using WinForms = System.Windows.Forms;
 
 namespace Prod_FT1601Debugger
 {
     public partial class MainWindow : Window
     {
-        private FileScriptParser d;
-
         //**********************************************************************************************
         //                                  Button Operation
         //**********************************************************************************************
@@ -113,7 +105,7 @@ namespace Prod_FT1601Debugger
             byte byValidLen = 11;
             byte byPadNum = 1;
             UInt16 wCrc;
-            UInt16 u16InitVal0 = 0xFFFF;
+            UInt16 u16InitVal0 = CRC_SEED;
 
             for (i = 0; i < m_byEfuseArr.Length; i++)
                 m_byEfuseArr[i] = 0;
@@ -150,7 +142,7 @@ namespace Prod_FT1601Debugger
             if (strCodeFile.Length > 0)
                 label_SrcCrc.Content = strCrcRslt;
 
-            bool bWriteFlag = (bool)true;
+            bool bWriteFlag = true;
             String sPath = m_strWriteBinFile;
 
             iRet = WriteEfuse2Bin(bWriteFlag, m_byWEfuseBitArr, sPath);
@@ -158,7 +150,7 @@ namespace Prod_FT1601Debugger
                 return;
 
             {
-                byStartMemP = (byte)(UInt16.Parse(System.Text.RegularExpressions.Regex.Replace("0x85", "0x", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase), System.Globalization.NumberStyles.HexNumber));
+                byStartMemP = 0x85;
                 byte byI2cAddr = (byte)((m_byWEfuseBitArr[byStartMemP + 1] << 1) + m_byWEfuseBitArr[byStartMemP] + 48);
                 strCrcRslt = string.Format("0x{0:X2}", byI2cAddr);
                 label_Bin_I2CAddr.Content = strCrcRslt;
@@ -276,9 +268,9 @@ namespace Prod_FT1601Debugger
             sPreCcfgReg.adwRegAdd[0] = 0x04;
             sPreCcfgReg.adwRegVal[0] = 0x01;            //device work mode =1:efuse record;  0:flash-recorder
 
-            byte byTIMEOUT = 2;
-            byte bySelectedChannel = 1;
-            bool bRslt = DllInterface.DLL_GPLB32SetOptType(bySelectedChannel, byTIMEOUT);
+            byte byAccType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
+            byte byOptType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
+            bool bRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 
             iRet = DllInterface.DLL_FT8215CmdPassThrough(1, ref sPreCcfgReg);
             if (iRet != 0)
@@ -291,9 +283,9 @@ namespace Prod_FT1601Debugger
 
             bool bIntern = false;
             {
-                byTIMEOUT = 5;      //Non-485 configuration
-                bySelectedChannel = 5;
-                bRslt = DllInterface.DLL_GPLB32SetOptType(bySelectedChannel, byTIMEOUT);
+                byAccType = 5;
+                byOptType = 5;
+                bRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bRslt)
                 {
                     iRet = 2;
@@ -359,8 +351,7 @@ namespace Prod_FT1601Debugger
                     }
                 }
 
-                ProgressBar p1 = new ProgressBar();
-                p1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+                ProgressBar p1 = (ProgressBar)statusBar1.Items.GetItemAt(6);
                 Duration dd1 = new Duration(TimeSpan.FromSeconds(1));
                 DoubleAnimation dda1 = new DoubleAnimation(60, dd1);
                 p1.BeginAnimation(ProgressBar.ValueProperty, dda1);
@@ -377,9 +368,9 @@ namespace Prod_FT1601Debugger
                         RestoreReadThread();
                         return;
                     }
-                    bySelectedChannel = 133;
-                    byTIMEOUT = 5;     //5s timeout
-                    bRslt = DllInterface.DLL_GPLB32SetOptType(bySelectedChannel, byTIMEOUT);
+                    byOptType = 133;
+                    byAccType = 5;
+                    bRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                     if (!bRslt)
                     {
                         iRet = 2;
@@ -442,9 +433,9 @@ namespace Prod_FT1601Debugger
                 }
                 else
                 {
-                    byTIMEOUT = 5;      //Non-485 configuration
-                    bySelectedChannel = 5;
-                    bRslt = DllInterface.DLL_GPLB32SetOptType(bySelectedChannel, byTIMEOUT);
+                    byAccType = 5;
+                    byOptType = 5;
+                    bRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                     if (!bRslt)
                     {
                         iRet = 2;
@@ -503,9 +494,9 @@ namespace Prod_FT1601Debugger
                             RestoreReadThread();
                             return;
                         }
-                        bySelectedChannel = 133;
-                        byTIMEOUT = 5;     //5s timeout
-                        bRslt = DllInterface.DLL_GPLB32SetOptType(bySelectedChannel, byTIMEOUT);
+                        byOptType = 133;
+                        byAccType = 5;
+                        bRslt = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                         if (!bRslt)
                         {
                             iRet = 2;
@@ -588,15 +579,12 @@ namespace Prod_FT1601Debugger
             sTmprslt = ts.ToString();  //计算耗费时间
             sRslt = sTmprslt.Substring(0, 11);
 
-            t_ElapsTime1 = new TextBlock();
-            t_ElapsTime1.Text = sRslt;
             t_ElapsTime1 = (TextBlock)statusBar1.Items.GetItemAt(3);
             t_ElapsTime1.Text = sRslt;
             statusBar1.Items.Refresh();
 
             //update Progress Bar to 100%
-            ProgressBar p2 = new ProgressBar();
-            p2 = (ProgressBar)statusBar1.Items.GetItemAt(6);
+            ProgressBar p2 = (ProgressBar)statusBar1.Items.GetItemAt(6);
             Duration dd2 = new Duration(TimeSpan.FromSeconds(1));
             DoubleAnimation dda2 = new DoubleAnimation(100, dd2);
             p2.BeginAnimation(ProgressBar.ValueProperty, dda2);
@@ -671,13 +659,7 @@ namespace Prod_FT1601Debugger
 
         int CreateDebugOrDwnFile(byte byDebugMode)
         {
-            int iRet = 0;
-
-            iRet = this.InitParamBeforeDebug();
-            if (iRet != 0)
-                return iRet;
-
-            return iRet;
+            return this.InitParamBeforeDebug();
         }
 
         
@@ -698,7 +680,7 @@ namespace Prod_FT1601Debugger
                 flag = (UInt16)(data ^ tmp);
                 data <<= 1;
                 tmp <<= 1;
-                if ((flag & (DBT_DEVICEARRIVAL)) != 0) data ^= 0x1021;
+                if ((flag & 0x8000) != 0) data ^= POLY16;
             }
             return data;
         }
@@ -762,13 +744,12 @@ namespace Prod_FT1601Debugger
         int WriteEfuse2Bin(bool bWriteFlag, byte[] pbyDataBuf, string strFilePath)
         {
             int iRet = 0;
-            string sPath = strFilePath;
             if (bWriteFlag)
             {
                 FileStream fs = null;
                 try
                 {
-                    fs = new FileStream(sPath, FileMode.OpenOrCreate);
+                    fs = new FileStream(strFilePath, FileMode.OpenOrCreate);
                     BinaryWriter bw = new BinaryWriter(fs);
 
                     if (pbyDataBuf == null)
@@ -796,13 +777,11 @@ namespace Prod_FT1601Debugger
                 FileStream fs;
                 try
                 {
-                    fs = new FileStream(sPath, FileMode.Open);
+                    fs = new FileStream(strFilePath, FileMode.Open);
                     BinaryReader br = new BinaryReader(fs);
-                    byte[] temp;
                     if (fs.Length == DllInterface.MAX_EFUSE_NUM)
                     {
-                        temp = (byte[])pbyDataBuf;
-                        br.Read(temp, 0, (int)fs.Length);
+                        br.Read(pbyDataBuf, 0, (int)fs.Length);
                         iRet = 0;
                     }
                     else
@@ -838,11 +817,10 @@ namespace Prod_FT1601Debugger
             }
         }
 
-        int DoOpenOperation(string strTmp)
+        int DoOpenOperation(string sPath)
         {
             UInt16 wCrc = 0;
             int iRet = 0;
-            string sPath = strTmp;
 
             iRet = WriteEfuse2Bin(false, m_byREfuseBitArr, sPath);
             if (iRet == 0)
@@ -854,7 +832,7 @@ namespace Prod_FT1601Debugger
                 byte byVersion = 7;      //7 for FA1601
                 byte byStartMemP;
                 UInt16 wLen;
-                UInt16 u16InitVal0 = 0xFFFF;
+                UInt16 u16InitVal0 = CRC_SEED;
 
                 if (byVersion == 7)
                 {
@@ -862,7 +840,7 @@ namespace Prod_FT1601Debugger
                     wLen = 84;
                     wCrc = crc16(m_byREfuseBitArr, byStartMemP, wLen, u16InitVal0);
 
-                    byStartMemP = (byte)(UInt16.Parse(System.Text.RegularExpressions.Regex.Replace("0x85", "0x", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase), System.Globalization.NumberStyles.HexNumber));
+                    byStartMemP = 0x85;
                     byte byI2cAddr = (byte)((m_byREfuseBitArr[byStartMemP + 1] << 1) + m_byREfuseBitArr[byStartMemP] + 48);
                     label_Bin_I2CAddr.Content = string.Format("0x{0:X2}", byI2cAddr);
                 }

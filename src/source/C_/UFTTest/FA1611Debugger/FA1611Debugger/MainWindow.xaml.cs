@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Linq.Expressions;
-using System.Runtime;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -11,13 +9,9 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using System.Data.OleDb;
 using System.Threading;
-using System.ComponentModel.Design;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using ZedGraph;
-using Prod_FT1601Debugger;
 
 namespace Prod_FT1601Debugger
 {
@@ -60,7 +54,7 @@ namespace Prod_FT1601Debugger
         {
             if (m_isWindowClosing)
                 return;
-            int i32TestFlag = 0;
+            int i32ErrFlag = 0;
             string strTemp = textBox_SlvID.Text;
             try
             {
@@ -68,20 +62,20 @@ namespace Prod_FT1601Debugger
                 if (byTemp > 0x33)
                 {
                     System.Windows.MessageBox.Show("invalid value, please input hex format integer between 0x30 and 0x33.");
-                    i32TestFlag = 1;
+                    i32ErrFlag = 1;
                 }
                 if (byTemp < 0x30)
                 {
                     System.Windows.MessageBox.Show("invalid value, please input hex format integer between 0x30 and 0x33.");
-                    i32TestFlag = 1;
+                    i32ErrFlag = 1;
                 }
             }
             catch (Exception)
             {
                 System.Windows.MessageBox.Show("invalid value, please input hex format integer between 0x30 and 0x33.");
-                i32TestFlag = 1;
+                i32ErrFlag = 1;
             }
-            if (i32TestFlag != 0)
+            if (i32ErrFlag != 0)
             {
                 if (m_byIsLoadDefault == 1)
                 {
@@ -108,9 +102,9 @@ namespace Prod_FT1601Debugger
             DllInterface.S_PreReg sPreReg = new DllInterface.S_PreReg();
             sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
             sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
-            byte byTargetInterface = 19;
-            byte byCommProtocol = 19;
-            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+            byte byOptType = 19;
+            byte byAccType = 19;
+            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
             if (!bIsPassed)
             {
                 RestoreReadThread();
@@ -132,9 +126,9 @@ namespace Prod_FT1601Debugger
             sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
             sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];          
 
-            byte byTargetInterface = 49;
-            byte byCommProtocol = 2;
-            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+            byte byOptType = 49;
+            byte byAccType = 2;
+            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 
 
             sPreReg.byRegisterNum = 1;
@@ -171,9 +165,9 @@ namespace Prod_FT1601Debugger
                 sPreReg.byRegisterNum = 1;
                 sPreReg.adwRegAdd[0] = 0x01;
                 sPreReg.adwRegVal[0] = 0x00;
-                byTargetInterface = 19;
-                byCommProtocol = 19;
-                bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+                byOptType = 19;
+                byAccType = 19;
+                bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 i32Ret = DllInterface.DLL_FT8215CmdPassThrough(0, ref sPreReg);
                 if ((i32Ret!=0) || ((byte)sPreReg.adwRegVal[0]!=0x11) )
                 {
@@ -182,9 +176,9 @@ namespace Prod_FT1601Debugger
                 }
                 m_byREfuseArr[39] = (byte)sPreReg.adwRegVal[0];
                 //move pointer
-                byTargetInterface = 19;
-                byCommProtocol = 19;
-                bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+                byOptType = 19;
+                byAccType = 19;
+                bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
                 if (!bIsPassed)
                 {
                     RestoreReadThread();
@@ -237,9 +231,9 @@ namespace Prod_FT1601Debugger
             sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
             sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
-            byte byTargetInterface = 5;
-            byte byCommProtocol = 5;
-            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+            byte byOptType = 5;
+            byte byAccType = 5;
+            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 
             if (!bIsPassed)
             {
@@ -265,9 +259,9 @@ namespace Prod_FT1601Debugger
             textBox_SlvID.Text = strContent;
             InitAllBtnDisplay(m_bFindDev);
 
-            byTargetInterface = 1;
-            byCommProtocol = 5;
-            bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+            byOptType = 1;
+            byAccType = 5;
+            bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 
 
             sPreReg.byRegisterNum = 1;
@@ -301,9 +295,9 @@ namespace Prod_FT1601Debugger
             sPreReg.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
             sPreReg.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
 
-            byte byTargetInterface = 4;
-            byte byCommProtocol = 5;
-            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byTargetInterface, byCommProtocol);
+            byte byOptType = 4;
+            byte byAccType = 5;
+            bool bIsPassed = DllInterface.DLL_GPLB32SetOptType(byOptType, byAccType);
 
             if (!bIsPassed)
             {
@@ -348,10 +342,9 @@ namespace Prod_FT1601Debugger
         }
         private int InitAllBtnDisplay( bool bParamEn )
         {
-            bool bParamEnable = bParamEn;
-            btnDebug.IsEnabled = bParamEnable;
-            btnStartBw.IsEnabled = bParamEnable;
-            btnRead.IsEnabled = bParamEnable;
+            btnDebug.IsEnabled = bParamEn;
+            btnStartBw.IsEnabled = bParamEn;
+            btnRead.IsEnabled = bParamEn;
             return 0;
         }
 
@@ -383,7 +376,7 @@ namespace Prod_FT1601Debugger
                     i32DevPlugFlag = 0;
                     switch (i32Parm)
                     {
-                        case 0x8000://DBT_DEVICEARRIVAL（设备到来）下的DBT_DEVTYP_VOLUME（有USB连入）
+                        case DBT_DEVICEARRIVAL://DBT_DEVICEARRIVAL（设备到来）下的DBT_DEVTYP_VOLUME（有USB连入）
                             DriveInfo[] allDrives = DriveInfo.GetDrives();
                             foreach (DriveInfo d in allDrives)
                             {
@@ -395,7 +388,7 @@ namespace Prod_FT1601Debugger
                             }
                             break;
 
-                        case 0x8004://DBT_DEVICEREMOVECOMPLETE（设备被删除）
+                        case DBT_DEVICEREMOVECOMPLETE://DBT_DEVICEREMOVECOMPLETE（设备被删除）
                             i32DevPlugFlag = 2; //拔出USB设备
                             break;
                     }
@@ -610,14 +603,13 @@ namespace Prod_FT1601Debugger
                                     m_byMotorStatus = 0x00;
                                     m_byFaultStatus = 0x00;
                                     m_wSpeed = 0x00;
-                                    m_wSpeed = 0;
                                     TextBlock tbHeader3 = new TextBlock();
                                     tbHeader3.Width = 80;
                                     textBox_MotorStatus.Text = "0x" + m_byMotorStatus.ToString("X2");
                                     StringBuilder strMotorStatus = new StringBuilder();
                                     strMotorStatus.Capacity = 30;
                                     GetMotorStatusByIndex(strMotorStatus, m_byMotorStatus);
-                                    lblMessage.Content = (string)strMotorStatus.ToString();
+                                    lblMessage.Content = strMotorStatus.ToString();
                             
                                     tbHeader3.Text = lblMessage.Content.ToString();
                                     statusBar1.Items.Add(tbHeader3);
@@ -693,7 +685,7 @@ namespace Prod_FT1601Debugger
             isTestBuildEFuse = true;
             mainGrid.Focus();
             AllInputFiledLostFocus();
-            currentShowModel = 1;
+            currentShowModel = (int)enumShowModel.DEMO_MODEL;
             BeginDrawCurve();
             int i32Ret = 0;
             m_eBtnOptType = E_BtnOptType.eBtn_OPT_DEBUG;
@@ -753,13 +745,13 @@ namespace Prod_FT1601Debugger
             DllInterface.S_PreReg sRWPara = new DllInterface.S_PreReg();
             sRWPara.adwRegAdd = new uint[DllInterface.MAX_REG_NUM];
             sRWPara.adwRegVal = new uint[DllInterface.MAX_REG_NUM];
-            int i32Ret = 0;
+            int i32Idx = 0;
             sPreReg.byRegisterNum = 25;
             sRWPara.byRegisterNum = sPreReg.byRegisterNum;
-            for (i32Ret = 0; i32Ret < sPreReg.byRegisterNum; i32Ret++)
+            for (i32Idx = 0; i32Idx < sPreReg.byRegisterNum; i32Idx++)
             {
-                sRWPara.adwRegAdd[i32Ret] = sPreReg.adwRegAdd[i32Ret];
-                sRWPara.adwRegVal[i32Ret] = sPreReg.adwRegVal[i32Ret];
+                sRWPara.adwRegAdd[i32Idx] = sPreReg.adwRegAdd[i32Idx];
+                sRWPara.adwRegVal[i32Idx] = sPreReg.adwRegVal[i32Idx];
             }
             string strFilePath = System.Environment.CurrentDirectory + @"\log\logWriteReg.txt";
 
