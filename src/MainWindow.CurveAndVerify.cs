@@ -672,11 +672,11 @@ namespace Prod_FT1601Debugger
             int iTmpSpd;
             if (!int.TryParse(Spd_Max_TextBox.Text, out iTmpSpd))
             {
-                Spd_Max_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax.ToString();
+                Spd_Max_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMax.ToString();
             }
             if (!int.TryParse(Spd_Min_TextBox.Text, out iTmpSpd))
             {
-                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin.ToString();
+                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin.ToString();
             }
             if (System.Convert.ToInt32(Spd_Max_TextBox.Text) < System.Convert.ToInt32(Spd_Min_TextBox.Text))
             {
@@ -868,7 +868,7 @@ namespace Prod_FT1601Debugger
                         comboBox_SpdZoom.SelectedIndex = 0;
                     }
                 }
-                m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax = maxSp;
+                m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMax = maxSp;
                 int intMaxSpd = ReCaculationMaxSpdInt(maxSp);
                 spd_max_int.Text = intMaxSpd.ToString();
         }
@@ -894,7 +894,7 @@ namespace Prod_FT1601Debugger
             int iTmpSpd;
             if (!int.TryParse(Spd_Min_TextBox.Text, out iTmpSpd))
             {
-                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin.ToString();
+                Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin.ToString();
             }
             string listIndex = Convert.ToString(comboBox_SpdZoom.SelectedValue);
             listIndex = listIndex.Substring(0, (listIndex.Length - 4));
@@ -910,7 +910,7 @@ namespace Prod_FT1601Debugger
 
             }
             int tmpMinSpd = Convert.ToInt32(Spd_Min_TextBox.Text);
-            m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin = tmpMinSpd;
+            m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin = tmpMinSpd;
 
             int intMinSpd = ReCaculationMinSpdInt(tmpMinSpd);
             spd_min_int.Text = intMinSpd.ToString();

@@ -297,7 +297,7 @@ namespace Prod_FT1601Debugger
 						}
 						if (InnerMode)  
 					    {
-                            if (m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite)
+                            if (m_sMotorParamCfg.m_sFGRDParamHwCfg.bEnHallWrite)
 					        {
 							
 							    if (checkBox_0x85.IsChecked == true)
@@ -316,7 +316,7 @@ namespace Prod_FT1601Debugger
 							    sPreCcfgReg.adwRegVal[0] = (uint)((sPreReg.adwRegVal[20]) | sPreCcfgReg.adwRegVal[0]);
 						    }
 
-						    if (!m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite)
+						    if (!m_sMotorParamCfg.m_sFGRDParamHwCfg.bEnHallWrite)
                             {
                                 sPreCcfgReg.adwRegVal[1] = (uint)(((sPreReg.adwRegVal[21]) & 0xFE) | (sPreCcfgReg.adwRegVal[1] & 0x01));//追加0x85 bit0 的原值，以便实现兼容。
 						    }

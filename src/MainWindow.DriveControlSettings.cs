@@ -304,8 +304,8 @@ namespace Prod_FT1601Debugger
             textBox_HallHos.Text = Convert.ToString(Avalue);
 
             //尝试加入柔性启动限幅
-            Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin.ToString();
-            Spd_Max_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax.ToString();
+            Spd_Min_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin.ToString();
+            Spd_Max_TextBox.Text = m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMax.ToString();
 
             //加入振动限幅
             try

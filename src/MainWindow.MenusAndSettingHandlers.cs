@@ -28,8 +28,8 @@ namespace  Prod_FT1601Debugger
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_100_En = commonConfigSetting.m_bySpd_100_En;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Min = commonConfigSetting.m_bySpd_Min;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Max = commonConfigSetting.m_bySpd_Max;
-            m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin = commonConfigSetting.m_byspeed_min_text;
-            m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax = commonConfigSetting.m_byspeed_max_text;
+            m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin = commonConfigSetting.m_iSpeedMinText;
+            m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMax = commonConfigSetting.m_iSpeedMaxText;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.iKp = commonConfigSetting.m_iKp;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.iKi = commonConfigSetting.m_iKi;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.byDutyStep = commonConfigSetting.m_byDutyStep;
@@ -106,7 +106,7 @@ namespace  Prod_FT1601Debugger
             m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuty = commonConfigSetting.m_StartDuty;
             m_sMotorParamCfg.m_sOnOffTestCfg.byStartDuration = commonConfigSetting.m_StartDuringTime;
             m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuty = commonConfigSetting.m_StopDuty;
-            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration = commonConfigSetting.m_StopDUringTime;
+            m_sMotorParamCfg.m_sOnOffTestCfg.byStopDuration = commonConfigSetting.m_StopDuringTime;
             m_sMotorParamCfg.m_sOnOffTestCfg.wTotalSetCnt = commonConfigSetting.m_TotalTime;
             m_sMotorParamCfg.m_sOnOffTestCfg.byDirSwitch = commonConfigSetting.m_DirSwitch;
             return iRet;

@@ -255,7 +255,7 @@ namespace Prod_FT1601Debugger
                 byte byE6 = m_sMotorParamCfg.m_sRegCfg.byE6;
                 m_byEfuseArr[19] = byE6;
 
-                bool bEnHallWrite = m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite;
+                bool bEnHallWrite = m_sMotorParamCfg.m_sFGRDParamHwCfg.bEnHallWrite;
                 int iHallHos = m_sMotorParamCfg.m_sHallCfg.iHallHos;
                 int iHallHori = m_sMotorParamCfg.m_sHallCfg.iHallHori;
                 if (bEnHallWrite)

@@ -754,8 +754,8 @@ namespace Prod_FT1601Debugger
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Min = 0;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Max = 0x81;
 
-            m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMin = 0x0;
-            m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpeedMax = 0x80;
+            m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMin = 0x0;
+            m_sMotorParamCfg.m_sFGRDParamHwCfg.iSpeedMax = 0x80;
 
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_100_En = 0;
             m_sMotorParamCfg.m_sFGRDParamHwCfg.bySpd_Zoom = 7;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
-using Prod_FT1601Debugger;
 
 namespace Prod_FT1601Debugger
 {
@@ -37,9 +36,9 @@ namespace Prod_FT1601Debugger
             public byte byKpiSelModel;
             public byte bySpeedPin;
             public byte byISDConfig;
-            public int bySpeedMin;
-            public int bySpeedMax;
-            public bool byEnHallWrite;
+            public int iSpeedMin;
+            public int iSpeedMax;
+            public bool bEnHallWrite;
         }
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct S_DriveControlCfg
@@ -147,7 +146,7 @@ namespace Prod_FT1601Debugger
         public S_RegCfg m_sRegCfg;
         public S_ProtectCfg m_sProtectCfg;
         public S_UserStatusInfoCtrlCfg m_sUserStatusInfoCfg;
-        public S_SpecialRegCfg m_eSpecialRegCfg;
+        public S_SpecialRegCfg m_sSpecialRegCfg;
         public S_OnOffTestCfg m_sOnOffTestCfg;
         public ParamStructureDef()
         {

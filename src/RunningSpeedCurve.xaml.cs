@@ -23,11 +23,11 @@ namespace Prod_FT1601Debugger
         public RunningSpeedCurve()
         {
             myMenu = new System.Windows.Forms.ContextMenu();
-            changeChart = new System.Windows.Forms.MenuItem("Change Chart", MyHandler);
+            changeChart = new System.Windows.Forms.MenuItem("Change Chart", changeChart_Click);
             myMenu.MenuItems.Add(changeChart);
-            changeChart = new System.Windows.Forms.MenuItem("Clear Curve", MyHandlerClearCurve);
+            changeChart = new System.Windows.Forms.MenuItem("Clear Curve", clearCurve_Click);
             myMenu.MenuItems.Add(changeChart);
-            changeChart = new System.Windows.Forms.MenuItem("Set Y Axis Scale", MyHandlerUserInputValue);
+            changeChart = new System.Windows.Forms.MenuItem("Set Y Axis Scale", setYAxisScale_Click);
             myMenu.MenuItems.Add(changeChart);
             InitializeComponent();
             InitPaneContent();
@@ -151,18 +151,18 @@ namespace Prod_FT1601Debugger
             runningSpeedChart.AxisChange();
         }
 
-        private void MyHandler(object sender, EventArgs e)
+        private void changeChart_Click(object sender, EventArgs e)
         {
             mainWindow.ChangeView();
             OutputDebugString("change view!");
         }
 
-        private void MyHandlerClearCurve(object sender, EventArgs e)
+        private void clearCurve_Click(object sender, EventArgs e)
         {
             mOutputPointList.Clear();
             OutputDebugString("clean curve list");
         }
-        private void MyHandlerUserInputValue(object sender, EventArgs e)
+        private void setYAxisScale_Click(object sender, EventArgs e)
         {
             GraphPane myPane = this.runningSpeedChart.GraphPane;
             UserInputEventWin userInput = new UserInputEventWin();

@@ -49,9 +49,8 @@ namespace Prod_FT1601Debugger
 
         private void btn_OK_Click(object sender, RoutedEventArgs e)
         {
-            ParamStructureDef.S_SpecialRegCfg struttest = new ParamStructureDef.S_SpecialRegCfg();
-            struttest = m_sSpecialParamCfg.m_eSpecialRegCfg;
-            PassValuesEventArgs ea = new PassValuesEventArgs(struttest);
+            ParamStructureDef.S_SpecialRegCfg sSpecialRegCfg = m_sSpecialParamCfg.m_sSpecialRegCfg;
+            PassValuesEventArgs ea = new PassValuesEventArgs(sSpecialRegCfg);
             PassValuesEvent(this, ea);
 
             this.Close();
@@ -188,31 +187,13 @@ namespace Prod_FT1601Debugger
 
         }
 
-        private void btn_ReadReg_Click(object sender, RoutedEventArgs e)
-        {
-            int status = 0;
-            label_RegStatus.Content = "Status2: 0%";
-            status = mainWindow.ReadRegister();
-            if (0 == status)
-            {
-                label_RegStatus.Content = "Status2:100%...read register successfully";
-            }
-            else
-            {
-                label_RegStatus.Content = "Status2:80%...read register fail";
-            }
-
-        }
-
         private void btn_OpenEfuse_Click(object sender, RoutedEventArgs e)
         {
             Microsoft.Win32.SaveFileDialog dialogShow = new Microsoft.Win32.SaveFileDialog();
             dialogShow.Filter = "Bin files(*.Bin,*.bin)|*.Bin;*.bin";
             dialogShow.FilterIndex = 1;
             dialogShow.RestoreDirectory = true;
-            bool? dialogRet = true;
-
-            dialogRet = dialogShow.ShowDialog();
+            bool? dialogRet = dialogShow.ShowDialog();
             if (dialogRet == true )
             {
                 textBox_ReadEfuse.Text = dialogShow.FileName;
@@ -266,7 +247,7 @@ namespace Prod_FT1601Debugger
             set { this.m_mainWindow = value; }
         }
 
-        private void btn_ReadReg_Click_1(object sender, RoutedEventArgs e)
+        private void btn_ReadReg_Click(object sender, RoutedEventArgs e)
         {
             int status = 0;
             label_RegStatus.Content = "Status2: 0%";
@@ -325,12 +306,12 @@ namespace Prod_FT1601Debugger
 
         private void checkBox_EnHall_Checked(object sender, RoutedEventArgs e)
         {
-            mainWindow.m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite = true;
+            mainWindow.m_sMotorParamCfg.m_sFGRDParamHwCfg.bEnHallWrite = true;
         }
 
         private void checkBox_EnHall_Unchecked(object sender, RoutedEventArgs e)
         {
-            mainWindow.m_sMotorParamCfg.m_sFGRDParamHwCfg.byEnHallWrite = false;
+            mainWindow.m_sMotorParamCfg.m_sFGRDParamHwCfg.bEnHallWrite = false;
         }
 
         private void spec_write_Click(object sender, RoutedEventArgs e)

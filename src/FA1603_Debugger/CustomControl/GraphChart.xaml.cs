@@ -9,7 +9,6 @@ using ZedGraph;
 
 
 using System.Runtime.InteropServices;
-using Prod_FT1601Debugger;
 
 namespace Prod_FT1601Debugger
 {
@@ -53,7 +52,7 @@ namespace Prod_FT1601Debugger
             innerHandle = new ZedGraphControl.CursorValueHandler(this.runningStatusChart_CursorValueEvent);
 
             myMenu = new System.Windows.Forms.ContextMenu();
-            changeChart = new System.Windows.Forms.MenuItem("Change Chart", new EventHandler(this.MyHandler));
+            changeChart = new System.Windows.Forms.MenuItem("Change Chart", new EventHandler(this.changeChart_Click));
             myMenu.MenuItems.Add(changeChart);
 
 
@@ -109,14 +108,14 @@ namespace Prod_FT1601Debugger
             pane.XAxis.Scale.Min = 0;
             pane.XAxis.Scale.Max = 100;
             pane.XAxis.Scale.MajorStep = 5;
-            pane.YAxis.Scale.Max = (double)wMaxSpeed;
+            pane.YAxis.Scale.Max = wMaxSpeed;
 
             pane.YAxis.Scale.MajorStepAuto = true;
 
 
             this.runningStatusChart.ContextMenu = myMenu;
             this.runningStatusChart.CursorValueEvent -= innerHandle;
-            this.runningStatusChart.CursorValueEvent += innerHandle; ;
+            this.runningStatusChart.CursorValueEvent += innerHandle;
 
             this.runningStatusChart.IsShowContextMenu = false;
             this.runningStatusChart.PointValueFormat = "0";
@@ -160,7 +159,7 @@ namespace Prod_FT1601Debugger
             }
         }
 
-        private void MyHandler(object sender, EventArgs e)
+        private void changeChart_Click(object sender, EventArgs e)
         {
                    
             mainWindow.ChangeView();
@@ -203,7 +202,7 @@ namespace Prod_FT1601Debugger
 
             this.runningStatusChart.ContextMenu = myMenu;
             this.runningStatusChart.CursorValueEvent -= innerHandle;
-            this.runningStatusChart.CursorValueEvent +=innerHandle; ;
+            this.runningStatusChart.CursorValueEvent +=innerHandle;
 
 
             this.runningStatusChart.IsShowContextMenu = false;

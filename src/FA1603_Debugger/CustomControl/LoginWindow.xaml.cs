@@ -9,7 +9,7 @@ namespace Prod_FT1601Debugger
     /// </summary>
     public partial class LoginWindow : Window
     {
-        MainWindow df;
+        MainWindow m_mainWindow;
         public LoginWindow()
         {
             InitializeComponent();
@@ -64,7 +64,7 @@ namespace Prod_FT1601Debugger
         }
         private void ReceiveValues(object sender, PassValuesEventArgs e)
         {
-            mainWindow.m_sMotorParamCfg.m_eSpecialRegCfg = e.SpecialParamCfg;
+            mainWindow.m_sMotorParamCfg.m_sSpecialRegCfg = e.SpecialParamCfg;
         }
 
         private void btn_Cancel_Click(object sender, RoutedEventArgs e)
@@ -77,8 +77,8 @@ namespace Prod_FT1601Debugger
 
         public MainWindow mainWindow
         {
-            get { return df; }
-            set { df = value; }
+            get { return m_mainWindow; }
+            set { m_mainWindow = value; }
         }
 
         private void passwordBox_Super_KeyDown(object sender, KeyEventArgs e)

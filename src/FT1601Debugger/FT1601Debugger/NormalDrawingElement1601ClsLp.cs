@@ -21,9 +21,9 @@ namespace Prod_FT1601Debugger
         public double xLineWidth;
         public double yLineHeight;
 
-        public Pen blackPen = new Pen(Brushes.Yellow, DrawingConstants.PenThickness);//color of x and y axis
-        public Pen redPen = new Pen(Brushes.Black, DrawingConstants.PenThickness);
-        public Pen whitePen = new Pen(null, DrawingConstants.PenThickness);
+        public Pen axisPen = new Pen(Brushes.Yellow, DrawingConstants.PenThickness);//color of x and y axis
+        public Pen blackPen = new Pen(Brushes.Black, DrawingConstants.PenThickness);
+        public Pen gridPen = new Pen(null, DrawingConstants.PenThickness);
 
         public UInt16 wStopVLow = 1000;
         public UInt16 wStopVRange = 2000;
@@ -206,32 +206,32 @@ namespace Prod_FT1601Debugger
             Point p1 = new Point(bAxisX_x, yLineHeight);//x,y
             Point p2 = new Point(xLineWidth, yLineHeight);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight - 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight + 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, yLineHeight);//x,y
             p2 = new Point(bAxisX_x, 0);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x + 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x - 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             xLineWidth -= 40;
 
@@ -263,7 +263,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && (i == 4))
                         {
@@ -308,7 +308,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && ((i + 2 == 6)))
                         {
@@ -330,7 +330,7 @@ namespace Prod_FT1601Debugger
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
 
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                         {
@@ -354,7 +354,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                         {
@@ -394,7 +394,7 @@ namespace Prod_FT1601Debugger
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
 
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == MAX_SPEED_PWM_CNT6) && ((i != 0)))
                             {
@@ -438,7 +438,7 @@ namespace Prod_FT1601Debugger
                             }
 
                             Point P1_1 = new Point(f3_x, f3_y);
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                             {
@@ -464,7 +464,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == MAX_SPEED_PWM_CNT6) && (i == 4))
                             {
@@ -493,7 +493,7 @@ namespace Prod_FT1601Debugger
 
                             Point P1_1 = new Point(f3_x, f3_y);
 
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                             {
@@ -535,7 +535,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         Point P0 = new Point(bAxisX_x, f1_y);
                         Point P1 = Curr_P0;
@@ -556,7 +556,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && ((i + 2 == 6)))
                         {
@@ -577,7 +577,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 0))
                         {
@@ -613,7 +613,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         Point P3_1 = new Point(f4_x, f3_y);
                         Point P3_2 = P1_1;
@@ -648,7 +648,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if (i == 4)
                             {
@@ -693,7 +693,7 @@ namespace Prod_FT1601Debugger
                             }
 
                             Point P1_1 = new Point(f3_x, f3_y);
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == 5) && (i == 2))
                             {
@@ -720,7 +720,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == 6) && (i == 0))
                             {
@@ -757,7 +757,7 @@ namespace Prod_FT1601Debugger
 
                             Point P1_1 = new Point(f3_x, f3_y);
 
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                             {
@@ -915,7 +915,7 @@ namespace Prod_FT1601Debugger
             p2.Y + DrawingConstants.HalfOfPenThickness})
         );
 
-                dc.DrawLine(whitePen, p1, p2);
+                dc.DrawLine(gridPen, p1, p2);
 
                 // Undoes the most recent push.
                 dc.Pop();
@@ -942,32 +942,32 @@ namespace Prod_FT1601Debugger
             Point p1 = new Point(bAxisX_x, yLineHeight);//x,y
             Point p2 = new Point(xLineWidth, yLineHeight);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight - 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight + 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, yLineHeight);//x,y
             p2 = new Point(bAxisX_x, 0);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x + 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x - 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             xLineWidth -= 40;
 
@@ -998,7 +998,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && (i == 4))
                         {
@@ -1020,7 +1020,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && ((i + 2 == 6)))
                         {
@@ -1042,7 +1042,7 @@ namespace Prod_FT1601Debugger
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
 
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                         {
@@ -1066,7 +1066,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                         {
@@ -1106,7 +1106,7 @@ namespace Prod_FT1601Debugger
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
 
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == MAX_SPEED_PWM_CNT6) && ((i != 0)))
                             {
@@ -1150,7 +1150,7 @@ namespace Prod_FT1601Debugger
                             }
 
                             Point P1_1 = new Point(f3_x, f3_y);
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                             {
@@ -1176,7 +1176,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == MAX_SPEED_PWM_CNT6) && (i == 4))
                             {
@@ -1205,7 +1205,7 @@ namespace Prod_FT1601Debugger
 
                             Point P1_1 = new Point(f3_x, f3_y);
 
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 2))
                             {
@@ -1245,7 +1245,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         Point P0 = new Point(bAxisX_x, f1_y);
                         Point P1 = Curr_P0;
@@ -1267,7 +1267,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         if ((m_i32Cnt == MAX_SPD_98EN_CNT7) && ((i + 2 == 6)))
                         {
@@ -1288,7 +1288,7 @@ namespace Prod_FT1601Debugger
 
                         Point Curr_P0 = new Point(f1_x, f1_y);
                         Point Curr_P1 = new Point(f2_x, f2_y);
-                        dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                        dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                         if ((m_i32Cnt == MAX_SPEED_CNT5) && (i == 0))
                         {
@@ -1327,7 +1327,7 @@ namespace Prod_FT1601Debugger
 
                         Point P1_1 = new Point(f3_x, f3_y);
 
-                        dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                        dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                         Point P3_1 = new Point(f4_x, f3_y);
                         Point P3_2 = P1_1;
@@ -1362,7 +1362,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if (i == 4)
                             {
@@ -1410,7 +1410,7 @@ namespace Prod_FT1601Debugger
                             }
 
                             Point P1_1 = new Point(f3_x, f3_y);
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == 5) && (i == 2))
                             {
@@ -1437,7 +1437,7 @@ namespace Prod_FT1601Debugger
 
                             Point Curr_P0 = new Point(f1_x, f1_y);
                             Point Curr_P1 = new Point(f2_x, f2_y);
-                            dc.DrawLine(blackPen, Curr_P0, Curr_P1);
+                            dc.DrawLine(axisPen, Curr_P0, Curr_P1);
 
                             if ((m_i32Cnt == 6) && (i == 0))
                             {
@@ -1475,7 +1475,7 @@ namespace Prod_FT1601Debugger
 
                             Point P1_1 = new Point(f3_x, f3_y);
 
-                            dc.DrawLine(blackPen, Curr_P1, P1_1); //point2/point3
+                            dc.DrawLine(axisPen, Curr_P1, P1_1); //point2/point3
 
                             if ((m_i32Cnt == 5) && (i == 2))
                             {
@@ -1624,7 +1624,7 @@ namespace Prod_FT1601Debugger
             p2.Y + DrawingConstants.HalfOfPenThickness})
         );
 
-                dc.DrawLine(whitePen, p1, p2);
+                dc.DrawLine(gridPen, p1, p2);
 
                 // Undoes the most recent push.
                 dc.Pop();
@@ -1651,32 +1651,32 @@ namespace Prod_FT1601Debugger
             Point p1 = new Point(bAxisX_x, yLineHeight);//x,y
             Point p2 = new Point(xLineWidth, yLineHeight);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight - 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(xLineWidth, yLineHeight);
             p2 = new Point(xLineWidth - 5, yLineHeight + 3);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, yLineHeight);//x,y
             p2 = new Point(bAxisX_x, 0);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x + 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             p1 = new Point(bAxisX_x, 0);
             p2 = new Point(bAxisX_x - 3, 5);
 
-            dc.DrawLine(blackPen, p1, p2);
+            dc.DrawLine(axisPen, p1, p2);
 
             xLineWidth -= 40;
 
@@ -1702,7 +1702,7 @@ namespace Prod_FT1601Debugger
 
                     Point P0 = new Point(f1_x, f1_y);
                     Point P1 = new Point(f2_x, f2_y);
-                    dc.DrawLine(blackPen, P0, P1);
+                    dc.DrawLine(axisPen, P0, P1);
 
                     Point P2 = new Point(bAxisX_x, f1_y);
                     Point P3 = P0;
@@ -1734,7 +1734,7 @@ namespace Prod_FT1601Debugger
 
                     Point P1_1 = new Point(f3_x, f3_y);
 
-                    dc.DrawLine(blackPen, P1, P1_1); //point2/point3
+                    dc.DrawLine(axisPen, P1, P1_1); //point2/point3
 
                     Point P2_1 = new Point(bAxisX_x, f3_y);
                     Point P2_2 = P1_1;
@@ -1766,7 +1766,7 @@ namespace Prod_FT1601Debugger
 
                     Point P0 = new Point(f1_x, f1_y);
                     Point P1 = new Point(f2_x, f2_y);
-                    dc.DrawLine(blackPen, P0, P1);
+                    dc.DrawLine(axisPen, P0, P1);
 
                     Point P2 = new Point(bAxisX_x, f1_y);
                     Point P3 = P0;
@@ -1801,7 +1801,7 @@ namespace Prod_FT1601Debugger
 
                     Point P1_1 = new Point(f3_x, f3_y);
 
-                    dc.DrawLine(blackPen, P1, P1_1); //point2/point3
+                    dc.DrawLine(axisPen, P1, P1_1); //point2/point3
 
                     Point P2_1 = new Point(bAxisX_x, f3_y);
                     Point P2_2 = P1_1;
@@ -1952,7 +1952,7 @@ namespace Prod_FT1601Debugger
             p2.Y + DrawingConstants.HalfOfPenThickness})
         );
 
-                dc.DrawLine(whitePen, p1, p2);
+                dc.DrawLine(gridPen, p1, p2);
 
                 // Undoes the most recent push.
                 dc.Pop();

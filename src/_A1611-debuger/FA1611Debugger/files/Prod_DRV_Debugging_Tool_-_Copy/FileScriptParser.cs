@@ -12,7 +12,7 @@ namespace Prod_FT1601Debugger
         public byte m_StartDuty;
         public byte m_StartDuringTime;
         public byte m_StopDuty;
-        public byte m_StopDUringTime;
+        public byte m_StopDuringTime;
         public ushort m_TotalTime;
         public byte m_DirSwitch;
 
@@ -385,13 +385,13 @@ namespace Prod_FT1601Debugger
             set { _byISD_DIS = value; }
         }
 
-        public int m_byspeed_min_text
+        public int m_iSpeedMinText
         {
             get { return _speedMinText; }
             set { _speedMinText = value; }
         }
 
-        public int m_byspeed_max_text
+        public int m_iSpeedMaxText
         {
             get { return _speedMaxText; }
             set { _speedMaxText = value; }
@@ -717,8 +717,8 @@ namespace Prod_FT1601Debugger
                 WriteXMLIntValue(xmlcfg, root, "Spd100", m_bySpd_100_En);
                 WriteXMLIntValue(xmlcfg, root, "SpdMin", m_bySpd_Min);
                 WriteXMLIntValue(xmlcfg, root, "SpdMax", m_bySpd_Max);
-                WriteXMLIntValue(xmlcfg, root, "TextSpdMin", m_byspeed_min_text);
-                WriteXMLIntValue(xmlcfg, root, "TextSpdMax", m_byspeed_max_text);
+                WriteXMLIntValue(xmlcfg, root, "TextSpdMin", m_iSpeedMinText);
+                WriteXMLIntValue(xmlcfg, root, "TextSpdMax", m_iSpeedMaxText);
 
                 WriteXMLIntValue(xmlcfg, root, "Kp", m_iKp);
                 WriteXMLIntValue(xmlcfg, root, "Ki", m_iKi);
@@ -805,7 +805,7 @@ namespace Prod_FT1601Debugger
                 WriteXMLIntValue(xmlcfg, root, "StartDuty", m_StartDuty);
                 WriteXMLIntValue(xmlcfg, root, "StartDuringTime", m_StartDuringTime);
                 WriteXMLIntValue(xmlcfg, root, "StopDuty", m_StopDuty);
-                WriteXMLIntValue(xmlcfg, root, "StopDuringTime", m_StopDUringTime);
+                WriteXMLIntValue(xmlcfg, root, "StopDuringTime", m_StopDuringTime);
                 WriteXMLIntValue(xmlcfg, root, "TotalTime", m_TotalTime);
                 WriteXMLIntValue(xmlcfg, root, "DirSwitch", m_DirSwitch);
 
@@ -872,8 +872,8 @@ namespace Prod_FT1601Debugger
                 m_bySpd_Min = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/SpdMin"));
                 m_bySpd_Max = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/SpdMax"));
 
-                m_byspeed_min_text = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/TextSpdMin"));
-                m_byspeed_max_text = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/TextSpdMax"));
+                m_iSpeedMinText = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/TextSpdMin"));
+                m_iSpeedMaxText = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/TextSpdMax"));
 
                 m_iKp = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/Kp"));
                 m_iKi = ReadXMLIntValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/Ki"));
@@ -962,7 +962,7 @@ namespace Prod_FT1601Debugger
                 m_StartDuty = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/StartDuty"));
                 m_StartDuringTime = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/StartDuringTime"));
                 m_StopDuty = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/StopDuty"));
-                m_StopDUringTime = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/StopDuringTime"));
+                m_StopDuringTime = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/StopDuringTime"));
                 m_TotalTime = ReadXMLWordValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/TotalTime"));
                 m_DirSwitch = ReadXMLByteValue((XmlElement)xmlcfg.SelectSingleNode("/UserConfig/DirSwitch"));
 
