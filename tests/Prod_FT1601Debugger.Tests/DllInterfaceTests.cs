@@ -1,4 +1,3 @@
-using Prod_FT1601Debugger;
 using Xunit;
 
 namespace Prod_FT1601Debugger.Tests

@@ -16,7 +16,7 @@ namespace Prod_FT1601Debugger.Tests
             MainWindow window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
             window.m_sMotorParamCfg = (ParamStructureDef)FormatterServices.GetUninitializedObject(typeof(ParamStructureDef));
             window.m_byEfuseArr = new byte[128];
-            window.m_byWEfuseBitArr = new byte[1024];
+            window.m_byWEfuseBitArr = new byte[DllInterface.MAX_EFUSE_NUM];
             return window;
         }
 
@@ -83,7 +83,7 @@ namespace Prod_FT1601Debugger.Tests
                          window.m_byWEfuseBitArr.Skip(56).Take(16));
             // CRC-16 with polynomial 0x1021 and seed 0xFFFF: the check value of "123456789" is 0x29B1
             byte[] check = System.Text.Encoding.ASCII.GetBytes("123456789");
-            Assert.Equal((ushort)0x29B1, Call(window, "crc16", check, (ushort)0, (ushort)9, (ushort)0xFFFF));
+            Assert.Equal((ushort)0x29B1, Call(window, "crc16", check, (ushort)0, (ushort)9, MainWindow.CRC_SEED));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Runtime.Serialization;
 using System.Xml;
-using Prod_FT1601Debugger;
 using Xunit;
 
 namespace Prod_FT1601Debugger.Tests
