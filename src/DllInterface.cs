@@ -25,7 +25,7 @@ namespace Prod_FT1601Debugger
             eGPL32_DOWNLOADER_CALLBACK_SEND_TRACK_INFO
         };
 
-        // DLL_GPLB32SetOptType 的总线和访问方式, 寄存器读写都用这一对
+        // DLL_GPLB32SetOptType 的总线和访问方式: 经 I2C 读写状态和参数寄存器时用这一对
         public enum E_OptBus
         {
             eOPTEXTI2C = 1
@@ -34,11 +34,6 @@ namespace Prod_FT1601Debugger
         public enum E_OptMem
         {
             eOPTI2C08B = 2
-        };
-
-        public enum ENUM_ACCESS_MODE
-        {
-            BYTE_ACCESS = 2
         };
 
         // 状态寄存器地址: 速度指令 0x02-0x03, PwmFin 0x09-0x0A, 速度 0x0B-0x0C, 电机状态 0x0D

@@ -175,9 +175,9 @@ namespace Prod_FT1601Debugger {
                 return;
             }
             byte optType = (byte)DllInterface.E_OptBus.eOPTEXTI2C;
-            byte accessMod = (byte)DllInterface.ENUM_ACCESS_MODE.BYTE_ACCESS;
+            byte accType = (byte)DllInterface.E_OptMem.eOPTI2C08B;
 
-            bool setStatus = DllInterface.DLL_GPLB32SetOptType(optType, accessMod);
+            bool setStatus = DllInterface.DLL_GPLB32SetOptType(optType, accType);
 
             if (setStatus == false) {
                 System.Windows.MessageBox.Show("Config error!");
