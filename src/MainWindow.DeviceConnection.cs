@@ -440,24 +440,22 @@ namespace Prod_FT1601Debugger
                     i32DevNum = DllInterface.DLL_GPL32DownloaderGetDeviceSerial(i32DevIndex, strsnTemp);
                     arrConnectedSN.Add(strsnTemp.ToString());
                 }
+                int i32Index = 0;
+                foreach (string pulloutSN in arrDeviceSN.ToArray())
                 {
-                    int i32Index = 0;
-                    foreach (string pulloutSN in arrDeviceSN.ToArray())
+                    if (arrConnectedSN.Contains(pulloutSN))
                     {
-                        if (arrConnectedSN.Contains(pulloutSN))
-                        {
-                            i32Index++;
-                            continue;
-                        }
-                        else
-                        {
-                            arrPulloutDeviceSN.Add(pulloutSN);
-                            arrDeviceSN.Remove(pulloutSN);
-                            m_wHubIndex = arrPortMapInfo.ElementAt(i32Index).wHubIndex;
-                            m_wPortIndex = arrPortMapInfo.ElementAt(i32Index).wPortIndex;
-                            arrPortMapInfo.RemoveAt(i32Index);
+                        i32Index++;
+                        continue;
+                    }
+                    else
+                    {
+                        arrPulloutDeviceSN.Add(pulloutSN);
+                        arrDeviceSN.Remove(pulloutSN);
+                        m_wHubIndex = arrPortMapInfo.ElementAt(i32Index).wHubIndex;
+                        m_wPortIndex = arrPortMapInfo.ElementAt(i32Index).wPortIndex;
+                        arrPortMapInfo.RemoveAt(i32Index);
 
-                        }
                     }
                 }
             }
